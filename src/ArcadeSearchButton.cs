@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ArcadeSearchButton : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

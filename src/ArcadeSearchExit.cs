@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ArcadeSearchExit : MonoBehaviour {
+
+	void Start () {
+	}
+
+	void Update () {
+	}
+}

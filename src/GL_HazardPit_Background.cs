@@ -1,0 +1,30 @@
+/*
+ * Instantiates the centre fill piece of a hazard liquid pit from the theme's tilecenter prefab.
+ */
+using System;
+using UnityEngine;
+
+public class GL_HazardPit_Background : TilePiece
+{
+    public GL_HazardPit_Background()
+    {
+
+    }
+    public override GameObject Create(Variant variant, Theme theme)
+    {
+        string themeString = theme.ToString();
+        UnityEngine.Object prefab = Resources.Load("Prefabs/Environments/" + themeString + "/Segments/hazard_liquid_tilecenter");
+
+        // Returns null when this theme has no hazard_liquid_tilecenter prefab, so callers must
+        // handle a missing piece.
+        if (prefab == null)
+            return null;
+
+        GameObject pieceObject = (GameObject)GameObject.Instantiate(prefab);
+        pieceObject.name = "Liquid_Background";
+
+
+        return pieceObject;
+    }
+
+}

@@ -1,0 +1,30 @@
+/*
+ * Instantiates the theme's bottom edge piece of a hazard liquid pit, ignoring the variant.
+ */
+using System;
+using UnityEngine;
+
+public class GL_HazardPit_BottomEdge : TilePiece
+{
+    public GL_HazardPit_BottomEdge()
+    {
+
+    }
+    public override GameObject Create(Variant variant, Theme theme)
+    {
+        string themeString = theme.ToString();
+        UnityEngine.Object prefab = Resources.Load("Prefabs/Environments/" + themeString + "/Segments/hazard_liquid_bottom");
+
+        // Returns null when this theme has no hazard_liquid_bottom prefab, so callers must handle
+        // a missing piece.
+        if (prefab == null)
+            return null;
+
+        GameObject pieceObject = (GameObject)GameObject.Instantiate(prefab);
+        pieceObject.name = "Liquid_BottomEdge";
+
+
+        return pieceObject;
+    }
+
+}

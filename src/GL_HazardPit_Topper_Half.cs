@@ -1,0 +1,30 @@
+/*
+ * Instantiates the half-size hazard liquid top piece for the theme, ignoring the variant.
+ */
+using System;
+using UnityEngine;
+
+public class GL_HazardPit_Topper_Half : TilePiece
+{
+    public GL_HazardPit_Topper_Half()
+    {
+
+    }
+    public override GameObject Create(Variant variant, Theme theme)
+    {
+        string themeString = theme.ToString();
+        UnityEngine.Object prefab = Resources.Load("Prefabs/Environments/" + themeString + "/Segments/hazard_liquid_top_half");
+
+        // Returns null when this theme has no hazard_liquid_top_half prefab, so callers must
+        // handle a missing piece.
+        if (prefab == null)
+            return null;
+
+        GameObject pieceObject = (GameObject)GameObject.Instantiate(prefab);
+        pieceObject.name = "Liquid_Topper_Half";
+
+
+        return pieceObject;
+    }
+
+}

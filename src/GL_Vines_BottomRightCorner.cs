@@ -1,0 +1,33 @@
+/*
+ * Instantiates the bottom-right vine corner piece from the theme's prefab. The sprite stays as
+ * authored for every variant.
+ */
+using System;
+using UnityEngine;
+
+public class GL_Vines_BottomRightCorner : TilePiece
+{
+    public GL_Vines_BottomRightCorner()
+    {
+
+    }
+    public override GameObject Create(Variant variant, Theme theme)
+    {
+        string themeString = theme.ToString();
+
+        UnityEngine.Object prefab = Resources.Load("Prefabs/Environments/" + themeString + "/Segments/vines_bottomRightCorner");
+
+        // When the theme has no vines_bottomRightCorner prefab, the result is null.
+        if (prefab == null)
+            return null;
+
+        GameObject pieceObject = (GameObject)GameObject.Instantiate(prefab);
+        pieceObject.name = "Vines_Bottom_Right_Corner";
+
+        if (theme == Theme.Parallax)
+            return pieceObject;         
+
+        return pieceObject;
+    }
+
+}

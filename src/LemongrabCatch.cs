@@ -1,0 +1,15 @@
+/*
+ * A component whose Start and Update are empty, so it adds no behavior.
+ */
+using UnityEngine;
+
+public class LemongrabCatch : MonoBehaviour 
+{
+	void Start ()
+	{
+		
+	}
+	void Update () 
+	{
+	}
+}

@@ -1,0 +1,9 @@
+/*
+ * Empty MonoBehaviour with no fields or behaviour of its own.
+ */
+using UnityEngine;
+
+public class MainMenu : MonoBehaviour
+{
+
+}
