@@ -11,7 +11,6 @@
  */
 using System;
 using System.Xml.Serialization;
-using UniExtensions;
 using System.Linq;
 using UnityEngine;
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Map.Serialization;
-using Motion.Animators;
 
 
 

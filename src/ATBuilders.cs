@@ -12,7 +12,6 @@
  * only for the length of their CreateTerrainTile call.
  */
 using UnityEngine;
-using UniExtensions;
 
 /// <summary>
 /// This class hard codes all static tile information. The most common use for this class is to add additional references

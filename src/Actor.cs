@@ -11,7 +11,6 @@ using UnityEngine;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
-using Prime31;
 
 public class Actor : MonoBehaviour 
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using MiniJSON;
 using SimpleJSON;
 
 public class ArcadePlay : Arcade {

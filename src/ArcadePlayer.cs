@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using MiniJSON;
 using SimpleJSON;
 
 public class ArcadePlayer : Arcade {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using MiniJSON;
 using SimpleJSON;
 
 public class ArcadeRecord : MonoBehaviour {

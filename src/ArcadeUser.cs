@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Text.RegularExpressions;
 
-using MiniJSON;
 using SimpleJSON;
 
 public class ArcadeUser : Arcade {

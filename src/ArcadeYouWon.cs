@@ -8,7 +8,6 @@
  * that only one scene change starts.
  */
 using UnityEngine;
-using UniExtensions;
 
 public class ArcadeYouWon : MonoBehaviour
 {

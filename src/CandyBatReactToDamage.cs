@@ -8,6 +8,7 @@
  */
 using System;
 using UnityEngine;
+using Random = UnityEngine.Random;
 using System.Collections;
 
 public class CandyBatReactToDamage : MonoBehaviour, ReactToDamage

@@ -7,7 +7,6 @@
  */
 using UnityEngine;
 using System;
-using Ext;
 
 public class CreateShop : MonoBehaviour {
 	

@@ -13,13 +13,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public delegate void OnTeleportFinish();
-/// <summary>
-/// Raised from DelayBeforeResumingTween after the path tween has been resumed, so listeners can
-/// count on the boss being back in motion.
-/// </summary>
-public delegate void OnResumeMainPath();
-
 public class DoodleWizardAIActor : AIActor
 {
     /// <summary>

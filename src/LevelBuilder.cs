@@ -13,7 +13,6 @@ using UnityEngine;
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using UniExtensions;
 
 public class LevelBuilder : MonoBehaviour
 {

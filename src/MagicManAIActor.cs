@@ -13,12 +13,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-/// <summary>
-/// Signature for handlers of onTeleportFinish, which is raised once at the end of every teleport
-/// coroutine.
-/// </summary>
-public delegate void OnTeleportFinish();
-
 public class MagicManAIActor : AIActor {
 
     #region variables

@@ -4,7 +4,6 @@
  * fill the shared DamageEventArgs that OnTriggerEnter2D completes and sends.
  */
 using UnityEngine;
-using UnityEngine.UI;
 
 public class ProjectileAT : MonoBehaviour
 {

@@ -12,7 +12,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using HighlandsAndIslands;
 
 /// <summary>
 /// Awake stores the instance in the static manager field, which EnableHowToPlay and

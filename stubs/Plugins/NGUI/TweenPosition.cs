@@ -1,0 +1,24 @@
+/*
+ * Stand-in for NGUI's TweenPosition: moves the object's local position to a target (see
+ * UITweener). Only the members the game calls.
+ */
+using UnityEngine;
+
+public class TweenPosition : UITweener
+{
+	public Vector3 from;
+	public Vector3 to;
+
+	protected override void Sample(float factor)
+	{
+		transform.localPosition = Vector3.Lerp(from, to, factor);
+	}
+
+	public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
+	{
+		TweenPosition tween = Begin<TweenPosition>(go, duration);
+		tween.from = go.transform.localPosition;
+		tween.to = pos;
+		return tween;
+	}
+}
