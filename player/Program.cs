@@ -5,6 +5,7 @@
  * wire in the editor stay unset; what fails for want of them is logged.
  */
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class Program
@@ -20,32 +21,47 @@ public static class Program
 	}
 
 	// Each scene's roots, as the scene would hold them: a GameObject of the name the code looks
-	// for, carrying the scene's controller. A scene whose controller does not build yet is empty.
+	// for, carrying the scene's controllers. As in Unity, every object of the scene exists before
+	// the first Awake runs.
 	public static void RegisterScenes()
 	{
-		Scene("GameInit", "TitleCards", typeof(TitleCardsScreen));
-		Scene("TitleScreen", "DoNotDestroyLoadingScreenGroup", typeof(LoadingScreen));
-		Scene("Home");
-		Scene("User");
-		Scene("MyProjects");
-		Scene("CreateEditorMulti");
-		Scene("Arcade");
-		Scene("Browse");
-		Scene("Gameplay");
-		Scene("ArcadeGameplay");
-		Scene("StoryMode");
-		Scene("CreateRoom");
+		Scene("GameInit", "AppStateManager", typeof(AppStateManager), "TitleCards", typeof(TitleCardsScreen));
+		Scene("TitleScreen", "TitleScreenBook", typeof(TitleScreenBook));
+		Scene("Home", "PageController", typeof(HomeController));
+		Scene("User", "PageController", typeof(UserController));
+		Scene("MyProjects", "PageController", typeof(MyProjectsController));
+		Scene("CreateEditorMulti", "PageController", typeof(PPEditorController), typeof(PPEditorGuideController),
+			"LevelBuilder", typeof(LevelBuilder), "ArcadeGameStart", typeof(ArcadeGameStart));
+		Scene("Arcade", "PageController", typeof(ArcadeController));
+		Scene("Browse", "PageController", typeof(BrowseController));
+		Scene("Gameplay", "PageController", typeof(GameplayController));
+		Scene("ArcadeGameplay", "ArcadeGameplayController", typeof(ArcadeGameplayController), "LevelBuilder", typeof(LevelBuilder),
+			"ArcadeGameStart", typeof(ArcadeGameStart), "GameHUD", typeof(GameHUD));
+		Scene("StoryMode", "CampaignGameStart", typeof(CampaignGameStart), "LevelDataLoader", typeof(LevelDataLoader), "GameHUD", typeof(GameHUD));
+		Scene("CreateRoom", "CreateRoom", typeof(CreateRoom), "GameHUD", typeof(GameHUD));
 		Scene("Empty");
 		Scene("EmptyScene");
 		Scene("TransitionScene", "TransitionScene", typeof(TransitionScene));
 	}
 
+	// roots: a GameObject's name, then the classes it carries; then the next name, and so on.
 	static void Scene(string name, params object[] roots)
 	{
 		Engine.RegisterScene(name, () =>
 		{
-			for (int i = 0; i < roots.Length; i += 2)
-				new GameObject((string)roots[i]).AddComponent((Type)roots[i + 1]);
+			List<GameObject> made = new List<GameObject>();
+			foreach (object root in roots)
+			{
+				if (root is string)
+				{
+					made.Add(new GameObject((string)root));
+					made[made.Count - 1].SetActive(false);
+				}
+				else
+					made[made.Count - 1].AddComponent((Type)root);
+			}
+			foreach (GameObject go in made)
+				go.SetActive(true);
 		});
 	}
 }

@@ -23,7 +23,7 @@ public static partial class ATBuilder
 		// Only Playground is singled out here; every other theme value takes the default branch.
 		switch (theme)
 		{
-			case(Theme.Playground):
+			case(Theme.DesignMode):
 				{
 					//
 					// STANDARD THEME
@@ -144,7 +144,7 @@ public static partial class ATBuilder
 	{
 		switch (theme)
 		{
-			case(Theme.Playground):
+			case(Theme.DesignMode):
 				{
 					//
 					// STANDARD THEME
@@ -319,7 +319,7 @@ public static partial class ATBuilder
 		Object resource = null;
 		switch (theme)
 		{
-			case(Theme.Playground):
+			case(Theme.DesignMode):
 				{
 					//
 					// STANDARD THEME
@@ -367,7 +367,7 @@ public static partial class ATBuilder
 		string color = string.Empty;
 		switch (theme)
 		{
-			case(Theme.Playground):
+			case(Theme.DesignMode):
 				{
 					//
 					// STANDARD THEME
@@ -418,7 +418,7 @@ public static partial class ATBuilder
 		Object resource = null;
 		switch (theme)
 		{
-			case(Theme.Playground):
+			case(Theme.DesignMode):
 				{
 					resource = Resources.Load("Prefabs/DesignModeVersion/WarpPortal");
 					break;
@@ -707,7 +707,7 @@ public static partial class ATBuilder
 			
 			switch (theme)
 			{
-				case(Theme.Playground):
+				case(Theme.DesignMode):
 					{
 						resource = Resources.Load("Prefabs/DesignModeVersion/hazard_liquid_ball_stack");
 						break;
@@ -752,7 +752,7 @@ public static partial class ATBuilder
 		
 		switch (theme)
 		{
-			case(Theme.Playground):
+			case(Theme.DesignMode):
 				{
 					//
 					// STANDARD THEME
@@ -792,7 +792,7 @@ public static partial class ATBuilder
 		
 		switch (theme)
 		{
-			case(Theme.Playground):
+			case(Theme.DesignMode):
 				{
 					//
 					// STANDARD THEME

@@ -690,7 +690,7 @@ public static partial class ATBuilder
 			GameObject centerPiece = null;
 			// Theme.classic is the only theme that goes to a prefab; every other value goes
 			// through PieceCreator.
-			if(theme != Theme.classic)
+			if(theme != Theme.DesignMode)
 			{
 				// This call passes a constant false where the ladder middle and all terrain tiles
 				// pass TrueWhenPlaying().
@@ -736,7 +736,7 @@ public static partial class ATBuilder
 		{
 			root.name = theme + "_Ladder_Middle";
 			GameObject centerPiece = null;
-			if(theme != Theme.classic)
+			if(theme != Theme.DesignMode)
 			{
 				centerPiece 	= PieceCreator.Create(variant,theme, TrueWhenPlaying(), new TilePiece[] { new GL_Ladder_Background()});
 			}else{

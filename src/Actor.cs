@@ -1080,7 +1080,7 @@ public class Actor : MonoBehaviour
 	/// <summary>
 	/// Clamps to ±maxX; for example, 12 with a limit of 8 is stored as 8.
 	/// </summary>
-	public void SetInputVelocityX(float x, float maxX)
+	public void SetInputVelocityX(float x, float maxX = Mathf.Infinity)
 	{
 		x = Mathf.Clamp ( x, -maxX, maxX);
 		this.inputVelocity.x = x;

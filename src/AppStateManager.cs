@@ -181,6 +181,27 @@ public partial class AppStateManager : MonoBehaviour
 	}
 	
 	
+	/// <summary>
+	/// The saved player's server id, or null when nobody is logged in. Same lookup as
+	/// loggedInUserRecord.
+	/// </summary>
+	public static string loggedInUserID
+	{
+		get { return loggedInUserRecord._id; }
+	}
+
+	/// <summary>
+	/// Called when the server lookup started by getSavedUserData ends: a found record, now merged
+	/// into loggedInUser, is saved again; otherwise the saved copy stays as it was.
+	/// </summary>
+	void OnSavedUserFound(bool found)
+	{
+		if (found)
+		{
+			saveLoggedInUser();
+		}
+	}
+
 	public static string currentProjectID
     {
         get 

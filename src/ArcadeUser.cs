@@ -118,7 +118,7 @@ public class ArcadeUser : Arcade {
 			yield return req.Send();
 			
 			if (req.exception == null && req.response.status < 400) {
-				callback (new HANProject(req.response.Text).url, new UserRecord(req.response.Text));
+				callback (req.response.Text, new UserRecord(req.response.Text));
 			} else {
 				callback("", null);
 			}

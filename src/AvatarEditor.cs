@@ -65,7 +65,7 @@ public class AvatarEditor : MonoBehaviour {
 
         StartCoroutine (ArcadeUser.SaveUser (json, (UserRecord obj) =>  {
             // After the save returns, the menu goes back to the user details view.
-            GetComponent<PPRegister>().controller.requestMenuMode(PPUserMenu.Mode.UserDetails);
+            GetComponent<PPRegister>().controller.SwitchMenuMode(PPUserMenu.Mode.UserDetails);
 	    }));
     }
 }

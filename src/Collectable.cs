@@ -64,7 +64,7 @@ public class Collectable : MonoBehaviour
 				Destroy (transform.parent.gameObject);	
 			}
 			
-			if ((collectable == Collectables.SilverKey ||
+			if ((collectable == Collectables.DinkyKey ||
 				collectable == Collectables.FancyKey) &&
 				GameSaveData.HasCollectedKey(transform.parent.gameObject.GetComponent<GUID>().ID) == true)
 			{
@@ -186,7 +186,7 @@ public class Collectable : MonoBehaviour
 						GameSaveData.AddToRegularCoinsCollected(transform.parent.gameObject.GetComponent<GUID>().ID);
 					}
 					
-					if (collectable == Collectables.SilverKey ||
+					if (collectable == Collectables.DinkyKey ||
 						collectable == Collectables.FancyKey)
 					{
 						GameSaveData.AddToKeysCollected(transform.parent.gameObject.GetComponent<GUID>().ID);

@@ -55,15 +55,15 @@ public class ColliderBuilder
   /// Unlike the terrain variants, size, center and layer all come from the caller, and the layer is
   /// an index, not a name.
   /// </summary>
-  public static GameObject CreateBoxCollider(Transform root, bool isTrigger, Vector2 size, Vector2 center, int layer)
+  public static GameObject CreateBoxCollider(Transform root, bool makeTrigger, Vector2 size, Vector2 offset, int layer = 0)
   {
     GameObject gameObject = new GameObject("Box Collider");
     gameObject.transform.parent = root;
     gameObject.transform.localPosition = Vector3.zero;
     BoxCollider2D boxCollider2D = gameObject.AddComponent<BoxCollider2D>();
-    boxCollider2D.isTrigger = isTrigger;
+    boxCollider2D.isTrigger = makeTrigger;
     boxCollider2D.size = size;
-    boxCollider2D.center = center;
+    boxCollider2D.center = offset;
     gameObject.layer = layer;
     return gameObject;
   }
@@ -112,7 +112,7 @@ public class ColliderBuilder
   /// A solid edge tagged OneSided on the Terrain layer, paired with a Proximity-layer trigger whose
   /// DeactivateLayerCollision is handed that edge to ignore, using a feet check offset of 0.1.
   /// </summary>
-  public static void CreateOneSidedColliders(Transform root, int layerMask)
+  public static void CreateOneSidedColliders(Transform root, int layerMask = 0)
   {
     GameObject gameObject1 = new GameObject("Physics Collider");
     EdgeCollider2D edgeCollider2D = gameObject1.AddComponent<EdgeCollider2D>();

@@ -23,6 +23,14 @@ public class Controls : MonoBehaviour {
 	public static int dpadControlType = 1;
 	public static int buttonControlType = 1;
 
+	// Values of dpadControlType and buttonControlType, as saved in the Settings_*_Option prefs.
+	public const int DPAD = 1;
+	public const int SLIDER = 2;
+	public const int ACTION_JUMP = 1;
+	public const int DIAGONAL_SCHEME = 2;
+	public const int BRO_GROUND = 3;
+	public const int HORIZONTAL_SCHEME = 4;
+
 	//Control state dictionary
 	public static Dictionary<ControlButton, ButtonState[]> controlStates;
 

@@ -198,7 +198,7 @@ public class DoodleWizardGlyphFire : AIActorBehavior
 
         for (int i = 0; i < chosenGroundTiles.Count; i++)
         {
-            GameObject newGlyph = Instantiate(properties.glyphProjectile) as GameObject;
+            GameObject newGlyph = UnityEngine.Object.Instantiate(properties.glyphProjectile) as GameObject;
             newGlyph.SetActive(true);
 
             // Random point within 80% of the spawn area's half-size on each axis around its
@@ -441,7 +441,7 @@ public class DoodleWizardGlyphFire : AIActorBehavior
     {
         HazardType randomHazard = allowedHazards[UnityEngine.Random.Range(0, allowedHazards.Count)];
         // Throws KeyNotFoundException for a type that SetUpHazardDictionary never stored.
-        GameObject obj = Instantiate(hazardObjReference[randomHazard]) as GameObject;
+        GameObject obj = UnityEngine.Object.Instantiate(hazardObjReference[randomHazard]) as GameObject;
 
         return obj;
     }
@@ -456,21 +456,21 @@ public class DoodleWizardGlyphFire : AIActorBehavior
         {
             for (int i = spawnedGroundGlyphs.Count - 1; i >= 0; i--)
             {
-                Destroy(spawnedGroundGlyphs[i].gameObject);
+                UnityEngine.Object.Destroy(spawnedGroundGlyphs[i].gameObject);
             }
         }
         if (spawnedWallGlyphs.Count > 0)
         {
             for (int i = spawnedWallGlyphs.Count - 1; i >= 0; i--)
             {
-                Destroy(spawnedWallGlyphs[i].gameObject);
+                UnityEngine.Object.Destroy(spawnedWallGlyphs[i].gameObject);
             }
         }
         if (spawnedCeilingGlyphs.Count > 0)
         {
             for (int i = spawnedCeilingGlyphs.Count - 1; i >= 0; i--)
             {
-                Destroy(spawnedCeilingGlyphs[i].gameObject);
+                UnityEngine.Object.Destroy(spawnedCeilingGlyphs[i].gameObject);
             }
         }
 

@@ -310,7 +310,7 @@ public class DoodleWizardKnockback : AIActorBehavior
 
         for (int i = 0; i < tilesToReset.Count; i++)
         {
-            GameObject newGlyph = Instantiate(properties.glyphProjectile) as GameObject;
+            GameObject newGlyph = UnityEngine.Object.Instantiate(properties.glyphProjectile) as GameObject;
             newGlyph.SetActive(true);
 
             // All restoring glyphs leave from the boss's current position.

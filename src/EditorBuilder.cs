@@ -16,7 +16,6 @@ using HAN;
 using System.Linq;
 using System.Xml.Serialization;
 using System;
-using HAN.StringUtils;
 
 /// <summary>
 /// Holds the builder state across calls. setEditorController must run before any init method,

@@ -933,6 +933,8 @@ public enum Theme : byte
 	None = 6,
 	Dungeon = 7,
 	DoodleKingdom = 8,
+	cave_Theme = 9,
+	Parallax = 10,
 }
 
 public enum ThumbnailMode : int

@@ -1011,7 +1011,7 @@ public class GameSaveData : MonoBehaviour
         if (levelData != null) {
             foreach (CanvasGroup group in levelData.canvasGroup) {
                 foreach (WarpPortalTileObject portal in group.warpPortalTileObjects) {
-                    if (portal.Type == (int)WarpPortalType.CreateRoomPortal && portal.PortalID == portalID) {
+                    if (portal.Type == (int)PortalType.Create && portal.PortalID == portalID) {
                         return portal.WorldCoordinates;
                     }
                 }
@@ -1036,7 +1036,7 @@ public class GameSaveData : MonoBehaviour
         if (levelData != null) {
             foreach (CanvasGroup group in levelData.canvasGroup) {
                 foreach (WarpPortalTileObject portal in group.warpPortalTileObjects) {
-                    if (portal.Type == (int)WarpPortalType.CreateRoomPortal && portal.PortalID == portalID) {
+                    if (portal.Type == (int)PortalType.Create && portal.PortalID == portalID) {
                         return group.name;
                     }
                 }

@@ -61,7 +61,7 @@ public class HiddenTile : MonoBehaviour
 		pointB.y = transform.position.y - (TILE_SIZE / 2f);
 
 		//Disable them in the game
-		if(GetComponent<TileInfo>() != null && GetComponent<TileInfo>().WorldAssociation == TileInfo.TileWorldAssociation.Game)
+		if(GetComponent<TileInfo>() != null && GetComponent<TileInfo>().WorldAssociation != Theme.DesignMode)
 		{
 			EdgeCollider2D[] hackyCols = decoy.GetComponentsInChildren<EdgeCollider2D>(true);
 			foreach(EdgeCollider2D ec in hackyCols)

@@ -193,7 +193,7 @@ public class Lockable : MonoBehaviour
 		
 		// In Toggle mode the button sprite itself becomes the key; otherwise the key image appears
 		// on the button's SliderKeySprite child.
-		if (Controls.dpadControlType == DpadControlType.Toggle)
+		if (Controls.dpadControlType == Controls.DPAD)
 		{
 			SetButtonToKeyButton();
 		}

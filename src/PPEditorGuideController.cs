@@ -373,7 +373,7 @@ public class PPEditorGuideController : MonoBehaviour {
         {
             var mapPanel = pageController.sheetCanvasScrollView.GetComponent<PPEditorPanelMap>();
 
-            editorSheet.Init( sheetSize, null, HAN.SheetMode.Edit_All );
+            editorSheet.Init( sheetSize, (HAN.GlyphSheet)null, HAN.SheetMode.Edit_All );
             int sheetId = editorSheet.sheetID;
             // The map panel turns the sheet size and the (0,0) target into a grid cell. The sheet
             // snaps there, and the project stores the same column and row under the sheet's ID, so

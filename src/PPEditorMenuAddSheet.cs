@@ -458,7 +458,7 @@ public class PPEditorMenuAddSheet : MonoBehaviour {
 				
 				PPEditorPanelMap panelMap = pageController.sheetCanvasScrollView.GetComponent<PPEditorPanelMap>();
 
-				editorSheet.Init(sheetSize, null, HAN.SheetMode.CustomBlank);
+				editorSheet.Init(sheetSize, (HAN.GlyphSheet)null, HAN.SheetMode.CustomBlank);
 				int sheetId = editorSheet.sheetID;
 				// The fitted grid location, not the raw targetLocation, is used both for the
 				// on-screen snap and for the stored position, so the two agree.

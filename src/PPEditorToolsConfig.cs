@@ -291,7 +291,7 @@ public class PPEditorToolsConfig : MonoBehaviour
 			if (lockBtn != null)
 			{
 				HAN.PowerUpType han_type = (HAN.PowerUpType)(int.Parse(item.value));
-				Collectables pu = LevelBuilder.PowerUpHANToGrumpyFace(han_type);
+				Collectables pu = LevelBuilder.PowerUpHANToMireNix(han_type);
 				if (Unlocks.HasUnlockedPowerUp(pu))
 				{
 					lockBtn.SetActive(false);
@@ -316,7 +316,7 @@ public class PPEditorToolsConfig : MonoBehaviour
 				// Hero item values are parsed as unsigned integers, so a negative or non-numeric
 				// value throws.
 				HAN.HeroType han_type = (HAN.HeroType)(uint.Parse(item.value));
-				CharacterName c_type = LevelBuilder.HeroCharacterHANToGrumpyFace(han_type);
+				CharacterName c_type = LevelBuilder.HeroCharacterHANToMireNix(han_type);
 				if (Unlocks.HasUnlockedCharacter(c_type))
 				{
 					Debug.Log ("Unlock " + c_type);

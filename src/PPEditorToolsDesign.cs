@@ -494,7 +494,7 @@ public class PPEditorToolsDesign : MonoBehaviour {
 	
 	/// <summary>
 	/// Hero item values are HAN.HeroType numbers. They are converted with
-	/// LevelBuilder.HeroCharacterHANToGrumpyFace because Unlocks tracks characters by
+	/// LevelBuilder.HeroCharacterHANToMireNix because Unlocks tracks characters by
 	/// CharacterName.
 	/// </summary>
 	private void UpdateMenuHeroes(){
@@ -506,7 +506,7 @@ public class PPEditorToolsDesign : MonoBehaviour {
 			
 			if (itemLock != null) {
 				HAN.HeroType targetHeroHAN = (HAN.HeroType)(int)(uint.Parse(item.value));
-				CharacterName targetHeroGrumpyFace = LevelBuilder.HeroCharacterHANToGrumpyFace(targetHeroHAN);
+				CharacterName targetHeroGrumpyFace = LevelBuilder.HeroCharacterHANToMireNix(targetHeroHAN);
 				if (Unlocks.HasUnlockedCharacter(targetHeroGrumpyFace)) {
 					itemLock.SetActive(false);
 				}
@@ -930,7 +930,7 @@ public class PPEditorToolsDesign : MonoBehaviour {
 	/// </summary>
 	private void HeroItemSelected(string message){
 		HAN.HeroType targetHeroHAN = (HAN.HeroType)(int)(uint.Parse(message));
-		CharacterName targetHeroGrumpyFace = LevelBuilder.HeroCharacterHANToGrumpyFace(targetHeroHAN);
+		CharacterName targetHeroGrumpyFace = LevelBuilder.HeroCharacterHANToMireNix(targetHeroHAN);
 		if (Unlocks.HasUnlockedCharacter(targetHeroGrumpyFace)) {
 			pageController.project.SetStartingCharacter(0, uint.Parse(message));
 			UpdateToolsDisplay();

@@ -12,6 +12,8 @@ public class PPRegister : MonoBehaviour {
     public GameObject uiButtonNext;
     public GameObject menuController;
     private PPUserMenu menu;
+    // The account menu that this panel switches; AvatarEditor reaches it through here.
+    public PPUserMenu controller { get { return menu; } }
     public GameObject uiInputEmail;
     public GameObject uiButtonWhyWeNeed;
     public GameObject uiInputPassword;

@@ -239,7 +239,7 @@ public class TitleScreenButton : MonoBehaviour
 		}
 		if (type == Type.HeroShop)
 		{
-			TitleScreenBook.manager.GoToHeroShop(backInShop: false);
+			TitleScreenBook.manager.GoToHeroShop(fromCheckPointShortcut: false);
 		}
 		if (type == Type.CreateShop)
 		{

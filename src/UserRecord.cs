@@ -256,4 +256,130 @@ public class UserRecord : JSONNode
 			}
 		}));
 	}
+	/// <summary>
+	/// True when the logged-in player's follows list holds this user's id.
+	/// </summary>
+	public bool followedIt
+	{
+		get { return AppStateManager.loggedInUserID != null && ListHas(AppStateManager.loggedInUserRecord.follows, _id); }
+	}
+
+	/// <summary>
+	/// Ids of the worlds in this user's plays, newest first as the service lists them, each once.
+	/// </summary>
+	public JSONArray recentlyPlayed
+	{
+		get
+		{
+			JSONArray worlds = new JSONArray();
+			JSONNode plays = j_data["_plays"];
+			for (int i = 0; i < plays.Count; i++)
+			{
+				string world = plays[i]["world"];
+				if (world != null && !ListHas(worlds, world))
+				{
+					worlds.Add(world);
+				}
+			}
+			return worlds;
+		}
+	}
+
+	/// <summary>
+	/// Follows this user, or stops following when the logged-in player already does: the player's
+	/// follows list and this user's followers list are saved, each in its own record, and the
+	/// callback hears true once both saves succeed.
+	/// </summary>
+	public void Follow(Action<bool> callback)
+	{
+		UserRecord me = AppStateManager.loggedInUserRecord;
+		bool follow = !followedIt;
+		SaveFollows(me, ListWith(me.follows, _id, follow), ListWith(me.followers, null, false), (bool savedMe) =>
+		{
+			if (!savedMe)
+			{
+				callback(false);
+				return;
+			}
+			me.stub.saveLoggedInUser();
+			SaveFollows(this, ListWith(follows, null, false), ListWith(followers, me._id, follow), callback);
+		});
+	}
+
+	/// <summary>
+	/// Adds the world to this user's favorites, or takes it out when it is there, saves the list
+	/// and tells the callback whether the save succeeded.
+	/// </summary>
+	public void Favorite(string worldID, Action<bool> callback)
+	{
+		JSONArray list = ListWith(favorites, worldID, !ListHas(favorites, worldID));
+		SaveFields(this, "{\"_id\":\"" + _id + "\",\"favorites\":" + list.ToJSON(0) + "}", (bool saved) =>
+		{
+			if (saved)
+			{
+				stub.saveLoggedInUser();
+			}
+			callback(saved);
+		});
+	}
+
+	static void SaveFollows(UserRecord user, JSONArray follows, JSONArray followers, Action<bool> callback)
+	{
+		SaveFields(user, "{\"_id\":\"" + user._id + "\",\"_follows\":{\"follows\":" + follows.ToJSON(0) + ",\"followers\":" + followers.ToJSON(0) + "}}", callback);
+	}
+
+	/// <summary>
+	/// Sends only the given fields; the service keeps the others and answers with the whole
+	/// record, which replaces this one's data. Runs on the scene's AppStateManager.
+	/// </summary>
+	static void SaveFields(UserRecord user, string json, Action<bool> callback)
+	{
+		user.stub = GameObject.Find("AppStateManager").GetComponent<AppStateManager>();
+		user.stub.StartCoroutine(ArcadeUser.SaveUser(json, (found) =>
+		{
+			if (found == null)
+			{
+				callback(false);
+				return;
+			}
+			ArcadeRecord.setData <UserRecord> (found.ToJSON(0), ref user.j_data, ref user.s_data, ref acceptedFields, ref user.isCollection, ref user._userName, ref user._userID, true);
+			callback(true);
+		}));
+	}
+
+	/// <summary>
+	/// True when the JSON list holds the id as one of its items.
+	/// </summary>
+	internal static bool ListHas(JSONNode list, string id)
+	{
+		for (int i = 0; i < list.Count; i++)
+		{
+			if ((string)list[i] == id)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// A copy of the list without the id, with it added at the end when include is true. A missing
+	/// list reads as empty.
+	/// </summary>
+	internal static JSONArray ListWith(JSONNode list, string id, bool include)
+	{
+		JSONArray result = new JSONArray();
+		for (int i = 0; i < list.Count; i++)
+		{
+			if ((string)list[i] != id)
+			{
+				result.Add(list[i]);
+			}
+		}
+		if (include)
+		{
+			result.Add(id);
+		}
+		return result;
+	}
 }

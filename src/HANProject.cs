@@ -1,0 +1,811 @@
+/*
+ * One level project: its drawn glyph sheets (a HAN.GlyphWorld), the level sheets built from them
+ * (a HAN.World, one sheet per glyph sheet with the same id, ids counting from 1), which sheets are
+ * placed on the world map, the start and end locations, the starting hero, the portal links, the
+ * title and the progress flags. The sheets placed on the map make up the playable world; sheets
+ * left in staging are kept but not walked, counted or played.
+ *
+ * A project lives in persistentDataPath/Worlds/<id>, written with BinaryFormatter: world.ppworld
+ * (metadata, locations, portal links, flags), glyphs.ppgworld (which sheets are placed),
+ * sheet<N>.ppgsheet (one glyph sheet) and sheet<N>.ppsheet (one level sheet). Screenshots and
+ * AllSheetThumbnails hold its images. ProjectWithID reads a project back, or gives null when its
+ * folder holds no world file. Changes stay in memory until SaveProject, except ModifyMetaData and
+ * SetWorldTitle, which write the world file at once.
+ *
+ * The ids of the user's own projects are listed one a line in persistentDataPath/MyWorlds.txt, and
+ * those of worlds downloaded from the arcade in DownloadedWorlds.txt. Publishing moves a project's
+ * folder to the world id the server gave it and lists it as downloaded; unpublishing lists it as
+ * the user's own again, flagged so that its details show it came back from the arcade.
+ */
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine;
+using HAN;
+
+public class HANProject
+{
+	public delegate void ProjectMetaDataCallback(ref HANProjectMetaData metaData);
+
+	[Serializable]
+	class WorldFile
+	{
+		public HANProjectMetaData metaData;
+		public WorldLocation startingLocation = NoLocation;
+		public WorldLocation endingLocation = NoLocation;
+		public List<WorldPortalID> portalSources = new List<WorldPortalID>();
+		public List<WorldPortalID> portalDestinations = new List<WorldPortalID>();
+		public bool hasScannedSheet;
+		public bool testedWorld;
+		public bool unpublished;
+	}
+
+	[Serializable]
+	class GlyphWorldFile
+	{
+		public List<int> positionedSheetIDs = new List<int>();
+	}
+
+	static readonly WorldLocation NoLocation = new WorldLocation(-1, new GridLocation(-1, -1));
+	static readonly WorldPortalID NoPortal = new WorldPortalID(-1, -1);
+
+	WorldFile state = new WorldFile();
+	GlyphWorldFile placement = new GlyphWorldFile();
+	GlyphWorld glyphWorld = new GlyphWorld();
+	World world = new World();
+
+	// A new project gets a fresh id; it is written only when saved.
+	public HANProject(bool newProject)
+	{
+		if (newProject)
+			state.metaData.projectID = Guid.NewGuid().ToString();
+		state.metaData.worldTitle = "";
+	}
+
+	#region Files
+
+	static string WorldsPath()
+	{
+		return Application.persistentDataPath + "/Worlds/";
+	}
+
+	static string ProjectPath(string projectID)
+	{
+		return WorldsPath() + projectID;
+	}
+
+	static string WorldFilePath(string projectID)
+	{
+		return ProjectPath(projectID) + "/world.ppworld";
+	}
+
+	static string MyWorldsListPath()
+	{
+		return Application.persistentDataPath + "/MyWorlds.txt";
+	}
+
+	static string DownloadedListPath()
+	{
+		return Application.persistentDataPath + "/DownloadedWorlds.txt";
+	}
+
+	static void WriteObject(string path, object value)
+	{
+		using (Stream stream = File.Open(path, FileMode.Create))
+		{
+			new BinaryFormatter().Serialize(stream, value);
+		}
+	}
+
+	static object ReadObject(string path)
+	{
+		using (Stream stream = File.Open(path, FileMode.Open))
+		{
+			return new BinaryFormatter().Deserialize(stream);
+		}
+	}
+
+	static List<string> ReadIDList(string path)
+	{
+		List<string> ids = new List<string>();
+		if (File.Exists(path))
+		{
+			foreach (string line in File.ReadAllLines(path))
+			{
+				if (line.Length > 0)
+					ids.Add(line);
+			}
+		}
+		return ids;
+	}
+
+	static void AddToIDList(string path, string id)
+	{
+		List<string> ids = ReadIDList(path);
+		if (!ids.Contains(id))
+		{
+			ids.Add(id);
+			File.WriteAllLines(path, ids.ToArray());
+		}
+	}
+
+	static void RemoveFromIDList(string path, string id)
+	{
+		List<string> ids = ReadIDList(path);
+		if (ids.Remove(id))
+			File.WriteAllLines(path, ids.ToArray());
+	}
+
+	// Reads the project stored under the id, or gives null when there is none.
+	public static HANProject ProjectWithID(string projectID)
+	{
+		string path = ProjectPath(projectID);
+		if (!File.Exists(WorldFilePath(projectID)))
+			return null;
+		HANProject project = new HANProject(false);
+		project.state = (WorldFile)ReadObject(WorldFilePath(projectID));
+		project.state.metaData.projectID = projectID;
+		if (File.Exists(path + "/glyphs.ppgworld"))
+			project.placement = (GlyphWorldFile)ReadObject(path + "/glyphs.ppgworld");
+		foreach (string file in Directory.GetFiles(path, "*.ppgsheet"))
+			project.glyphWorld.glyphSheets.Add((GlyphSheet)ReadObject(file));
+		foreach (string file in Directory.GetFiles(path, "*.ppsheet"))
+			project.world.sheets.Add((Sheet)ReadObject(file));
+		project.glyphWorld.glyphSheets.Sort((a, b) => a.sheetID().CompareTo(b.sheetID()));
+		project.world.sheets.Sort((a, b) => a.sheetID.CompareTo(b.sheetID));
+		return project;
+	}
+
+	public static HANProjectMetaData MetaDataForProjectID(string projectID)
+	{
+		HANProjectMetaData metaData = new HANProjectMetaData();
+		metaData.worldTitle = "";
+		if (File.Exists(WorldFilePath(projectID)))
+			metaData = ((WorldFile)ReadObject(WorldFilePath(projectID))).metaData;
+		metaData.projectID = projectID;
+		return metaData;
+	}
+
+	void WriteWorldFile()
+	{
+		Directory.CreateDirectory(ProjectPath(ProjectID()));
+		WriteObject(WorldFilePath(ProjectID()), state);
+	}
+
+	// Writes every file of the project, replacing the sheets saved before.
+	public bool SaveProject()
+	{
+		try
+		{
+			string path = ProjectPath(ProjectID());
+			Directory.CreateDirectory(path + "/Screenshots");
+			Directory.CreateDirectory(path + "/AllSheetThumbnails");
+			foreach (string file in Directory.GetFiles(path, "*.ppgsheet"))
+				File.Delete(file);
+			foreach (string file in Directory.GetFiles(path, "*.ppsheet"))
+				File.Delete(file);
+			WriteWorldFile();
+			WriteObject(path + "/glyphs.ppgworld", placement);
+			foreach (GlyphSheet glyphSheet in glyphWorld.glyphSheets)
+				WriteObject(path + "/sheet" + glyphSheet.sheetID() + ".ppgsheet", glyphSheet);
+			foreach (Sheet sheet in world.sheets)
+				WriteObject(path + "/sheet" + sheet.sheetID + ".ppsheet", sheet);
+			return true;
+		}
+		catch (Exception e)
+		{
+			Debug.LogError("Could not save project " + ProjectID() + ": " + e.Message);
+			return false;
+		}
+	}
+
+	// Lists the project among the user's own.
+	public bool SaveProjectToMyWorlds()
+	{
+		AddToIDList(MyWorldsListPath(), ProjectID());
+		return true;
+	}
+
+	public static List<string> MyLocalProjectIDs()
+	{
+		return ReadIDList(MyWorldsListPath());
+	}
+
+	public static string[] DownloadedWorldIDs()
+	{
+		return ReadIDList(DownloadedListPath()).ToArray();
+	}
+
+	public static void AddToDownloadedWorldsList(string worldID)
+	{
+		AddToIDList(DownloadedListPath(), worldID);
+	}
+
+	public static bool IsWorldAvailableLocally(string worldID)
+	{
+		return MyLocalProjectIDs().Contains(worldID) || ReadIDList(DownloadedListPath()).Contains(worldID);
+	}
+
+	// The project's folder becomes the local copy of the published world.
+	public static void ProjectWasPublishedAsWorld(string projectID, string worldID)
+	{
+		HANProject project = ProjectWithID(projectID);
+		if (Directory.Exists(ProjectPath(worldID)))
+			Directory.Delete(ProjectPath(worldID), true);
+		Directory.Move(ProjectPath(projectID), ProjectPath(worldID));
+		RemoveFromIDList(MyWorldsListPath(), projectID);
+		AddToDownloadedWorldsList(worldID);
+		if (project != null)
+		{
+			project.state.metaData.projectID = worldID;
+			project.state.unpublished = false;
+			project.WriteWorldFile();
+		}
+	}
+
+	// The local copy of a world taken off the arcade becomes one of the user's projects again.
+	public static void WorldWasUnpublished(string worldID, string worldTitle)
+	{
+		RemoveFromIDList(DownloadedListPath(), worldID);
+		AddToIDList(MyWorldsListPath(), worldID);
+		HANProject project = ProjectWithID(worldID);
+		if (project != null)
+		{
+			project.state.metaData.worldTitle = worldTitle;
+			project.state.unpublished = true;
+			project.WriteWorldFile();
+		}
+	}
+
+	public static bool DeleteLocalWorld(string projectID)
+	{
+		try
+		{
+			if (Directory.Exists(ProjectPath(projectID)))
+				Directory.Delete(ProjectPath(projectID), true);
+			RemoveFromIDList(MyWorldsListPath(), projectID);
+			RemoveFromIDList(DownloadedListPath(), projectID);
+			return true;
+		}
+		catch (Exception e)
+		{
+			Debug.LogError("Could not delete project " + projectID + ": " + e.Message);
+			return false;
+		}
+	}
+
+	// The world's thumbnail screenshot, for example Worlds/<id>/Screenshots/thumbnail_20x16.png.
+	public static string GetWorldThumb(string projectID)
+	{
+		string folder = ProjectPath(projectID) + "/Screenshots";
+		if (Directory.Exists(folder))
+		{
+			string[] thumbs = Directory.GetFiles(folder, "thumbnail*");
+			if (thumbs.Length > 0)
+				return thumbs[0];
+		}
+		return folder + "/thumbnail.png";
+	}
+
+	// Where a world image (banner or thumbnail) of cols x rows cells is written.
+	public static string worldImageThumbFilePath(string projectID, string name, int cols, int rows)
+	{
+		string folder = ProjectPath(projectID) + "/Screenshots";
+		Directory.CreateDirectory(folder);
+		return folder + "/" + name + "_" + cols + "x" + rows + ".png";
+	}
+
+	// Where one sheet's image for moderation is written, for example AllSheetThumbnails/thumbnail3.png.
+	public static string thumbFilePathForMod(string projectID, string name, int sheetID)
+	{
+		string folder = ProjectPath(projectID) + "/AllSheetThumbnails";
+		Directory.CreateDirectory(folder);
+		return folder + "/" + name + sheetID + ".png";
+	}
+
+	#endregion
+
+	#region Metadata and flags
+
+	public string ProjectID()
+	{
+		return state.metaData.projectID;
+	}
+
+	public string worldTitle()
+	{
+		return state.metaData.worldTitle;
+	}
+
+	public void setWorldTitle(string title)
+	{
+		state.metaData.worldTitle = title;
+	}
+
+	public void SetWorldTitle(string title)
+	{
+		ModifyMetaData(delegate(ref HANProjectMetaData metaData) { metaData.worldTitle = title; });
+	}
+
+	// Lets the callback change the metadata, then writes it.
+	public void ModifyMetaData(ProjectMetaDataCallback callback)
+	{
+		callback(ref state.metaData);
+		WriteWorldFile();
+	}
+
+	public bool getScannedSheetStatus()
+	{
+		return state.hasScannedSheet;
+	}
+
+	public void setHasScannedSheet()
+	{
+		state.hasScannedSheet = true;
+	}
+
+	public bool hasUserCompletedTestingTheWorld()
+	{
+		return state.testedWorld;
+	}
+
+	public void setUserHasCompletedTestingTheWorld()
+	{
+		state.testedWorld = true;
+	}
+
+	public void resetUserTestedWorld()
+	{
+		state.testedWorld = false;
+	}
+
+	// True for a project that came back from the arcade.
+	public bool wasDeniedByModeration()
+	{
+		return state.unpublished;
+	}
+
+	// Everything the checklist asks for is defined.
+	public bool isComplete()
+	{
+		return hasUserDefinedStartPoint() && hasUserDefinedEndPoint() && hasUserDefinedThemeForAllSheets()
+			&& hasUserDefinedAllPortalConnections() && hasUserDefinedAllHeroPickups();
+	}
+
+	// Complete and beaten in a test play: ready to publish.
+	public bool hasUserCompletedWorld()
+	{
+		return isComplete() && hasUserCompletedTestingTheWorld();
+	}
+
+	public bool hasUserDefinedStartPoint()
+	{
+		return IsPositioned(state.startingLocation.sheetID);
+	}
+
+	public bool hasUserDefinedEndPoint()
+	{
+		return IsPositioned(state.endingLocation.sheetID);
+	}
+
+	public bool hasUserDefinedThemeForAllSheets()
+	{
+		bool allThemed = numberOfPositionedSheets() > 0;
+		EnumerateAllWorldSheets(delegate(ref Sheet sheet) {
+			if (sheet.themeChoices.landTheme.theme == 0)
+				allThemed = false;
+		});
+		return allThemed;
+	}
+
+	public bool hasUserDefinedAllPortalConnections()
+	{
+		bool allConnected = true;
+		EnumerateAllWorldSheets(delegate(ref Sheet sheet) {
+			foreach (Portal portal in sheet.stillFeatures.portals)
+			{
+				if (!IsPositioned(destinationForPortalWithID(new WorldPortalID(sheet.sheetID, portal.portalID)).sheetID))
+					allConnected = false;
+			}
+		});
+		return allConnected;
+	}
+
+	public bool hasUserDefinedAllHeroPickups()
+	{
+		bool allDefined = true;
+		EnumerateAllWorldSheets(delegate(ref Sheet sheet) {
+			foreach (HeroPickupItem pickup in sheet.stillFeatures.heroPickupItems)
+			{
+				if (pickup.hero == HeroType.NONE)
+					allDefined = false;
+			}
+		});
+		return allDefined;
+	}
+
+	#endregion
+
+	#region Sheets
+
+	bool IsPositioned(int sheetID)
+	{
+		return placement.positionedSheetIDs.Contains(sheetID);
+	}
+
+	int SheetIndex(int sheetID)
+	{
+		return world.sheets.FindIndex(sheet => sheet.sheetID == sheetID);
+	}
+
+	// The level sheet with the id, or an empty sheet when there is none.
+	public Sheet SheetWithID(int sheetID)
+	{
+		int index = SheetIndex(sheetID);
+		return index >= 0 ? world.sheets[index] : new Sheet();
+	}
+
+	// Hands the stored sheet to the callback by reference; with persist the sheet's file is
+	// written at once.
+	public void ModifySheetWithID(int sheetID, World.SheetCallback callback, bool persist = false)
+	{
+		int index = SheetIndex(sheetID);
+		if (index < 0)
+			return;
+		Sheet sheet = world.sheets[index];
+		callback(ref sheet);
+		world.sheets[index] = sheet;
+		if (persist)
+		{
+			Directory.CreateDirectory(ProjectPath(ProjectID()));
+			WriteObject(ProjectPath(ProjectID()) + "/sheet" + sheetID + ".ppsheet", sheet);
+		}
+	}
+
+	// Walks the sheets placed in the world, in id order.
+	public void EnumerateAllSheets(World.SheetCallback callback)
+	{
+		for (int i = 0; i < world.sheets.Count; i++)
+		{
+			if (!IsPositioned(world.sheets[i].sheetID))
+				continue;
+			Sheet sheet = world.sheets[i];
+			callback(ref sheet);
+			world.sheets[i] = sheet;
+		}
+	}
+
+	public void EnumerateAllWorldSheets(World.SheetCallback callback)
+	{
+		EnumerateAllSheets(callback);
+	}
+
+	// Walks the placed sheets that touch the given sheet at an edge or a corner. Rows count up, so
+	// a sheet covers the rows from origin.row - rows + 1 to origin.row.
+	public void EnumerateSheetsNeighboringSheet(Sheet sheet, World.SheetCallback callback)
+	{
+		EnumerateAllSheets(delegate(ref Sheet other) {
+			if (other.sheetID == sheet.sheetID)
+				return;
+			bool columnsTouch = other.origin.column <= sheet.origin.column + sheet.size().columns
+				&& other.origin.column + other.size().columns >= sheet.origin.column;
+			bool rowsTouch = other.origin.row - other.size().rows <= sheet.origin.row
+				&& other.origin.row >= sheet.origin.row - sheet.size().rows;
+			if (columnsTouch && rowsTouch)
+				callback(ref other);
+		});
+	}
+
+	public List<int> getAllSheetIDs()
+	{
+		List<int> ids = new List<int>();
+		foreach (Sheet sheet in world.sheets)
+			ids.Add(sheet.sheetID);
+		return ids;
+	}
+
+	public int NumberOfSheetsInProject()
+	{
+		return glyphWorld.glyphSheets.Count;
+	}
+
+	public int numberOfPositionedSheets()
+	{
+		return placement.positionedSheetIDs.Count;
+	}
+
+	public GlyphSheet GlyphSheetWithID(int sheetID)
+	{
+		return glyphWorld.glyphSheets.Find(glyphSheet => glyphSheet.sheetID() == sheetID);
+	}
+
+	public void EnumerateAllGlyphSheets(GlyphWorld.GlyphSheetCallback callback)
+	{
+		foreach (GlyphSheet glyphSheet in glyphWorld.glyphSheets.ToArray())
+			callback(glyphSheet);
+	}
+
+	public void EnumerateUnpositionedSheets(GlyphWorld.GlyphSheetCallback callback)
+	{
+		foreach (GlyphSheet glyphSheet in glyphWorld.glyphSheets.ToArray())
+		{
+			if (!IsPositioned(glyphSheet.sheetID()))
+				callback(glyphSheet);
+		}
+	}
+
+	// Gives the stored glyph sheet to change in place, and the callback that rebuilds its level
+	// sheet once the changes are done.
+	public void GetGlyphSheetForModificationWithID(int sheetID, ref GlyphSheet glyphSheet, ref GlyphWorld.GlyphSheetCallback postModificationAction)
+	{
+		glyphSheet = GlyphSheetWithID(sheetID);
+		postModificationAction = RebuildSheet;
+	}
+
+	// Adds a new unplaced sheet drawn with the grid.
+	public GlyphSheet CreateSheetFromGrid(GlyphGrid grid, SheetMode mode)
+	{
+		int sheetID = 1;
+		foreach (GlyphSheet existing in glyphWorld.glyphSheets)
+			sheetID = Mathf.Max(sheetID, existing.sheetID() + 1);
+		GlyphSheet glyphSheet = new GlyphSheet(sheetID, grid, mode);
+		glyphWorld.glyphSheets.Add(glyphSheet);
+		world.sheets.Add(BuildSheet(glyphSheet, new Sheet()));
+		return glyphSheet;
+	}
+
+	// Removes the sheet with its start, end and portal links.
+	public void DeleteGlyphSheet(int sheetID)
+	{
+		glyphWorld.glyphSheets.RemoveAll(glyphSheet => glyphSheet.sheetID() == sheetID);
+		world.sheets.RemoveAll(sheet => sheet.sheetID == sheetID);
+		placement.positionedSheetIDs.Remove(sheetID);
+		if (state.startingLocation.sheetID == sheetID)
+			ClearStartingLocation();
+		if (state.endingLocation.sheetID == sheetID)
+			ClearEndingLocation();
+		for (int i = state.portalSources.Count - 1; i >= 0; i--)
+		{
+			if (state.portalSources[i].sheetID == sheetID || state.portalDestinations[i].sheetID == sheetID)
+			{
+				state.portalSources.RemoveAt(i);
+				state.portalDestinations.RemoveAt(i);
+			}
+		}
+	}
+
+	// Places the sheet on the world map with its top-left cell at (column, row).
+	public void PositionGlyphSheet(int sheetID, int column, int row)
+	{
+		if (!IsPositioned(sheetID))
+			placement.positionedSheetIDs.Add(sheetID);
+		GlyphSheet glyphSheet = GlyphSheetWithID(sheetID);
+		if (glyphSheet != null)
+			glyphSheet.placedOrigin = new GridLocation(column, row);
+		ModifySheetWithID(sheetID, delegate(ref Sheet sheet) {
+			sheet.origin = new GridLocation(column, row);
+		});
+	}
+
+	public void UnpositionGlyphSheet(int sheetID)
+	{
+		placement.positionedSheetIDs.Remove(sheetID);
+	}
+
+	// Replaces the sheet's glyphs and rebuilds its level sheet.
+	public void setGlyphsForSheet(GlyphGrid grid, SheetMode mode, int sheetID)
+	{
+		GlyphSheet glyphSheet = GlyphSheetWithID(sheetID);
+		if (glyphSheet == null)
+			return;
+		glyphSheet.glyphGrid = grid;
+		glyphSheet.mode = mode;
+		RebuildSheet(glyphSheet);
+	}
+
+	public void setSheetMode(SheetMode mode)
+	{
+		foreach (GlyphSheet glyphSheet in glyphWorld.glyphSheets)
+			glyphSheet.mode = mode;
+	}
+
+	public int glyphBlockAt(int sheetID, int column, int row)
+	{
+		GlyphSheet glyphSheet = GlyphSheetWithID(sheetID);
+		return glyphSheet == null ? 0 : glyphSheet.grid().blockAt(column, row);
+	}
+
+	// A level sheet freshly built from the glyph sheet, at the stored sheet's place and theme.
+	public Sheet sheetFromGlyphSheetWithID(int sheetID)
+	{
+		return BuildSheet(GlyphSheetWithID(sheetID), SheetWithID(sheetID));
+	}
+
+	void RebuildSheet(GlyphSheet glyphSheet)
+	{
+		int index = SheetIndex(glyphSheet.sheetID());
+		if (index >= 0)
+			world.sheets[index] = BuildSheet(glyphSheet, world.sheets[index]);
+	}
+
+	// Builds the level sheet of the glyph sheet, keeping the place and theme of the one it replaces.
+	static Sheet BuildSheet(GlyphSheet glyphSheet, Sheet replaced)
+	{
+		Sheet sheet = new Sheet(glyphSheet.sheetID(), glyphSheet.grid().columns(), glyphSheet.grid().rows());
+		sheet.origin = replaced.origin;
+		sheet.themeChoices = replaced.themeChoices;
+		return sheet;
+	}
+
+	// Starts a device capture of a sheet of the size; the callback gets the captured grid.
+	public void CaptureSheetGrid(SheetSize sheetSize, HANNativeInterface.GlyphGridCallback callback)
+	{
+		int columns = 20;
+		int rows = 20;
+		switch (sheetSize)
+		{
+		case SheetSize.Sheet40x40: columns = 40; rows = 40; break;
+		case SheetSize.Sheet20x40: columns = 20; rows = 40; break;
+		case SheetSize.Sheet20x60: columns = 20; rows = 60; break;
+		case SheetSize.Sheet40x60: columns = 40; rows = 60; break;
+		case SheetSize.Sheet40x20: columns = 40; rows = 20; break;
+		case SheetSize.Sheet60x20: columns = 60; rows = 20; break;
+		case SheetSize.Sheet60x40: columns = 60; rows = 40; break;
+		}
+		HANNativeInterface.CaptureSheetGrid(columns, rows, callback);
+	}
+
+	#endregion
+
+	#region Start, end, hero and portals
+
+	public WorldLocation StartingLocation()
+	{
+		return state.startingLocation;
+	}
+
+	// The start to play from: the defined start, else the top-left cell of the starting sheet.
+	public WorldLocation StartingLocationForGameplay()
+	{
+		if (hasUserDefinedStartPoint())
+			return state.startingLocation;
+		return new WorldLocation(StartingSheet().sheetID, new GridLocation(0, 0));
+	}
+
+	public WorldLocation EndingLocation()
+	{
+		return state.endingLocation;
+	}
+
+	public void SetStartingLocation(WorldLocation location)
+	{
+		state.startingLocation = location;
+	}
+
+	public void SetEndingLocation(WorldLocation location)
+	{
+		state.endingLocation = location;
+	}
+
+	public void ClearStartingLocation()
+	{
+		state.startingLocation = NoLocation;
+	}
+
+	public void ClearEndingLocation()
+	{
+		state.endingLocation = NoLocation;
+	}
+
+	// The sheet holding the start; without one, the first placed sheet, else the first sheet.
+	public Sheet StartingSheet()
+	{
+		if (SheetIndex(state.startingLocation.sheetID) >= 0)
+			return SheetWithID(state.startingLocation.sheetID);
+		if (placement.positionedSheetIDs.Count > 0)
+			return SheetWithID(placement.positionedSheetIDs[0]);
+		return world.sheets.Count > 0 ? world.sheets[0] : new Sheet();
+	}
+
+	public HeroType GetStartingCharacter()
+	{
+		return (HeroType)state.metaData.worldCharacterChoice;
+	}
+
+	// Sets the hero the player starts as; the game has one player, number 0.
+	public void SetStartingCharacter(int player, uint hero)
+	{
+		state.metaData.worldCharacterChoice = hero;
+	}
+
+	// Makes the hero pickup at the cell give the hero.
+	public void SetHeroPickup(int sheetID, GridLocation location, HeroType hero)
+	{
+		ModifySheetWithID(sheetID, delegate(ref Sheet sheet) {
+			sheet.stillFeatures.heroPickupItems.RemoveAll(pickup => pickup.location == location);
+			sheet.stillFeatures.heroPickupItems.Add(new HeroPickupItem(location.column, location.row, hero));
+		});
+	}
+
+	// Where the portal leads, or (-1, -1) when it is not connected.
+	public WorldPortalID destinationForPortalWithID(WorldPortalID source)
+	{
+		int index = state.portalSources.IndexOf(source);
+		return index >= 0 ? state.portalDestinations[index] : NoPortal;
+	}
+
+	// Connects the portal to the destination; (-1, -1) disconnects it.
+	public void SetDestinationForPortalWithID(WorldPortalID source, WorldPortalID destination)
+	{
+		int index = state.portalSources.IndexOf(source);
+		if (index >= 0)
+		{
+			state.portalSources.RemoveAt(index);
+			state.portalDestinations.RemoveAt(index);
+		}
+		if (destination != NoPortal)
+		{
+			state.portalSources.Add(source);
+			state.portalDestinations.Add(destination);
+		}
+	}
+
+	// The portals that lead to the destination, or null when none does.
+	public List<WorldPortalID> sourcePortalsForPortalWithID(WorldPortalID destination)
+	{
+		List<WorldPortalID> sources = null;
+		for (int i = 0; i < state.portalDestinations.Count; i++)
+		{
+			if (state.portalDestinations[i] == destination)
+			{
+				if (sources == null)
+					sources = new List<WorldPortalID>();
+				sources.Add(state.portalSources[i]);
+			}
+		}
+		return sources;
+	}
+
+	#endregion
+
+	#region Counts over the placed sheets
+
+	int CountOverWorld(Func<LandMass, int> count)
+	{
+		int total = 0;
+		EnumerateAllWorldSheets(delegate(ref Sheet sheet) {
+			total += count(sheet.stillFeatures);
+			foreach (MovingLandMass moving in sheet.movingLandMasses)
+				total += count(moving.landMass);
+		});
+		return total;
+	}
+
+	public int numberOfCheckpoints()
+	{
+		return CountOverWorld(land => land.checkpoints.Count);
+	}
+
+	public int numberOfCoins()
+	{
+		return CountOverWorld(land => land.coins.Count);
+	}
+
+	public int numberOfTreasureChests()
+	{
+		return CountOverWorld(land => land.treasureChests.Count);
+	}
+
+	public int numberOfSuperCoins()
+	{
+		return CountOverWorld(land => land.superCoin.present == Present.Present ? 1 : 0);
+	}
+
+	public int numberOfWavingSnails()
+	{
+		return CountOverWorld(land => land.wavingSnail.present == Present.Present ? 1 : 0);
+	}
+
+	#endregion
+}

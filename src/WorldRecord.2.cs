@@ -1,0 +1,45 @@
+/*
+ * The logged-in player's marks on a world: likedIt and favedIt tell whether the player's id is in
+ * the world's likes or favorites list. Favorite adds the player to the favorites list, or takes
+ * the player out, saves the world, and then has the player's own record file the world the same
+ * way, as Like does.
+ */
+using System;
+
+public partial class WorldRecord
+{
+	public bool likedIt
+	{
+		get { return UserRecord.ListHas(j_data["likes"], AppStateManager.loggedInUserID); }
+	}
+
+	public bool favedIt
+	{
+		get { return UserRecord.ListHas(j_data["favorites"], AppStateManager.loggedInUserID); }
+	}
+
+	public void Favorite(Action<bool> callback)
+	{
+		if (AppStateManager.loggedInUserID == null) {
+			callback(false);
+			return;
+		}
+
+		string userID = AppStateManager.loggedInUserID;
+		j_data["favorites"] = UserRecord.ListWith(j_data["favorites"], userID, !favedIt);
+
+		this.Save((saveStatus) =>
+		{
+			if (!saveStatus)
+			{
+				callback(saveStatus);
+				return;
+			}
+
+			AppStateManager.loggedInUserRecord.Favorite(this.worldID, (userStatus) =>
+			{
+				callback(userStatus);
+			});
+		});
+	}
+}
