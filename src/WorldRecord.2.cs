@@ -36,6 +36,12 @@ public partial class WorldRecord
 				return;
 			}
 
+			// The player's list may hold the world already (Like files it too): it follows the world's mark.
+			if (UserRecord.ListHas(AppStateManager.loggedInUserRecord.favorites, worldID) == favedIt)
+			{
+				callback(true);
+				return;
+			}
 			AppStateManager.loggedInUserRecord.Favorite(this.worldID, (userStatus) =>
 			{
 				callback(userStatus);

@@ -16,7 +16,7 @@ namespace UnityEngine
 
 		public int nameHash
 		{
-			get { return name == null ? 0 : Animator.StringToHash("Base Layer." + name); }
+			get { return name == null ? 0 : Animator.StringToHash(name); }
 		}
 
 		public float normalizedTime
@@ -26,7 +26,7 @@ namespace UnityEngine
 
 		public bool IsName(string stateName)
 		{
-			return name != null && (stateName == name || stateName == "Base Layer." + name);
+			return name != null && (stateName == name || "Base Layer." + stateName == name);
 		}
 	}
 
@@ -48,7 +48,7 @@ namespace UnityEngine
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
-			state = stateName;
+			state = stateName.Contains(".") ? stateName : "Base Layer." + stateName;
 			stateStart = Time.time - (float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
 		}
 

@@ -106,6 +106,9 @@ namespace UnityEngine
 
 		public Component AddComponent(Type componentType)
 		{
+			foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+				if (GetComponent(required.m_Type0) == null)
+					AddComponent(required.m_Type0);
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.owner = this;
 			components.Add(c);

@@ -6,6 +6,7 @@
 using System;
 using UnityEngine;
 
+[RequireComponent(typeof(MeshRenderer))]
 public class tk2dStaticSpriteBatcher : MonoBehaviour
 {
 	[Flags]

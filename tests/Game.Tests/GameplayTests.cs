@@ -1,0 +1,325 @@
+/*
+ * Story mode and gameplay: the saved game (GameSaveData through BinaryFormatter and its binder,
+ * the reset), buying with coins in the create shop (CreateShopButton, MessagePopUp, Unlocks), the
+ * real-money featured window (IAP) staying unpaid, a level built from a HANProject sheet through
+ * ArcadeGameplayController and LevelBuilder, the hero's health with its invincibility window, and
+ * collecting a coin (Collectable, SendMessageCollectable, Inventory).
+ */
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using CodeStage.AntiCheat.ObscuredTypes;
+using HAN;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class GameplayTests : GameTest
+{
+	public GameplayTests()
+	{
+		ArcadeGameStart.manager = null;
+		CampaignGameStart.manager = null;
+		Messenger.Clear();
+	}
+
+	// What a prefab holds: the component the game looks for on it.
+	static T Prefab<T>(string path) where T : Component
+	{
+		GameObject prefab = (GameObject)Resources.Load(path);
+		return prefab.GetComponent<T>() ?? prefab.AddComponent<T>();
+	}
+
+	static T Child<T>(GameObject parent, string name) where T : Component
+	{
+		GameObject child = new GameObject(name);
+		child.transform.parent = parent.transform;
+		return child.AddComponent<T>();
+	}
+
+	static void SetField(object target, string name, object value)
+	{
+		target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+	}
+
+	// The confirm pop-up prefab: a MessagePopUp with its texts, icons, buttons and overlay.
+	static void PopUpPrefab()
+	{
+		GameObject prefab = (GameObject)Resources.Load("Prefabs/GUI/PopUpConfirm_Window");
+		if (prefab.GetComponent<MessagePopUp>() != null)
+			return;
+		MessagePopUp popUp = prefab.AddComponent<MessagePopUp>();
+		popUp.headerText = Child<tk2dTextMesh>(prefab, "Header");
+		popUp.messageText = Child<tk2dTextMesh>(prefab, "Message");
+		popUp.priceText = Child<tk2dTextMesh>(prefab, "Price");
+		popUp.yesButtonText = Child<tk2dTextMesh>(prefab, "YesText");
+		popUp.iconSprite = Child<tk2dSprite>(prefab, "Icon");
+		popUp.iconSprite.gameObject.AddComponent<MeshRenderer>();
+		popUp.coinSprite = Child<tk2dSprite>(prefab, "Coin");
+		popUp.popUpWindow = Child<Transform>(prefab, "Window").gameObject;
+		popUp.yesButton = Child<Transform>(prefab, "Yes").gameObject;
+		popUp.noButton = Child<Transform>(prefab, "No").gameObject;
+		popUp.coinTotal = Child<Transform>(prefab, "CoinTotal").gameObject;
+		popUp.animationAdapter = Child<tk2dAnimationAdapter>(prefab, "Overlay");
+		popUp.blackOverlay = popUp.animationAdapter.gameObject;
+	}
+
+	static MessagePopUp OpenPopUp()
+	{
+		MessagePopUp[] open = Object.FindObjectsOfType<MessagePopUp>();
+		Assert.Single(open);
+		return open[0];
+	}
+
+	[Fact]
+	public void ProgressIsSavedToFileAndReadBackAfterARestart()
+	{
+		GameSaveData.Load();
+		GameSaveData.AddToRegularCoinsCollected("1-4-4");
+		GameSaveData.AddToCharactersUnlocked(CharacterName.BMO);
+		GameSaveData.AddToOpenChests("chest-1");
+		GameSaveData.Save();
+
+		GameSaveData.ResetAndLoadStoryModeSaveData();
+		Assert.Equal(1, GameSaveData.GetRegularCoinCount());
+		Assert.True(GameSaveData.HasCollectedRegularCoin("1-4-4"));
+		Assert.True(GameSaveData.HasUnlockedCharacter(CharacterName.BMO));
+		Assert.True(GameSaveData.HasOpenedChest("chest-1"));
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "AT_GW_SAVE")));
+	}
+
+	[Fact]
+	public void SaveFilesAdmitTheGamesOwnAndObscuredTypesButRefuseOthers()
+	{
+		string file = Path.Combine(Application.persistentDataPath, "AT_GW_SAVE");
+		Directory.CreateDirectory(Application.persistentDataPath);
+		BinaryFormatter formatter = new BinaryFormatter();
+		using (Stream stream = File.Create(file))
+			formatter.Serialize(stream, new Dictionary<string, ObscuredInt> { { "coins", 42 } });
+		Dictionary<string, ObscuredInt> read = (Dictionary<string, ObscuredInt>)GameSaveData.DeserializeObjectFromFile(file);
+		Assert.Equal(42, (int)read["coins"]);
+
+		using (Stream stream = File.Create(file))
+			formatter.Serialize(stream, new ArrayList { "not", "allowed" });
+		Assert.Throws<SerializationException>(() => GameSaveData.Load());
+	}
+
+	[Fact]
+	public void ResetDataWipesSavedProgressArcadeTotalsAndPortalLinks()
+	{
+		GameSaveData.Load();
+		GameSaveData.AddToRegularCoinsCollected("c");
+		GameSaveData.SetCreateRoomPortals("3", "7", "P");
+		ObscuredPrefs.SetInt("Game_Arcade_Completed_Count", 5);
+		GameSaveData.Save();
+
+		GameSaveData.ResetData();
+		GameSaveData.ResetAndLoadStoryModeSaveData();
+		Assert.Equal(0, GameSaveData.GetRegularCoinCount());
+		Assert.Equal(0, ObscuredPrefs.GetInt("Game_Arcade_Completed_Count"));
+		Assert.Equal(string.Empty, GameSaveData.GetProjectIDForPortal("3"));
+		Assert.Equal(0, PlayerPrefs.GetInt("Game_Tutorial_Played"));
+	}
+
+	static CreateShopButton ShopButton(HAN.EnemyType enemy)
+	{
+		GameObject go = new GameObject("ShopButton");
+		go.SetActive(false);
+		CreateShopButton button = go.AddComponent<CreateShopButton>();
+		button.uiItem = go.AddComponent<tk2dUIItem>();
+		button.iconSprite = Child<tk2dSprite>(go, "Icon");
+		button.titleText = Child<tk2dTextMesh>(go, "Title");
+		button.costText = Child<tk2dTextMesh>(go, "Cost");
+		button.lockedGroup = Child<Transform>(go, "Locked").gameObject;
+		button.unlockedGroup = Child<Transform>(go, "Unlocked").gameObject;
+		go.SetActive(true);
+		button.UpdateEnemy(enemy);
+		return button;
+	}
+
+	[Fact]
+	public void BuyingAnEnemyWithEnoughCoinsPaysItsPriceAndUnlocksIt()
+	{
+		Unlocks.ResetData();
+		Unlocks.AddToCoinBank(350);
+		PopUpPrefab();
+		CreateShopButton button = ShopButton(HAN.EnemyType.Roly_Poly);
+		Assert.Equal("300", button.costText.text);
+		Assert.True(button.lockedGroup.activeSelf);
+
+		button.uiItem.SimulateClick();
+		MessagePopUp popUp = OpenPopUp();
+		Assert.Equal("300", popUp.priceText.text);
+		popUp.Confirm();
+
+		Assert.True(Unlocks.HasUnlockedEnemy(HAN.EnemyType.Roly_Poly));
+		Assert.Equal(50, ObscuredPrefs.GetInt("Game_Coin_Bank"));
+		Assert.False(button.lockedGroup.activeSelf);
+		Assert.True(button.unlockedGroup.activeSelf);
+	}
+
+	[Fact]
+	public void CancellingThePurchaseKeepsTheCoinsAndTheLock()
+	{
+		Unlocks.ResetData();
+		Unlocks.AddToCoinBank(350);
+		PopUpPrefab();
+		CreateShopButton button = ShopButton(HAN.EnemyType.Roly_Poly);
+		button.uiItem.SimulateClick();
+		OpenPopUp().Cancel();
+
+		Assert.False(Unlocks.HasUnlockedEnemy(HAN.EnemyType.Roly_Poly));
+		Assert.Equal(350, ObscuredPrefs.GetInt("Game_Coin_Bank"));
+		Assert.True(button.lockedGroup.activeSelf);
+	}
+
+	[Fact]
+	public void ARealMoneyThemeIsNotGrantedWhenItsPurchaseIsConfirmed()
+	{
+		Unlocks.ResetData();
+		PopUpPrefab();
+		GameObject window = new GameObject("IAP_Featured_Window");
+		window.SetActive(false);
+		IAP iap = window.AddComponent<IAP>();
+		iap.doodleKingdomButton = Child<Transform>(window, "DoodleKingdomButton").gameObject;
+		iap.doodleKingdomCheckmark = Child<Transform>(window, "DoodleKingdomCheckmark").gameObject;
+		window.SetActive(true);
+
+		iap.PurchaseItemNightosphere();
+		MessagePopUp popUp = OpenPopUp();
+		Assert.Equal("$3.99", popUp.priceText.text);
+		popUp.Confirm();
+		Engine.Run(5);
+
+		Assert.False(Unlocks.HasUnlockedTheme(Theme.Nightosphere));
+	}
+
+	// A one-sheet world: a row of ground, a coin and a skeleton above it, the start at its left.
+	static HANProject SmallProject()
+	{
+		HANProject project = new HANProject(true);
+		int id = project.CreateSheetFromGrid(new GlyphGrid(10, 6), SheetMode.Default).sheetID();
+		project.PositionGlyphSheet(id, 0, 0);
+		project.ModifySheetWithID(id, delegate(ref Sheet sheet)
+		{
+			for (int c = 0; c < 10; c++)
+				sheet.stillFeatures.SetTileAtColumnRow(c, 5, HAN.Tile.Ground_Middle);
+			sheet.stillFeatures.coins.Add(new GridLocation(4, 4));
+			sheet.stillFeatures.enemies.Add(new HAN.Enemy(7, 4, HAN.EnemyType.Skeleton));
+		});
+		project.SetStartingLocation(new WorldLocation(id, new GridLocation(1, 4)));
+		return project;
+	}
+
+	[Fact]
+	public void ArcadeGameplayBuildsTheSheetsTerrainCoinAndEnemy()
+	{
+		foreach (string piece in new[] { "background", "topper", "leftSmallCap", "rightSmallCap" })
+			Prefab<tk2dSprite>("Prefabs/Environments/DesignMode/Segments/" + piece);
+		Prefab<SkeletonAIActor>("Prefabs/Characters/NPC/Skeleton");
+		new GameObject("AppStateManager").AddComponent<AppStateManager>().currentProject = SmallProject();
+		GameObject builderObject = new GameObject("LevelBuilder");
+		GameObject controllerObject = new GameObject("ArcadeGameplayController");
+		builderObject.SetActive(false);
+		controllerObject.SetActive(false);
+		builderObject.AddComponent<LevelBuilder>();
+		controllerObject.AddComponent<ArcadeGameplayController>().levelBuilderObject = builderObject;
+		builderObject.SetActive(true);
+		controllerObject.SetActive(true);
+		Engine.Run(1);
+
+		List<GameObject> roots = LevelBuilder.instance.tileMaps[1];
+		Transform holder = roots[0].transform.Find("Static Tiles Holder");
+		int ground = 0;
+		GameObject coin = null;
+		foreach (Transform piece in holder)
+		{
+			if (piece.name.EndsWith("_Terrain_Ground_Middle"))
+				ground++;
+			if (piece.GetComponent<GUID>() != null)
+				coin = piece.gameObject;
+		}
+		Assert.Equal(10, ground);
+		Assert.Equal("1-4-4", coin.GetComponent<GUID>().ID);
+		Assert.Equal(new Vector3(4 * 2.6666665f, -4 * 2.6666665f, 0), coin.transform.localPosition);
+		Assert.NotNull(holder.GetComponentInChildren<SkeletonAIActor>());
+	}
+
+	static Health Hero(float hitPoints, float invincibility)
+	{
+		GameObject hero = new GameObject("Finn");
+		hero.SetActive(false);
+		hero.tag = "Player";
+		Health health = hero.AddComponent<Health>();
+		SetField(health, "healthVariables", new HealthVariables[0]);
+		SetField(health, "maximumHitPoints", hitPoints);
+		SetField(health, "currentHitPoints", hitPoints);
+		hero.AddComponent<InvincibilityOnDamage>().invincibilityLength = invincibility;
+		hero.SetActive(true);
+		Engine.Run(1);
+		return health;
+	}
+
+	[Fact]
+	public void AHitCostsHealthThenTheHeroIsInvincibleForAWhileAndALethalHitKills()
+	{
+		Health health = Hero(3, 1f);
+		GameObject killed = null;
+		Messenger.AddListener<GameObject>("PlayerKilled", go => killed = go);
+
+		health.TakeDamage(new DamageEventArgs { DamageAmount = 1 });
+		Assert.Equal(2, health.CurrentHitPoints);
+		Assert.True(health.IsInvincible);
+		health.TakeDamage(new DamageEventArgs { DamageAmount = 1 });
+		Assert.Equal(2, health.CurrentHitPoints);
+
+		Engine.Run(90);
+		Assert.False(health.IsInvincible);
+		health.TakeDamage(new DamageEventArgs { DamageAmount = 5 });
+		Assert.Equal(0, health.CurrentHitPoints);
+		Assert.False(health.IsAlive);
+		Assert.Same(health.gameObject, killed);
+	}
+
+	// A coin as its prefab holds it: the parent carries the GUID, the child the pickup.
+	static Collectable Coin(string guid)
+	{
+		GameObject coin = new GameObject("Coin");
+		coin.AddComponent<GUID>().ID = guid;
+		GameObject pickup = new GameObject("RegularCoinPickup");
+		pickup.SetActive(false);
+		pickup.transform.parent = coin.transform;
+		pickup.AddComponent<CircleCollider2D>();
+		Collectable collectable = pickup.AddComponent<Collectable>();
+		collectable.collectable = Collectables.RegularCoin;
+		collectable.audioClip = new AudioClip();
+		collectable.destroyOnCollect = true;
+		pickup.AddComponent<SendMessageCollectable>().collectable = Collectables.RegularCoin;
+		pickup.SetActive(true);
+		return collectable;
+	}
+
+	[Fact]
+	public void TouchingACoinCountsItInTheInventoryAndSavesItOnce()
+	{
+		GameSaveData.Load();
+		Inventory inventory = ScriptableObject.CreateInstance<Inventory>();
+		BadServiceLocator.ProvideInventory(ref inventory);
+		inventory.AwakeInit();
+		Collectable coin = Coin("1-4-4");
+		Collider2D hero = new GameObject("Finn") { tag = "Player" }.AddComponent<BoxCollider2D>();
+		Engine.Run(2);
+
+		coin.OnTriggerEnter2D(hero);
+		Assert.Equal(1, inventory.RegularCoinCount);
+		Assert.Equal(1, GameSaveData.GetRegularCoinCount());
+		Assert.True(GameSaveData.HasCollectedRegularCoin("1-4-4"));
+		Assert.False(coin.GetComponent<CircleCollider2D>().enabled);
+		Engine.Run(2);
+		Assert.True(coin == null);
+	}
+}
