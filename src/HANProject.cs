@@ -629,13 +629,255 @@ public class HANProject
 			world.sheets[index] = BuildSheet(glyphSheet, world.sheets[index]);
 	}
 
-	// Builds the level sheet of the glyph sheet, keeping the place and theme of the one it replaces.
+	// Builds the level sheet of the glyph sheet, keeping the place and theme of the one it replaces,
+	// with the enemies placed on it and the hero, power-up and chest settings of features that are
+	// still at their cells. Rows count down from the top. Terrain is every cell holding the whole
+	// terrain block 4080 or closed in by drawn edges with nothing inside, each classed by its
+	// terrain neighbours (an open side gets an edge, an open top a topper, a closed side under an
+	// open top a cap where the land goes on upwards). 4064 and 4048 are jump-through platforms,
+	// plain and spiked. The glyphs give the features: plus a coin, square a power-up (two squares
+	// one above the other, or 4016, a portal; a two-by-two square, or 4000, a hero pickup),
+	// equal-pipe a checkpoint, double pipe a key; boxed: plus a treasure chest, equal-pipe the
+	// waving snail, pipe a falling block, a caret a spring launcher, and two or more left or right
+	// carets side by side a treadmill.
 	static Sheet BuildSheet(GlyphSheet glyphSheet, Sheet replaced)
 	{
-		Sheet sheet = new Sheet(glyphSheet.sheetID(), glyphSheet.grid().columns(), glyphSheet.grid().rows());
+		GlyphGrid grid = glyphSheet.grid();
+		int columns = grid.columns();
+		int rows = grid.rows();
+		Sheet sheet = new Sheet(glyphSheet.sheetID(), columns, rows);
 		sheet.origin = replaced.origin;
 		sheet.themeChoices = replaced.themeChoices;
+		LandMass land = sheet.stillFeatures;
+		bool[,] terrain = EnclosedCells(grid);
+		bool[,] claimed = new bool[columns, rows];
+		for (int row = 0; row < rows; row++)
+		{
+			for (int column = 0; column < columns; column++)
+			{
+				int glyph = grid.blockAt(column, row) & GlyphGrid.GlyphBits;
+				terrain[column, row] = glyph == 4080 || (terrain[column, row] && glyph == 0);
+			}
+		}
+		for (int row = rows - 1; row >= 0; row--)
+		{
+			for (int column = 0; column < columns; column++)
+			{
+				int block = grid.blockAt(column, row);
+				int glyph = block & GlyphGrid.GlyphBits;
+				bool boxed = (block & GlyphGrid.EdgeBits) == GlyphGrid.EdgeBits;
+				if (terrain[column, row])
+					land.SetTileAtColumnRow(column, row, TerrainTile(terrain, column, row));
+				else if (glyph == 4064 || glyph == 4048)
+					land.SetTileAtColumnRow(column, row, PlatformTile(grid, glyph, column, row));
+				else if (glyph == 4016)
+					land.portals.Add(new Portal(column, row, land.portals.Count));
+				else if (glyph == 4000)
+					land.heroPickupItems.Add(new HeroPickupItem(column, row, HeroType.NONE));
+				else if (claimed[column, row])
+					continue;
+				else if (glyph == 16 && !boxed)
+					AddSquare(grid, land, claimed, column, row);
+				else if (glyph == 144)
+				{
+					if (boxed)
+						land.treasureChests.Add(new TreasureChest(column, row, LockState.Unlocked, 10));
+					else
+						land.coins.Add(new GridLocation(column, row));
+				}
+				else if (glyph == 224)
+				{
+					if (boxed)
+						land.wavingSnail = new OptionalItem(column, row);
+					else
+						land.checkpoints.Add(new GridLocation(column, row));
+				}
+				else if (glyph == 96 && !boxed)
+					land.minorKeys.Add(new GridLocation(column, row));
+				else if (glyph == 80 && boxed)
+					land.fallingBlocks.Add(new GridLocation(column, row));
+				else if (boxed && (glyph == 160 || glyph == 176 || glyph == 192 || glyph == 208))
+					AddCaretBox(grid, land, claimed, glyph, column, row);
+			}
+		}
+		sheet.stillFeatures = land;
+		KeepSettings(ref sheet, replaced);
 		return sheet;
+	}
+
+	// True for the cells that cannot be reached from outside the grid without crossing a drawn edge.
+	static bool[,] EnclosedCells(GlyphGrid grid)
+	{
+		int columns = grid.columns();
+		int rows = grid.rows();
+		bool[,] outside = new bool[columns + 2, rows + 2];
+		Stack<GridLocation> open = new Stack<GridLocation>();
+		open.Push(new GridLocation(-1, -1));
+		outside[0, 0] = true;
+		while (open.Count > 0)
+		{
+			GridLocation cell = open.Pop();
+			int block = grid.blockAt(cell.column, cell.row);
+			TryStep(grid, outside, open, cell.column - 1, cell.row, (block & 1) != 0, 2);
+			TryStep(grid, outside, open, cell.column + 1, cell.row, (block & 2) != 0, 1);
+			TryStep(grid, outside, open, cell.column, cell.row - 1, (block & 4) != 0, 8);
+			TryStep(grid, outside, open, cell.column, cell.row + 1, (block & 8) != 0, 4);
+		}
+		bool[,] enclosed = new bool[columns, rows];
+		for (int row = 0; row < rows; row++)
+		{
+			for (int column = 0; column < columns; column++)
+				enclosed[column, row] = !outside[column + 1, row + 1];
+		}
+		return enclosed;
+	}
+
+	static void TryStep(GlyphGrid grid, bool[,] outside, Stack<GridLocation> open, int column, int row, bool blockedHere, int facingEdge)
+	{
+		if (blockedHere || column < -1 || row < -1 || column > grid.columns() || row > grid.rows() || outside[column + 1, row + 1])
+			return;
+		if ((grid.blockAt(column, row) & facingEdge) != 0)
+			return;
+		outside[column + 1, row + 1] = true;
+		open.Push(new GridLocation(column, row));
+	}
+
+	static bool IsTerrain(bool[,] terrain, int column, int row)
+	{
+		return column >= 0 && row >= 0 && column < terrain.GetLength(0) && row < terrain.GetLength(1) && terrain[column, row];
+	}
+
+	// The terrain piece for a cell from its four neighbours, and under an open top from the cells
+	// above its neighbours.
+	static Tile TerrainTile(bool[,] terrain, int column, int row)
+	{
+		bool left = !IsTerrain(terrain, column - 1, row);
+		bool right = !IsTerrain(terrain, column + 1, row);
+		bool top = !IsTerrain(terrain, column, row - 1);
+		bool bottom = !IsTerrain(terrain, column, row + 1);
+		if (!top)
+		{
+			if (left && right)
+				return bottom ? Tile.TerrainBottomBothEdges : Tile.TerrainBothEdges;
+			if (left)
+				return bottom ? Tile.TerrainBottomLeft : Tile.TerrainLeft;
+			if (right)
+				return bottom ? Tile.TerrainBottomRight : Tile.TerrainRight;
+			return bottom ? Tile.TerrainBottom : Tile.TerrainMid;
+		}
+		bool leftCap = !left && IsTerrain(terrain, column - 1, row - 1);
+		bool rightCap = !right && IsTerrain(terrain, column + 1, row - 1);
+		if (left && right)
+			return bottom ? Tile.TerrainSingle : Tile.TerrainTopBothEdges;
+		if (left)
+		{
+			if (rightCap)
+				return bottom ? Tile.TerrainTopBottomLeftEdgeCaps : Tile.TerrainTopLeftEdgeCaps;
+			return bottom ? Tile.TerrainTopBottomLeft : Tile.TerrainTopLeft;
+		}
+		if (right)
+		{
+			if (leftCap)
+				return bottom ? Tile.TerrainTopBottomRightEdgeCaps : Tile.TerrainTopRightEdgeCaps;
+			return bottom ? Tile.TerrainTopBottomRight : Tile.TerrainTopRight;
+		}
+		if (leftCap && rightCap)
+			return bottom ? Tile.TerrainTopBottomBothCaps : Tile.TerrainTopBothCaps;
+		if (leftCap)
+			return bottom ? Tile.TerrainTopBottomLeftCap : Tile.TerrainTopLeftCap;
+		if (rightCap)
+			return bottom ? Tile.TerrainTopBottomRightCap : Tile.TerrainTopRightCap;
+		return bottom ? Tile.TerrainTopBottom : Tile.TerrainTop;
+	}
+
+	// A jump-through platform piece (4064) or a spiked one (4048), with an end where the row of
+	// the same platform stops.
+	static Tile PlatformTile(GlyphGrid grid, int glyph, int column, int row)
+	{
+		bool leftEnd = (grid.blockAt(column - 1, row) & GlyphGrid.GlyphBits) != glyph;
+		bool rightEnd = (grid.blockAt(column + 1, row) & GlyphGrid.GlyphBits) != glyph;
+		if (glyph == 4048)
+			return leftEnd ? (rightEnd ? Tile.RailingCapStampBothSides : Tile.RailingCapLeftStamp) : (rightEnd ? Tile.RailingCapRightStamp : Tile.RailingCapMidStamp);
+		return leftEnd ? (rightEnd ? Tile.RailingMidBothEdges : Tile.RailingMidLeftEdge) : (rightEnd ? Tile.RailingMidRightEdge : Tile.RailingMidWithNothing);
+	}
+
+	static bool IsFreeSquare(GlyphGrid grid, bool[,] claimed, int column, int row)
+	{
+		return column >= 0 && row >= 0 && column < grid.columns() && row < grid.rows() && !claimed[column, row]
+			&& grid.blockAt(column, row) == 16;
+	}
+
+	// A square with squares above, beside and above-beside it is a hero pickup, one with a square
+	// above it a portal, a lone square a power-up; the feature sits at the lower (left) cell.
+	static void AddSquare(GlyphGrid grid, LandMass land, bool[,] claimed, int column, int row)
+	{
+		claimed[column, row] = true;
+		if (IsFreeSquare(grid, claimed, column, row - 1) && IsFreeSquare(grid, claimed, column + 1, row) && IsFreeSquare(grid, claimed, column + 1, row - 1))
+		{
+			claimed[column, row - 1] = claimed[column + 1, row] = claimed[column + 1, row - 1] = true;
+			land.heroPickupItems.Add(new HeroPickupItem(column, row, HeroType.NONE));
+		}
+		else if (IsFreeSquare(grid, claimed, column, row - 1))
+		{
+			claimed[column, row - 1] = true;
+			land.portals.Add(new Portal(column, row, land.portals.Count));
+		}
+		else
+		{
+			land.powerups.Add(new PowerUp(column, row, PowerUpType.None));
+		}
+	}
+
+	// Left or right caret boxes side by side make one treadmill from the leftmost cell; any other
+	// caret box is a spring launcher facing its caret.
+	static void AddCaretBox(GlyphGrid grid, LandMass land, bool[,] claimed, int glyph, int column, int row)
+	{
+		int width = 1;
+		if (glyph == 192 || glyph == 208)
+		{
+			while (column + width < grid.columns() && grid.blockAt(column + width, row) == (glyph | GlyphGrid.EdgeBits))
+			{
+				claimed[column + width, row] = true;
+				width++;
+			}
+		}
+		Direction direction = glyph == 160 ? Direction.Up : glyph == 176 ? Direction.Down : glyph == 192 ? Direction.Left : Direction.Right;
+		if (width > 1)
+			land.treadmills.Add(new Treadmill(column, row, width, direction));
+		else
+			land.springLaunchers.Add(new SpringLauncher(column, row, direction, 0));
+	}
+
+	// Enemies are placed on the level sheet itself; they and the choices made for a hero pickup,
+	// power-up or chest stay with the rebuilt sheet while a feature of that kind is at the cell.
+	static void KeepSettings(ref Sheet sheet, Sheet replaced)
+	{
+		LandMass old = replaced.stillFeatures;
+		if (old.enemies == null)
+			return;
+		LandMass land = sheet.stillFeatures;
+		land.enemies.AddRange(old.enemies);
+		for (int i = 0; i < land.heroPickupItems.Count; i++)
+		{
+			GridLocation at = land.heroPickupItems[i].location;
+			int index = old.heroPickupItems.FindIndex(item => item.location == at);
+			if (index >= 0)
+				land.heroPickupItems[i] = old.heroPickupItems[index];
+		}
+		for (int i = 0; i < land.powerups.Count; i++)
+		{
+			GridLocation at = land.powerups[i].location;
+			int index = old.powerups.FindIndex(item => item.location == at);
+			if (index >= 0)
+				land.powerups[i] = old.powerups[index];
+		}
+		for (int i = 0; i < land.treasureChests.Count; i++)
+		{
+			GridLocation at = land.treasureChests[i].location;
+			int index = old.treasureChests.FindIndex(item => item.location == at);
+			if (index >= 0)
+				land.treasureChests[i] = old.treasureChests[index];
+		}
 	}
 
 	// Starts a device capture of a sheet of the size; the callback gets the captured grid.

@@ -57,6 +57,38 @@ public class EditorTests : GameTest
 	}
 
 	[Fact]
+	public void DrawnOutlinesBecomeClassedTerrainAndGlyphsBecomeFeatures()
+	{
+		HANProject project = CompleteProject();
+		GlyphSheet sheet = null;
+		GlyphWorld.GlyphSheetCallback done = null;
+		project.GetGlyphSheetForModificationWithID(1, ref sheet, ref done);
+		GlyphGrid grid = sheet.grid();
+		for (int column = 2; column <= 4; column++)
+		{
+			grid.drawBlock(column, 10, 4);
+			grid.drawBlock(column, 11, 8);
+		}
+		grid.drawBlock(2, 10, 1);
+		grid.drawBlock(2, 11, 1);
+		grid.drawBlock(4, 10, 2);
+		grid.drawBlock(4, 11, 2);
+		grid.stampMode_drawBlockAt(8, 5, 4080);
+		grid.drawBlock(3, 9, 144);
+		done(sheet);
+
+		Sheet level = project.SheetWithID(1);
+		Assert.Equal(Tile.TerrainTopLeft, level.TileAtColumnRow(2, 10));
+		Assert.Equal(Tile.TerrainTop, level.TileAtColumnRow(3, 10));
+		Assert.Equal(Tile.TerrainTopRight, level.TileAtColumnRow(4, 10));
+		Assert.Equal(Tile.TerrainBottom, level.TileAtColumnRow(3, 11));
+		Assert.Equal(Tile.TerrainSingle, level.TileAtColumnRow(8, 5));
+		Assert.Equal(Tile.Empty, level.TileAtColumnRow(3, 9));
+		Assert.Equal(new GridLocation(3, 9), Assert.Single(level.stillFeatures.coins));
+		Assert.Equal((uint)Theme.Grasslands, level.themeChoices.landTheme.theme);
+	}
+
+	[Fact]
 	public void UndoSnapshotRestoresTheGridThroughTheProject()
 	{
 		HANProject project = CompleteProject();
