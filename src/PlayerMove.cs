@@ -38,7 +38,7 @@ public class PlayerMove : Move
             SetMoveSpeed(playerMoveProperties.moveSpeedAtLevel);
         }
 
-        if (!Controls.ButtonPressed(ControlButton.DPadLeft) && !Controls.ButtonPressed(ControlButton.DPadRight) 
+        if (!Controls.ButtonPressed(ControlButton.DPadLeft, false) && !Controls.ButtonPressed(ControlButton.DPadRight, false) 
             && !Actor.isSpringJumping && !Actor.StateCollection.Contains(ActorStateType.LumpyMove))
         {
             StopMove();
@@ -48,11 +48,11 @@ public class PlayerMove : Move
         if (Paused)
             return;
 
-        if (Controls.ButtonPressed(ControlButton.DPadLeft) && !Controls.ButtonPressed(ControlButton.DPadRight))
+        if (Controls.ButtonPressed(ControlButton.DPadLeft, false) && !Controls.ButtonPressed(ControlButton.DPadRight, false))
         {
             MoveLeft();
         }
-        else if (!Controls.ButtonPressed(ControlButton.DPadLeft) && Controls.ButtonPressed(ControlButton.DPadRight))
+        else if (!Controls.ButtonPressed(ControlButton.DPadLeft, false) && Controls.ButtonPressed(ControlButton.DPadRight, false))
         {
             MoveRight();
         }

@@ -136,7 +136,10 @@ namespace UnityEngine
 					if (type.IsInstanceOfType(c) && !(c is Behaviour b && !b.enabled))
 						found.Add(c);
 			}
-			return found.ToArray();
+			// As in Unity, the array's element type is the asked type, so `as T[]` works on it.
+			Object[] result = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(result);
+			return result;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object

@@ -1,0 +1,289 @@
+/*
+ * The heroes, each built as its prefab holds it (its actor, walk, jump and attack properties and
+ * damage handler) and driven through the Controls handlers that the on-screen arrows and buttons
+ * call: walking while an arrow is held, Jake's actor with his punch and grapple, and the Ice
+ * King's ice shot and hurt state.
+ */
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class HeroTests : GameTest
+{
+	readonly Controls controls;
+
+	public HeroTests()
+	{
+		ArcadeGameStart.manager = null;
+		CampaignGameStart.manager = null;
+		StoryModeIntro.manager = null;
+		Messenger.Clear();
+		controls = Pad();
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject child = new GameObject(name);
+		child.transform.parent = parent.transform;
+		return child;
+	}
+
+	static void SetField(object target, string name, object value)
+	{
+		target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+	}
+
+	static GameObject Prefab<T>(string path) where T : Component
+	{
+		GameObject prefab = (GameObject)Resources.Load(path);
+		prefab.AddComponent<BoxCollider2D>();
+		prefab.AddComponent<Rigidbody2D>();
+		prefab.AddComponent<T>();
+		return prefab;
+	}
+
+	// The HUD's part of the controls (its A, B and C buttons in each layout, the arrows' MobileControls
+	// and the rage bar), then the Controls that binds to them.
+	static Controls Pad()
+	{
+		GameObject hud = new GameObject("GameHUD");
+		hud.SetActive(false);
+		GameHUD.manager = hud.AddComponent<GameHUD>();
+		GameHUD.manager.controlsUI = Child(hud, "ControlsUI");
+		MobileControls mobile = GameHUD.manager.controlsUI.AddComponent<MobileControls>();
+		GameObject[] layouts = new GameObject[4];
+		for (int i = 0; i < layouts.Length; i++)
+		{
+			layouts[i] = new GameObject("Layout" + i);
+			foreach (string button in new[] { "A Button", "B Button", "C Button" })
+				Child(layouts[i], button).AddComponent<tk2dUIItem>();
+		}
+		mobile.buttonControlsDiag1 = layouts[0];
+		mobile.buttonControlsDiag2 = layouts[1];
+		mobile.buttonControlsHori1 = layouts[2];
+		mobile.buttonControlsHori2 = layouts[3];
+		GameHUD.manager.AButtons = new[] { layouts[0].transform.Find("A Button").gameObject };
+		GameHUD.manager.BButtons = new[] { layouts[0].transform.Find("B Button").gameObject };
+		GameHUD.manager.CButtons = new[] { layouts[0].transform.Find("C Button").gameObject };
+
+		GameObject bar = new GameObject("EnrageBar");
+		bar.SetActive(false);
+		EnrageGUI enrage = bar.AddComponent<EnrageGUI>();
+		enrage.barFill = Child(bar, "Fill").AddComponent<tk2dSprite>();
+		enrage.multiplierText = Child(bar, "Multiplier").AddComponent<tk2dTextMesh>();
+		enrage.enragedButton = Child(bar, "Button").AddComponent<tk2dUIItem>();
+		bar.SetActive(true);
+		GameHUD.manager.enrangeBar = bar;
+		return new GameObject("Controls").AddComponent<Controls>();
+	}
+
+	static AEAnimationControllerTk2dNew Animation(GameObject hero)
+	{
+		return hero.GetComponentInChildren<AEAnimationControllerTk2dNew>();
+	}
+
+	// A hero as its prefab holds it.
+	static CharacterActor Hero(CharacterName name)
+	{
+		GameObject hero = new GameObject(name.ToString());
+		hero.SetActive(false);
+		hero.tag = "Player";
+		hero.AddComponent<Rigidbody2D>();
+		hero.AddComponent<BoxCollider2D>();
+		Child(hero, "Animation").AddComponent<AEAnimationControllerTk2dNew>();
+		Health health = hero.AddComponent<Health>();
+		SetField(health, "healthVariables", new HealthVariables[0]);
+		SetField(health, "maximumHitPoints", 6f);
+		SetField(health, "currentHitPoints", 6f);
+		CharacterActor actor = null;
+		switch (name)
+		{
+			case CharacterName.Finn:
+				actor = hero.AddComponent<FinnActor>();
+				FinnMeleeComboAttackProperties combo = hero.AddComponent<FinnMeleeComboAttackProperties>();
+				combo.Add();
+				combo.animationName[0] = "Attack";
+				combo.canBePerformedInAir[0] = true;
+				hero.AddComponent<FinnReactToDamage>();
+				break;
+			case CharacterName.Jake:
+				actor = hero.AddComponent<JakeActor>();
+				JakePunchAttackProperties punch = hero.AddComponent<JakePunchAttackProperties>();
+				punch.jakeArm = Child(hero, "Arm");
+				punch.jakeArm.AddComponent<tk2dSprite>();
+				punch.jakeFist = Child(hero, "Fist");
+				punch.jakeFist.AddComponent<tk2dSprite>();
+				punch.jakesSlap = Child(hero, "Slap");
+				punch.speedOut = punch.speedIn = 10f;
+				punch.maximumDistance = 3f;
+				hero.AddComponent<JakeReactToDamage>();
+				break;
+			case CharacterName.BMO:
+				actor = hero.AddComponent<BMOActor>();
+				BMOProjectileAttackProperties gun = hero.AddComponent<BMOProjectileAttackProperties>();
+				gun.bulletObject = Prefab<BMOBullet>("Prefabs/Characters/BMO/Bullet");
+				gun.rateOfFire = 0.1f;
+				gun.bulletRange = 10f;
+				hero.AddComponent<JakeReactToDamage>();
+				break;
+			case CharacterName.FlamePrincess:
+				actor = hero.AddComponent<FlamePrincessActor>();
+				FlamePrincessProjectileAttackProperties fire = hero.AddComponent<FlamePrincessProjectileAttackProperties>();
+				fire.attackAnimation = new[] { "Attack1", "Attack2" };
+				fire.rageAttackAnimation = new[] { "Rage1", "Rage2" };
+				fire.standardProjectile = Prefab<FlamePrincessProjectile>("Prefabs/Characters/FlamePrincess/Fireball");
+				fire.launchVelocity = new Vector2(8f, 0f);
+				fire.spawnPoint = Child(hero, "SpawnPoint").transform;
+				hero.AddComponent<FlamePrincessReactToDamage>();
+				break;
+			case CharacterName.IceKing:
+				actor = hero.AddComponent<IceKingActor>();
+				IceKingProjectileAttackProperties ice = hero.AddComponent<IceKingProjectileAttackProperties>();
+				ice.attackAnimation = "Attack";
+				ice.standardProjectile = Prefab<ProjectileAT>("Prefabs/Characters/IceKing/IceShot");
+				ice.projectileSpeed = 10f;
+				ice.damage = 1f;
+				ice.freezeDuration = 2f;
+				ice.spawnPoint = Child(hero, "SpawnPoint").transform;
+				ice.spawnPoint.localPosition = new Vector3(1f, 0.5f, 0f);
+				hero.AddComponent<IceKingReactToDamage>();
+				break;
+		}
+		actor.isCharacterActor = true;
+		actor.characterName = name;
+		hero.AddComponent<PlayerMoveProperties>();
+		JumpProperties jump = hero.AddComponent<JumpProperties>();
+		jump.AddJump();
+		jump.force[0] = 10f;
+		jump.delayBeforeGravityEngages[0] = 0.2f;
+		jump.animationName[0] = "Jump";
+		hero.SetActive(true);
+		Engine.RunFrame();
+		return actor;
+	}
+
+	// MobileControls raises an arrow's Over event on every frame the arrow is held.
+	void Hold(System.Action arrowOver, int frames)
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			arrowOver();
+			Engine.RunFrame();
+		}
+	}
+
+	void Tap(System.Action down, System.Action up)
+	{
+		down();
+		Engine.RunFrame();
+		up();
+		Engine.RunFrame();
+	}
+
+	[Fact]
+	public void EachHeroWalksWhileAnArrowIsHeldAndStopsWhenItIsLetGo()
+	{
+		foreach (CharacterName name in new[] { CharacterName.Finn, CharacterName.Jake, CharacterName.BMO, CharacterName.FlamePrincess, CharacterName.IceKing })
+		{
+			CharacterActor hero = Hero(name);
+			Hold(controls.OnRightArrowDown, 10);
+			float x = hero.transform.position.x;
+			Assert.True(x > 1f, name + " walked right to " + x);
+			controls.OnRightArrowUp();
+			Engine.RunFrame();
+			x = hero.transform.position.x;
+			Engine.Run(3);
+			Assert.False(hero.StateCollection.Contains(ActorStateType.Move), name + " stopped");
+			Assert.Equal(x, hero.transform.position.x);
+
+			Hold(controls.OnLeftArrowDown, 20);
+			Assert.True(hero.transform.position.x < x - 2f, name + " walked left");
+			Assert.Equal(-1, hero.GetFacing());
+			controls.OnLeftArrowUp();
+			Engine.Run(3);
+			Assert.Equal(0f, hero.Rigidbody2D.velocity.x);
+			Object.Destroy(hero.gameObject);
+			Engine.RunFrame();
+		}
+	}
+
+	[Fact]
+	public void JakePunchesOutAndBackAndGrapplesToTheWallHisFistHolds()
+	{
+		CharacterActor jake = Hero(CharacterName.Jake);
+		JakePunchAttackProperties punch = jake.GetComponent<JakePunchAttackProperties>();
+		Assert.Same(jake.ValidStates[ActorStateType.Idle], jake.StateCollection.Peek());
+
+		Tap(controls.OnBButtonDown, controls.OnBButtonUp);
+		Assert.True(jake.StateCollection.Contains(ActorStateType.JakePunchAttack));
+		Engine.Run(10);
+		Assert.True(punch.jakeFist.activeSelf);
+		Assert.True(punch.jakeFist.transform.localPosition.x > 1f);
+		Engine.Run(30);
+		Assert.False(jake.StateCollection.Contains(ActorStateType.JakePunchAttack));
+		Assert.False(punch.jakeFist.activeSelf);
+
+		// What the punch does when its fist lands on terrain: the grapple takes over at the wall.
+		JakeGrapple grapple = (JakeGrapple)jake.ValidStates[ActorStateType.JakeGrapple];
+		grapple.SetEdgeOfWall(3f);
+		jake.StateCollection.Push(grapple);
+		Engine.RunFrame();
+		Assert.True(jake.Rigidbody2D.isKinematic);
+		Assert.True(jake.ValidStates[ActorStateType.Idle].Paused);
+		Assert.True(jake.transform.position.x > 0f && jake.transform.position.x < 2.6f);
+		Engine.Run(30);
+		Assert.Equal(2.6f, jake.transform.position.x, 3);
+		Assert.False(jake.StateCollection.Contains(ActorStateType.JakeGrapple));
+		Assert.False(jake.Rigidbody2D.isKinematic);
+		Assert.False(jake.ValidStates[ActorStateType.Idle].Paused);
+		Assert.False(punch.jakeArm.activeSelf);
+	}
+
+	[Fact]
+	public void TheIceKingJumpsAndThrowsAnIceShotInMidAir()
+	{
+		CharacterActor iceKing = Hero(CharacterName.IceKing);
+		AEAnimationControllerTk2dNew animation = Animation(iceKing.gameObject);
+		AfterEffectAnimation clip = animation.gameObject.AddComponent<AEAnimationTk2d>();
+		clip.duration = 0.5f;
+		animation.clips.Add(new AEClipTemplate { name = "Attack", anim = clip });
+
+		Tap(controls.OnAButtonDown, controls.OnAButtonUp);
+		Assert.True(iceKing.StateCollection.Contains(ActorStateType.Jump));
+		Assert.True(iceKing.transform.position.y > 0f);
+
+		Tap(controls.OnBButtonDown, controls.OnBButtonUp);
+		Assert.True(iceKing.StateCollection.Contains(ActorStateType.ProjectileAttack));
+		Assert.True(animation.IsClipPlaying("Attack"));
+		ProjectileAT shot = Assert.Single(Object.FindObjectsOfType<ProjectileAT>());
+		Assert.Equal(1f, shot.direction);
+		Assert.Equal(2f, shot.stunDuration);
+		float shotX = shot.transform.position.x;
+		Assert.True(shotX > iceKing.transform.position.x);
+		Engine.Run(5);
+		Assert.True(shot.transform.position.x > shotX);
+
+		Engine.Run(30);
+		Assert.False(iceKing.StateCollection.Contains(ActorStateType.ProjectileAttack));
+		Tap(controls.OnBButtonDown, controls.OnBButtonUp);
+		Assert.Equal(2, Object.FindObjectsOfType<ProjectileAT>().Length);
+	}
+
+	[Fact]
+	public void AHitPutsTheIceKingIntoHisHurtStateAndKnocksHimBack()
+	{
+		CharacterActor iceKing = Hero(CharacterName.IceKing);
+		Engine.Run(110);
+		iceKing.GetComponent<IceKingReactToDamage>().React(new DamageEventArgs { DamageAmount = 1, HorizontalVelocity = 5f, StunDuration = 0.5f });
+
+		Assert.IsType<IceKingHurt>(iceKing.StateCollection.Peek());
+		Assert.Equal(5f, iceKing.GetComponent<Health>().CurrentHitPoints);
+		Engine.Run(2);
+		Assert.True(iceKing.transform.position.x < 0f);
+
+		// A second hit inside the window after the first is refused.
+		iceKing.GetComponent<IceKingReactToDamage>().React(new DamageEventArgs { DamageAmount = 1 });
+		Assert.Equal(5f, iceKing.GetComponent<Health>().CurrentHitPoints);
+	}
+}
