@@ -25,7 +25,7 @@ public static class Program
 	// the first Awake runs.
 	public static void RegisterScenes()
 	{
-		Scene("GameInit", "AppStateManager", typeof(AppStateManager), "PPUtil", typeof(Arcade), "TitleCards", typeof(TitleCardsScreen));
+		Scene("GameInit", "PPUtil", typeof(Arcade), "AppStateManager", typeof(AppStateManager), "TitleCards", typeof(TitleCardsScreen));
 		Scene("TitleScreen", "TitleScreenBook", typeof(TitleScreenBook));
 		Scene("Home", "PageController", typeof(HomeController));
 		Scene("User", "PageController", typeof(UserController));

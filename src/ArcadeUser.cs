@@ -112,7 +112,7 @@ public class ArcadeUser : Arcade {
 			if(username != null && email != null && password != null){
 			HTTP.Request req = new HTTP.Request( "POST", url);
 			
-			UserRecord newUser = new UserRecord("{\"userName\":\""+jsonEscape(username)+"\",\"userEmail\":\""+jsonEscape(email)+"\",\"userPass\":\""+jsonEscape(password)+"\",\"userPoints\":\"0\"}");
+			UserRecord newUser = new UserRecord("{\"userName\":\""+jsonEscape(username)+"\",\"userEmail\":\""+jsonEscape(email)+"\",\"password\":\""+jsonEscape(password)+"\",\"userAvatar\":\""+jsonEscape(avatar)+"\",\"userPoints\":\"0\"}");
 			req.Text = newUser.stringJSONValue;
 			req.headers.Add("Content-Type", "application/json");
 			yield return req.Send();
@@ -120,7 +120,7 @@ public class ArcadeUser : Arcade {
 			if (req.exception == null && req.response.status < 400) {
 				callback (req.response.Text, new UserRecord(req.response.Text));
 			} else {
-				callback("", null);
+				callback(req.response.Text, null);
 			}
 		} else {
 			callback(null, null);

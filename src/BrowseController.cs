@@ -381,7 +381,29 @@ public class BrowseController : PageController
 		if(appStateManager != null && !string.IsNullOrEmpty(appStateManager.searchUrl))
 		{
 			StartCoroutine(ArcadeWorld.find27Worlds(appStateManager.searchUrl, delegate(WorldRecord wr){
-				
+				// The pages' tiles take the worlds found in turn, each page's in rows of numColumns
+				// centred across the screen; a tile with no world is cleared and hidden. The worlds
+				// past the last tile wait in extraRecords for replacePage.
+				int count = wr == null ? 0 : wr.Count;
+				UIArcadeThumbView[] tiles = mainWindow.GetComponentsInChildren<UIArcadeThumbView>();
+				for(int i = 0; i < tiles.Length; i++)
+				{
+					int column = (i % pageLength) % numColumns;
+					int row = (i % pageLength) / numColumns;
+					tiles[i].thumbID = i;
+					tiles[i].thumbPosX = (aspectWidth / 2f) + ((column - ((numColumns - 1) / 2f)) * xStep);
+					tiles[i].transform.localPosition = new Vector3(tiles[i].thumbPosX, yDelta + (row * yStep), 0);
+					tiles[i].record = i < count ? (WorldRecord)wr[i] : null;
+					tiles[i].GetComponent<UIWidget>().alpha = i < count ? 1 : 0;
+					tiles[i].Reload();
+				}
+				extraRecords = new List<WorldRecord>();
+				for(int i = tiles.Length; i < count; i++)
+				{
+					extraRecords.Add((WorldRecord)wr[i]);
+				}
+				worldsRemaining = extraRecords.Count > 0;
+				blankPage = false;
 			}));
 		}
 	}

@@ -8,7 +8,9 @@
  * _plays_count (the plays stored for it) and its _creator user record in place of the id; a user
  * carries _world_relationships.created (the ids of the worlds it created) and _plays (its plays,
  * newest first). A written _creator object is kept as its _id, and the computed fields are never
- * stored.
+ * stored. A user's password is the password field that registration and a change of password send;
+ * no answer shows it, and a condition on a user's _creator is checked against it. A user who
+ * registers is marked registered ("True", as the game writes its booleans).
  */
 using System;
 using System.Collections.Generic;
@@ -113,6 +115,10 @@ public class Store
 			}
 			doc["createdAt"] = now;
 			doc["updatedAt"] = now;
+			if (collection == "users")
+			{
+				doc["registered"] = "True";
+			}
 			data[collection].Add(doc);
 			return Populate(collection, View(collection, doc));
 		}
@@ -229,6 +235,9 @@ public class Store
 			view["_world_relationships"] = new JsonObject { ["created"] = new JsonArray(created) };
 			JsonNode[] plays = data["plays"].Where(p => Text(p["user"]) == id).Reverse().Select(p => p.DeepClone()).ToArray();
 			view["_plays"] = new JsonArray(plays);
+			JsonNode password = view["password"];
+			view.Remove("password");
+			view["_creator"] = password;
 		}
 		return view;
 	}
@@ -239,7 +248,11 @@ public class Store
 		{
 			string creator = Text(view["_creator"]);
 			JsonObject user = creator == null ? null : data["users"].FirstOrDefault(u => Text(u["_id"]) == creator);
-			view["_creator"] = user == null ? null : user.DeepClone();
+			view["_creator"] = user == null ? null : Populate("users", View("users", user));
+		}
+		else if (collection == "users")
+		{
+			view.Remove("_creator");
 		}
 		return view;
 	}

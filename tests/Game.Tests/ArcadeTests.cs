@@ -1,19 +1,23 @@
 /*
- * The online arcade against the web service stand-in: registering and logging in through the
- * account menus, publishing a local project, finding it by browsing once moderation has made it
- * active, liking and favouriting it, following its maker, recording a play, reporting it and
- * downloading it back into a local project.
+ * The online arcade against the web service stand-in: registering (with an avatar, or refused for
+ * a taken e-mail) and logging in through the account menus, the registered player's tabs and
+ * publishing, changing the password, refreshing a saved player on a restart, publishing a local
+ * project, finding it by browsing once moderation has made it active and on the Browse page,
+ * liking and favouriting it, following its maker, recording a play, reporting it and downloading
+ * it back into a local project.
  */
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
 using Xunit;
+using Language = Prime31.Localization.Language;
 
 [Collection("ArcadeServer")]
 public class ArcadeTests : GameTest
@@ -139,25 +143,62 @@ public class ArcadeTests : GameTest
 		return go.AddComponent<T>();
 	}
 
-	[Fact]
-	public void RegisteredPlayerLogsInThroughTheLoginPanel()
+	// Fills the registration form as a player would, with a name of its own, and sends it.
+	UserMenu Register(string email, PPRegister.Avatar avatar)
 	{
-		string email = Guid.NewGuid().ToString("N").Substring(0, 10) + "@example.com";
 		UserMenu register = Inactive<UserMenu>("RegisterMenu");
 		register.registerEmail = Field(email);
 		register.registerPassword = Field("secret");
 		register.registerPasswordConfirm = Field("secret");
 		register.registerError = Label("");
+		register.registerError.gameObject.SetActive(false);
 		register.nameSelector = Inactive<PPUserNameSelect>("Names");
 		register.nameSelector.name1 = Label("Brave");
 		register.nameSelector.name2 = Label("Happy");
-		register.nameSelector.name3 = Label("Finn");
+		register.nameSelector.name3 = Label(Guid.NewGuid().ToString("N").Substring(0, 10));
 		register.nameSelector.userNameFull = Label("Brave Happy Finn");
 		register.avatarRegister = Inactive<PPRegister>("Avatars");
+		register.avatarRegister.avatar = avatar;
 		register.gameObject.SetActive(true);
 		Assert.True(register.ValidateRegisterStep1());
+		state.loggedInUser = new UserRecord();
 		register.sendRegister();
-		Until(() => state.loggedInUser._id != null);
+		Until(() => state.loggedInUser._id != null || register.registerError.gameObject.activeSelf);
+		return register;
+	}
+
+	static string NewEmail()
+	{
+		return Guid.NewGuid().ToString("N").Substring(0, 10) + "@example.com";
+	}
+
+	// Every GameObject a scene would wire into the component, as a plain object of that name.
+	static void Wire(Component component)
+	{
+		foreach (FieldInfo field in component.GetType().GetFields())
+			if (field.FieldType == typeof(GameObject) && field.GetValue(component) == null)
+				field.SetValue(component, new GameObject(field.Name));
+	}
+
+	[Fact]
+	public void PlayersRegisterWithTheAvatarPickedAndATakenEmailShowsTheServicesMessage()
+	{
+		string email = NewEmail();
+		Register(email, PPRegister.Avatar.Jake2);
+		Assert.Equal("Jake2", state.loggedInUser.userAvatar);
+		Register(NewEmail(), PPRegister.Avatar.BMO3);
+		Assert.Equal("BMO3", Call<UserRecord>(cb => ArcadeUser.findOne(state.loggedInUser._id, cb)).userAvatar);
+
+		UserMenu taken = Register(email, PPRegister.Avatar.Finn1);
+		Assert.True(taken.registerError.gameObject.activeSelf);
+		Assert.Equal(Language.Get("THAT_EMAIL_ADDR", "CREATE, ACCOUNTS, ARCADE"), taken.registerError.text);
+	}
+
+	[Fact]
+	public void RegisteredPlayerLogsInThroughTheLoginPanel()
+	{
+		string email = NewEmail();
+		Register(email, PPRegister.Avatar.Finn1);
 		string id = state.loggedInUser._id;
 		Assert.Equal(email, state.loggedInUser.userEmail);
 		Assert.Contains(id, PlayerPrefs.GetString("userData"));
@@ -288,5 +329,150 @@ public class ArcadeTests : GameTest
 		HANProject project = HANProject.ProjectWithID(id);
 		Assert.Equal("downloaded", project.worldTitle());
 		Assert.Equal(1, project.numberOfPositionedSheets());
+	}
+
+	[Fact]
+	public void RegisteredPlayerGetsTheLoggedInTabsAndMayPublishFromMyProjects()
+	{
+		SignIn();
+		Program.RegisterScenes();
+		Application.LoadLevel("Arcade");
+		Engine.RunFrame();
+		PPTabController tabs = Inactive<PPTabController>("Tabs");
+		Wire(tabs);
+		foreach (GameObject group in new[] { tabs.tabsArcadeHomeLoggedIn, tabs.tabsArcadeHomeNotLoggedIn, tabs.tabsUserProfile, tabs.tabsUserDashboard })
+			group.AddComponent<PPTabGroup>();
+		tabs.gameObject.SetActive(true);
+		Engine.RunFrame();
+		Assert.True(tabs.tabsArcadeHomeLoggedIn.activeSelf);
+		Assert.False(tabs.tabsArcadeHomeNotLoggedIn.activeSelf);
+
+		HANProject project = NewProject("finished");
+		project.ModifySheetWithID(1, delegate(ref HAN.Sheet sheet) { sheet.themeChoices.landTheme.theme = (byte)Theme.Grasslands; });
+		project.SetStartingLocation(new HAN.WorldLocation(1, new HAN.GridLocation(1, 1)));
+		project.SetEndingLocation(new HAN.WorldLocation(1, new HAN.GridLocation(2, 1)));
+		project.setUserHasCompletedTestingTheWorld();
+		project.SaveProject();
+		MyProjectsController myProjects = Inactive<MyProjectsController>("PageController");
+		myProjects.rootWindow = new GameObject("Window");
+		myProjects.currentActiveID = project.ProjectID();
+		UIProjectDetails details = Inactive<UIProjectDetails>("ProjectDetails");
+		details.pageControllerObject = myProjects.gameObject;
+		details.pageController = myProjects;
+		Wire(details);
+		details.projectThumb.AddComponent<DownloadTexture>();
+		details.titleLabel = Label("");
+		details.projectSheetCountLabel = Label("");
+		details.characterSwap = new GameObject("Head").AddComponent<UISprite>().gameObject.AddComponent<UICharacterHead>();
+		details.gameObject.SetActive(true);
+		UICamera.Click(details.buttonPublishMenu);
+		Assert.Equal(UIProjectDetails.Mode.publish, details.menuMode);
+	}
+
+	[Fact]
+	public void ChangePasswordTakesOnlyTheCurrentOneAndTheNewOneThenVerifiesInItsPlace()
+	{
+		UserRecord me = SignIn();
+		PPUserMenu menu = Inactive<PPUserMenu>("UserMenu");
+		menu.currentMenuVisible = new GameObject("ChangePasswordFrame");
+		PPRegisterError error = Inactive<PPRegisterError>("ErrorFrame");
+		menu.errorFrame = error.gameObject;
+		error.title = Label("");
+		error.message = Label("");
+		PPRegisterSuccess success = Inactive<PPRegisterSuccess>("SuccessFrame");
+		success.title = Label("");
+		success.message = Label("");
+		menu.successFrame = success.gameObject;
+		ChangePassword form = Inactive<ChangePassword>("ChangePassword");
+		Wire(form);
+		form.menu = menu;
+		form.currentPassword = Field("wrong");
+		form.newPassword = Field("better");
+		form.newPasswordConfirm = Field("better");
+		form.gameObject.SetActive(true);
+		Func<PPUserMenu.Mode> submit = () =>
+		{
+			menu.menuMode = PPUserMenu.Mode.ResetPasswordDetails;
+			UICamera.Click(form.submitButton);
+			Until(() => menu.menuMode != PPUserMenu.Mode.ResetPasswordDetails);
+			return menu.menuMode;
+		};
+
+		Assert.Equal(PPUserMenu.Mode.Error, submit());
+		Assert.Equal(Messages.ChangePassword.wrong, error.message.text);
+		form.currentPassword.text = "secret";
+		Assert.Equal(PPUserMenu.Mode.Success, submit());
+		Assert.Null(Call<UserRecord>(cb => ArcadeUser.userVerify(me._id, "secret", cb)));
+		Assert.Equal(me._id, Call<UserRecord>(cb => ArcadeUser.userVerify(me._id, "better", cb))._id);
+	}
+
+	// A fresh start of the player, in its own process as on a device, so that the request classes
+	// take their address when the game first touches them.
+	[Fact]
+	public void RestartWithASavedPlayerRefreshesItFromTheServiceAtTheLocalAddress()
+	{
+		UserRecord me = SignIn();
+		PlayerPrefs.SetString("userData", "{\"_id\": \"" + me._id + "\"}");
+		PlayerPrefs.Save();
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" 10")
+		{
+			UseShellExecute = false,
+			RedirectStandardOutput = true,
+			RedirectStandardError = true
+		};
+		start.Environment["GAME_DATA_PATH"] = dataPath;
+		using (Process player = Process.Start(start))
+		{
+			player.StandardError.ReadToEndAsync();
+			player.StandardOutput.ReadToEnd();
+			player.WaitForExit();
+		}
+		string saved = Uri.UnescapeDataString(File.ReadAllText(Path.Combine(dataPath, "PlayerPrefs.txt")));
+		Assert.Contains(me.userEmail, saved);
+	}
+
+	// The Browse page as its scene holds it: pages of tiles in the scrolling window. Gives the tiles
+	// that show a world once the search has answered.
+	List<UIArcadeThumbView> Browse(string searchUrl)
+	{
+		state.searchUrl = searchUrl;
+		BrowseController browse = Inactive<BrowseController>("PageController");
+		Wire(browse);
+		browse.mainPanel = new GameObject("Panel").AddComponent<UIPanel>();
+		browse.mainWindow.AddComponent<UIScrollView>();
+		browse.resolutionSpecs = browse.mainWindow.AddComponent<PPResolution>();
+		for (int page = 0; page < browse.maxPages; page++)
+		{
+			GameObject records = NGUITools.AddChild(browse.mainWindow);
+			records.AddComponent<RecordPage>().pageId = page;
+			for (int i = 0; i < browse.pageLength; i++)
+			{
+				GameObject tile = NGUITools.AddChild(records);
+				tile.AddComponent<UIWidget>();
+				tile.AddComponent<UIArcadeThumbView>();
+				NGUITools.AddChild(tile).AddComponent<UILabel>();
+				NGUITools.AddChild(tile).AddComponent<UISprite>().gameObject.AddComponent<UICharacterHead>();
+			}
+		}
+		browse.gameObject.SetActive(true);
+		Until(() => browse.extraRecords != null);
+		UIArcadeThumbView[] tiles = browse.mainWindow.GetComponentsInChildren<UIArcadeThumbView>();
+		UnityEngine.Object.Destroy(browse.gameObject);
+		Engine.RunFrame();
+		return tiles.Where(t => t.record != null && t.GetComponent<UIWidget>().alpha == 1).ToList();
+	}
+
+	[Fact]
+	public void BrowsePageLaysOutATileForEachWorldTheSearchFinds()
+	{
+		UserRecord maker = SignIn();
+		string[] ids = { PublishActive("browsed"), PublishActive("browsed") };
+		List<UIArcadeThumbView> shown = Browse(Arcade.buildBrowseUrl(new Dictionary<string, string> { { "_creator", maker._id } }));
+		Assert.Equal(ids.OrderBy(id => id), shown.Select(t => t.record.worldID).OrderBy(id => id));
+		Assert.Equal(shown[0].transform.localPosition.y, shown[1].transform.localPosition.y);
+		Assert.NotEqual(shown[0].transform.localPosition.x, shown[1].transform.localPosition.x);
+		Assert.Equal("BROWSED", shown[0].GetComponentInChildren<UILabel>().text);
+
+		Assert.Empty(Browse(Arcade.buildBrowseUrl(new Dictionary<string, string> { { "_creator", SignIn()._id } })));
 	}
 }
