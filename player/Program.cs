@@ -37,8 +37,14 @@ public static class Program
 		Scene("Gameplay", "PageController", typeof(GameplayController));
 		Scene("ArcadeGameplay", "ArcadeGameplayController", typeof(ArcadeGameplayController), "LevelBuilder", typeof(LevelBuilder),
 			"ArcadeGameStart", typeof(ArcadeGameStart), "GameHUD", typeof(GameHUD));
-		Scene("StoryMode", "CampaignGameStart", typeof(CampaignGameStart), "LevelDataLoader", typeof(LevelDataLoader), "GameHUD", typeof(GameHUD));
+		Scene("StoryMode", "_GAMEPLAY_ROOT", typeof(ObjectLookup), "Controls", typeof(Controls), "CampaignGameStart", typeof(CampaignGameStart),
+			"LevelDataLoader", typeof(LevelDataLoader), "GameHUD", typeof(GameHUD));
 		Scene("CreateRoom", "CreateRoom", typeof(CreateRoom), "GameHUD", typeof(GameHUD));
+		// The story's sheets, loaded additively by name: each a root of the sheet's name with its loader.
+		Scene("GameIntro", "GameIntro", typeof(LevelLoader));
+		Scene("Grasslands_02", "Grasslands_02", typeof(LevelLoader));
+		Scene("IceKingdom_06", "IceKingdom_06", typeof(LevelLoader));
+		Scene("IceKingdom_08", "IceKingdom_08", typeof(LevelLoader));
 		Scene("Empty");
 		Scene("EmptyScene");
 		Scene("TransitionScene", "TransitionScene", typeof(TransitionScene));

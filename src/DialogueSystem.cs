@@ -8,7 +8,8 @@
  * item and returns once pausedEnding is clear. Outside scripts steer it through static flags:
  * paused holds everything, pausedStart holds the next line from appearing, pausedDialogue ignores
  * taps, pausedEnding holds the end, and dialogueDelay makes the current line wait that many
- * seconds before a tap counts (it is used once and reset).
+ * seconds before a tap counts (it is used once and reset). A tap is a touch on the screen or a
+ * click on the bubble's button.
  */
 using UnityEngine;
 using System.Collections;
@@ -44,6 +45,7 @@ public static class DialogueSystem
 
 	static GameObject leftBubble;
 	static GameObject rightBubble;
+	static bool bubbleTapped;
 
 	/// <summary>
 	/// Runs the named conversation on the caller's coroutine. A conversation with no asset or no
@@ -165,20 +167,35 @@ public static class DialogueSystem
 		{
 			if (leftBubble == null)
 			{
-				leftBubble = Object.Instantiate(Resources.Load("Prefabs/Dialogue/DialogueBubbleLeft")) as GameObject;
+				leftBubble = NewBubble("Prefabs/Dialogue/DialogueBubbleLeft");
 			}
 			return leftBubble;
 		}
 
 		if (rightBubble == null)
 		{
-			rightBubble = Object.Instantiate(Resources.Load("Prefabs/Dialogue/DialogueBubbleRight")) as GameObject;
+			rightBubble = NewBubble("Prefabs/Dialogue/DialogueBubbleRight");
 		}
 		return rightBubble;
 	}
 
+	/// <summary>
+	/// A tap on the bubble's button counts as a tap on the screen.
+	/// </summary>
+	static GameObject NewBubble(string prefab)
+	{
+		GameObject bubble = Object.Instantiate(Resources.Load(prefab)) as GameObject;
+		tk2dUIItem button = bubble.GetComponent<tk2dUIItem>();
+		if (button != null)
+		{
+			button.OnClick += () => bubbleTapped = true;
+		}
+		return bubble;
+	}
+
 	static void ShowLine(GameObject bubble, ConversationItem item)
 	{
+		bubbleTapped = false;
 		bubble.SetActive(true);
 		tk2dTextMesh textMesh = bubble.GetComponentInChildren<tk2dTextMesh>();
 		if (textMesh != null)
@@ -190,6 +207,11 @@ public static class DialogueSystem
 
 	static bool Tapped()
 	{
+		if (bubbleTapped)
+		{
+			bubbleTapped = false;
+			return true;
+		}
 		for (int i = 0; i < Input.touchCount; i++)
 		{
 			if (Input.GetTouch(i).phase == TouchPhase.Began)

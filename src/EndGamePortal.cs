@@ -1,7 +1,8 @@
 /*
  * The level's exit. Once the game start has called Activate, the player walking into its trigger
  * ends the level: the camera stops following, the HUD hides, the player disappears into the
- * portal with its swap-out clip, and the win screen opens under the HUD's camera centre.
+ * portal with its swap-out clip, and the win screen opens under the HUD's camera centre. In the
+ * story (campaign set) it ends the game instead: the title screen comes back and plays the ending.
  * Subclasses (CreateRoomPortal) reuse the prepared swap animator and the campaign reference for
  * their own exits. It registers with ObjectLookup only while enabled, and only when that manager
  * exists.
@@ -85,6 +86,16 @@ public class EndGamePortal : MonoBehaviour
 			yield return null;
 		}
 		swapAnimator.gameObject.SetActive(false);
+
+		// The story's end portal ends the game: the title screen comes back and plays the ending.
+		if (campaignGameStart != null)
+		{
+			TitleScreenBook.showGameEndingDirty = true;
+			GameObject loadingPrefab = Instantiate(Resources.Load("Prefabs/GUI/DoNotDestroyLoadingScreenGroup")) as GameObject;
+			DontDestroyOnLoad(loadingPrefab);
+			loadingPrefab.GetComponent<LoadingScreen>().StartLoadSceneDisable("TitleScreen");
+			yield break;
+		}
 
 		GameObject winWindow = Instantiate(Resources.Load("Prefabs/GUI/YouWon_Window")) as GameObject;
 		winWindow.transform.parent = GameHUD.manager.uiCameraCenter.transform;

@@ -4,7 +4,8 @@
  * units of its edges. Update polls every half second for the sheet holding the character and
  * queues that sheet's unloaded connections. CheckLoadQueue then loads one sheet additively, and
  * LevelLoader.LoadingFinished calls back into HandleLoadingFinished to chain the next pass. Every
- * three seconds, unconnected sheets and duplicate loads are destroyed.
+ * three seconds, unconnected sheets and duplicate loads are destroyed. Without a level asset set
+ * in the scene, Awake takes the story's from Resources, as GameSaveData does.
  */
 using UnityEngine;
 using System.Collections;
@@ -59,6 +60,10 @@ public class LevelDataLoader : MonoBehaviour
 	void Awake()
 	{
 		manager = this;
+		if (levelData == null)
+		{
+			levelData = Resources.Load("Levels/StoryMode_LevelAsset") as LevelData;
+		}
 	}
 	
 	void OnEnable() 

@@ -73,7 +73,7 @@ public class LevelLoader : MonoBehaviour
 
     IEnumerator LoadTiles()
     {
-        loadTiles = true;
+        loadTiles = tileCount > 0;
         while (loadTiles)
         {
             int stepsPerTile = 15;
@@ -232,7 +232,7 @@ public class LevelLoader : MonoBehaviour
 
     void DestroyNextTile()
     {
-        if (tiles[indexCount] != null)
+        if (indexCount < tileCount && tiles[indexCount] != null)
         {
             GameObject tile = tiles[indexCount].gameObject;
 

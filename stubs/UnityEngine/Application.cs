@@ -1,6 +1,7 @@
 /*
  * Stand-in for UnityEngine.Application: the loaded scene's name, scene loading (done by Engine at
- * the end of the frame), the data folder (GAME_DATA_PATH, else ./persistent), the platform and Quit.
+ * the end of the frame), the data folder (GAME_DATA_PATH, else ./persistent), the platform and Quit
+ * (the game ends with the frame, PlayerPrefs written).
  */
 using System;
 using System.IO;

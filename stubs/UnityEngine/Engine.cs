@@ -3,7 +3,8 @@
  * Unity calls a script's messages by name (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate,
  * OnDisable, OnDestroy, OnApplicationPause); so does this. A frame advances Time, runs Start for
  * new scripts, one fixed step, Update, due Invoke calls and coroutines, LateUpdate, the
- * end-of-frame coroutines, then the destroys and the scene load asked for during the frame.
+ * end-of-frame coroutines, then the destroys and the scene load asked for during the frame. Run
+ * ends at Application.Quit by writing PlayerPrefs, as Unity does when the game quits.
  * Scenes are not written: the player registers, for each scene name, the setup that builds it.
  * An exception in a message or coroutine is logged and the loop goes on, as in Unity.
  */
@@ -58,6 +59,9 @@ namespace UnityEngine
 				RunFrame();
 				ran++;
 			}
+			// Unity writes PlayerPrefs when the game quits.
+			if (quitRequested)
+				PlayerPrefs.Save();
 			return ran;
 		}
 

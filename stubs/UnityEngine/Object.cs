@@ -136,7 +136,10 @@ namespace UnityEngine
 					if (type.IsInstanceOfType(c) && !(c is Behaviour b && !b.enabled))
 						found.Add(c);
 			}
-			return found.ToArray();
+			// As Unity, an array of the asked type, so `as T[]` on it works.
+			Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(typed);
+			return typed;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object

@@ -1,6 +1,7 @@
 /*
  * Stand-in for UnityEngine.PlayerPrefs: keys and values kept in memory and in the file
- * PlayerPrefs.txt under Application.persistentDataPath, read on first use and written by Save.
+ * PlayerPrefs.txt under Application.persistentDataPath, read on first use and written by Save,
+ * which the engine also calls when the game quits (Engine.Run).
  */
 using System;
 using System.Collections.Generic;

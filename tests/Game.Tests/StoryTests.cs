@@ -1,0 +1,333 @@
+/*
+ * Story mode: the title screen's Story button starting a first session (StoryMode, the GameIntro
+ * sheet and its neighbour, the tutorial's opening conversation, the hero placed), the sheets
+ * streaming in as the hero crosses them, a checkpoint saved and a later run starting there, and the
+ * end portal bringing back the title screen with the ending. The tests build what the scenes and
+ * prefabs would hold: the HUD's wiring, the camera, the heroes, the intro's hand rigs, each sheet's
+ * parallax portal and the objects a test places on a sheet.
+ */
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class StoryTests : GameTest
+{
+	// What the test places on a sheet when its scene loads, by sheet name.
+	readonly Dictionary<string, Action<GameObject>> sheetContent = new Dictionary<string, Action<GameObject>>();
+	readonly List<string> conversationsEnded = new List<string>();
+	float lineShownAt;
+
+	public StoryTests()
+	{
+		NewRun();
+		Program.RegisterScenes();
+		Prefabs();
+	}
+
+	// A fresh start of the game: nothing is left of the last run but its saved files.
+	void NewRun()
+	{
+		Engine.Reset();
+		ArcadeGameStart.manager = null;
+		CampaignGameStart.manager = null;
+		StoryModeIntro.manager = null;
+		Messenger.Clear();
+		GameSaveData.ResetAndLoadStoryModeSaveData();
+		TitleScreenBook.showGameEndingDirty = false;
+		CheckPoint.ignoreFirstTouch = false;
+		typeof(LoadingScreen).GetField("isLoading", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		LoadingScreen.waitToFinish = false;
+		conversationsEnded.Clear();
+		DialogueSystem.EndConversation -= ConversationEnded;
+		DialogueSystem.EndConversation += ConversationEnded;
+		DialogueSystem.ProgressedItem -= LineShown;
+		DialogueSystem.ProgressedItem += LineShown;
+	}
+
+	void LineShown(ConversationItem item)
+	{
+		lineShownAt = Time.time;
+	}
+
+	void ConversationEnded(ConversationItem item)
+	{
+		conversationsEnded.Add(DialogueSystem.currentConversationName);
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	static GameObject Prefab(string path)
+	{
+		return (GameObject)Resources.Load(path);
+	}
+
+	static void Prefabs()
+	{
+		GameObject camera = Prefab("Prefabs/Mandatory/tk2dCamera");
+		if (camera.GetComponent<CameraController>() != null)
+			return;
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.AddComponent<tk2dCamera>();
+		camera.AddComponent<CameraController>().parallaxers = new Parallaxer[0];
+		Prefab("Prefabs/Characters/PC/CharacterSwapper").AddComponent<tk2dSpriteAnimator>();
+		foreach (CharacterName name in new[] { CharacterName.Finn, CharacterName.Jake, CharacterName.BMO, CharacterName.IceKing, CharacterName.FlamePrincess })
+		{
+			GameObject hero = Prefab("Prefabs/Characters/PC/" + name);
+			hero.tag = "Player";
+			Health health = hero.AddComponent<Health>();
+			typeof(Health).GetField("healthVariables", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(health, new HealthVariables[0]);
+			typeof(Health).GetField("maximumHitPoints", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(health, 6f);
+			hero.AddComponent<CharacterActor>().characterName = name;
+			hero.AddComponent<BoxCollider2D>();
+			hero.AddComponent<Rigidbody2D>();
+		}
+		foreach (string side in new[] { "Left", "Right" })
+		{
+			GameObject bubble = Prefab("Prefabs/Dialogue/DialogueBubble" + side);
+			bubble.AddComponent<tk2dUIItem>();
+			Child(bubble, "Text").AddComponent<tk2dTextMesh>();
+		}
+		Prefab("Prefabs/Tutorial/JakeHand_glyphPage").AddComponent<Animator>();
+		Prefab("Prefabs/Tutorial/tutorialDrawMask").AddComponent<Animator>();
+		GameObject prefab = Prefab("Prefabs/Tutorial/StoryModeIntro");
+		StoryModeIntro intro = prefab.AddComponent<StoryModeIntro>();
+		intro.finnHands = Child(prefab, "FinnHands").AddComponent<Animator>();
+		intro.jakeHands = Child(prefab, "JakeHands").AddComponent<Animator>();
+		intro.finnLine = Child(prefab, "FinnLine");
+		intro.controlTypeSelection = Child(prefab, "ControlTypeSelection");
+		intro.signPost = Child(prefab, "SignPost");
+		intro.tutorialTriggers = Child(prefab, "TutorialTriggers");
+		LoadingScreenPrefab();
+	}
+
+	// The loading screen group, as MenuTests builds it, kept as the prefab the game instantiates.
+	static void LoadingScreenPrefab()
+	{
+		GameObject root = Prefab("Prefabs/GUI/DoNotDestroyLoadingScreenGroup");
+		LoadingScreen screen = root.AddComponent<LoadingScreen>();
+		screen.loadingPageAnimator = Child(root, "LoadingPage").AddComponent<Animator>();
+		screen.titleScreenCameraAnimator = Child(root, "Camera").AddComponent<Animator>();
+		screen.loadingHide = Child(root, "LoadingHide");
+		screen.loadingAnimationGO = Child(root, "LoadingAnimation");
+		screen.loadingAnimationGO.AddComponent<AEAnimationControllerTk2dNew>();
+		screen.loadingAnimationGOText = Child(root, "LoadingText");
+		screen.loadingAnimationGOText.AddComponent<AEAnimationControllerTk2dNew>();
+	}
+
+	// The StoryMode scene's wiring: the HUD's parts and the sheet the story opens on.
+	static void WireStoryScene()
+	{
+		GameHUD hud = GameHUD.manager;
+		GameObject go = hud.gameObject;
+		hud.uiHearts = Child(go, "Hearts");
+		hud.uiUpperLeft = Child(go, "UpperLeft");
+		hud.uiUpperRight = Child(go, "UpperRight");
+		hud.uiLowerLeft = Child(go, "LowerLeft");
+		hud.uiLowerRight = Child(go, "LowerRight");
+		hud.uiCameraCenter = Child(go, "CameraCenter");
+		hud.HotSwapCenterAnchor = Child(go, "HotSwapCenter");
+		hud.HotSwapBackplate = Child(go, "HotSwapBackplate");
+		hud.HotSwapBackplate.AddComponent<tk2dSprite>();
+		hud.buttonPortraitFinn = Child(go, "FinnButtonPortrait");
+		hud.buttonPortraitJake = Child(go, "JakeButtonPortrait");
+		hud.buttonPortraitIceKing = Child(go, "IceKingButtonPortrait");
+		hud.buttonPortraitBMO = Child(go, "BMOButtonPortrait");
+		hud.buttonPortraitFlamePrincess = Child(go, "FlamePrincessButtonPortrait");
+		hud.counterDinkyKey = Child(go, "DinkyKeys").AddComponent<tk2dTextMesh>();
+		hud.counterFancyKey = Child(go, "FancyKeys").AddComponent<tk2dTextMesh>();
+		hud.counterSuperCoin = Child(go, "SuperCoins").AddComponent<tk2dTextMesh>();
+		hud.counterCoin = Child(go, "Coins").AddComponent<tk2dTextMesh>();
+		hud.controlsUI = Child(go, "Controls");
+		hud.AButtons = new[] { Child(hud.uiLowerRight, "A") };
+		hud.BButtons = new[] { Child(hud.uiLowerRight, "B") };
+		hud.tutorialArrow = Child(go, "TutorialArrow");
+		hud.tutorialSkip = Child(go, "TutorialSkip");
+		hud.heartOverPortraits = Child(go, "HeartOverPortraits").AddComponent<Animator>();
+		hud.heartContainer = Child(go, "HeartContainer").AddComponent<HeartContainer>();
+		GameObject heart = Child(hud.heartContainer.gameObject, "Heart");
+		heart.AddComponent<tk2dSprite>();
+		hud.heartContainer.hearts = new[] { heart.transform };
+		CampaignGameStart.manager.currentSheetName = "Grasslands_02";
+	}
+
+	// One frame of play: each sheet that has just loaded gets its parallax portal (spanning the
+	// sheet as the level asset places it) and what the test puts there, and a line of dialogue
+	// is tapped away once the player has read it (after a second and a half).
+	void Frame()
+	{
+		foreach (LevelLoader loader in Object.FindObjectsOfType<LevelLoader>())
+			if (loader.parallaxPortal == null)
+			{
+				LevelData levelData = LevelDataLoader.manager.levelData;
+				string sheet = loader.gameObject.name;
+				Vector2 size = levelData.GetDimensionsForCanvas(sheet);
+				Vector2 corner = levelData.GetOriginForCanvas(sheet);
+				GameObject portal = Child(loader.gameObject, "ParallaxPortal");
+				portal.transform.position = new Vector3(corner.x + size.x / 2f, corner.y - size.y / 2f, 0f) * Game.TILE_SIZE;
+				ParallaxPortal parallax = portal.AddComponent<ParallaxPortal>();
+				parallax.SetSize(size);
+				parallax.theme = levelData.GetThemeForCanvas(sheet);
+				typeof(ParallaxPortal).GetField("combinedMeshes", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(parallax, true);
+				portal.SetActive(false);
+				loader.parallaxPortal = portal;
+				if (sheetContent.ContainsKey(sheet))
+					sheetContent[sheet](loader.gameObject);
+			}
+		if (Time.time - lineShownAt > 1.5f)
+			foreach (tk2dUIItem bubble in Object.FindObjectsOfType<tk2dUIItem>())
+				if (bubble.name.StartsWith("DialogueBubble"))
+					bubble.SimulateClick();
+		Engine.RunFrame();
+	}
+
+	void RunUntil(Func<bool> done, int frames = 600)
+	{
+		for (int i = 0; i < frames && !done(); i++)
+			Frame();
+		Assert.True(done());
+	}
+
+	// Loads StoryMode as the loading screen does and runs until the hero is in play.
+	void StartStory()
+	{
+		Application.LoadLevel("StoryMode");
+		Engine.RunFrame();
+		WireStoryScene();
+		RunUntil(() => CampaignGameStart.manager.finishedInitialLoading && Hero() != null && Hero().activeSelf
+			&& LevelDataLoader.manager.CheckAllConnectionsLoadedForCurrentSheet());
+	}
+
+	static GameObject Hero()
+	{
+		return BadServiceLocator.GetHotSwapWheel().activeCharacter;
+	}
+
+	static List<string> LoadedSheets()
+	{
+		return LevelDataLoader.manager.loaded.ConvertAll(loader => loader.levelName);
+	}
+
+	static void Touch(GameObject thing)
+	{
+		thing.SendMessage("OnTriggerEnter2D", Hero().GetComponent<Collider2D>());
+	}
+
+	[Fact]
+	public void StoryButtonStartsTheTutorialOnGameIntroWithItsNeighbourAndItsOpeningConversation()
+	{
+		PlayerPrefs.SetInt("Game_Tutorial_Dirty", 1);
+		GameObject loading = (GameObject)Object.Instantiate(Prefab("Prefabs/GUI/DoNotDestroyLoadingScreenGroup"));
+		Object.DontDestroyOnLoad(loading);
+		GameObject bookObject = new GameObject("TitleScreenBook");
+		bookObject.SetActive(false);
+		TitleScreenBook book = bookObject.AddComponent<TitleScreenBook>();
+		book.storyButtonAnimator = bookObject.AddComponent<Animation>();
+		book.createButtonAnimator = book.storyButtonAnimator;
+		book.arcadeButtonAnimator = book.storyButtonAnimator;
+		book.pageNicks = Child(bookObject, "PageNicks");
+		book.gameStartPage = Child(bookObject, "GameStartPage");
+		book.gameStartPage.AddComponent<Animator>();
+		book.privacyPolicy = Child(bookObject, "PrivacyPolicy");
+		book.privacyPolicy.AddComponent<Animator>();
+		book.pageFlipAnimators = new Animator[0];
+		TitleScreenBook.manager = book;
+		GameObject story = new GameObject("StoryButton");
+		story.SetActive(false);
+		story.AddComponent<tk2dUIItem>();
+		story.AddComponent<Animator>();
+		TitleScreenButton button = story.AddComponent<TitleScreenButton>();
+		button.type = TitleScreenButton.Type.Story;
+		button.cameraAnimator = story.AddComponent<Animator>();
+		story.SetActive(true);
+		Engine.RunFrame();
+
+		story.GetComponent<tk2dUIItem>().SimulateClick();
+		RunUntil(() => CampaignGameStart.manager != null);
+		Assert.Equal("StoryMode", LoadingScreen.lastSceneLoaded);
+		WireStoryScene();
+		GameObject finn = null;
+		RunUntil(() => conversationsEnded.Contains("IntroConversation") && LoadedSheets().Count == 2
+			&& BadServiceLocator.GetPlayerInfo().GetCharacterList().TryGetValue(CharacterName.Finn, out finn) && finn.activeSelf);
+
+		Assert.Equal("GameIntro", CampaignGameStart.manager.currentSheetName);
+		Assert.Equal(new[] { "GameIntro", "Grasslands_02" }, LoadedSheets());
+		Assert.Equal(0, PlayerPrefs.GetInt("Game_Tutorial_Dirty"));
+		Assert.Equal(new Vector3(32f, -46f, 0f), finn.transform.position);
+		Assert.True(GameHUD.manager.tutorialArrow.activeSelf);
+	}
+
+	[Fact]
+	public void TheNextSheetStreamsInAsTheHeroCrossesIntoItAndTheFarSheetGoes()
+	{
+		PlayerPrefs.SetInt("Game_Tutorial_Dirty", 1);
+		StartStory();
+		RunUntil(() => LoadedSheets().Contains("Grasslands_02"));
+		Assert.DoesNotContain("IceKingdom_06", LoadedSheets());
+
+		Hero().transform.position = new Vector3(250f, -46f, 0f);
+		RunUntil(() => LoadedSheets().Contains("IceKingdom_06"));
+		Assert.Equal("Grasslands_02", CampaignGameStart.manager.currentSheetName);
+		Assert.True(GameSaveData.HasVisitedCanvas("Grasslands_02"));
+
+		Hero().transform.position = new Vector3(400f, -46f, 0f);
+		RunUntil(() => LoadedSheets().Contains("IceKingdom_08") && GameObject.Find("GameIntro") == null);
+		Assert.DoesNotContain("GameIntro", LoadedSheets());
+	}
+
+	[Fact]
+	public void ATouchedCheckpointIsSavedAndTheNextRunStartsThere()
+	{
+		sheetContent["Grasslands_02"] = sheet =>
+		{
+			GameObject checkPoint = Child(sheet, "CheckPoint");
+			checkPoint.AddComponent<GUID>().ID = "Grasslands_02_CheckPoint";
+			GameObject flag = Child(checkPoint, "Flag");
+			flag.AddComponent<BoxCollider2D>();
+			flag.AddComponent<CheckPoint>();
+			flag.transform.position = new Vector3(200f, -46f, 0f);
+		};
+		StartStory();
+		Touch(GameObject.Find("Flag"));
+		Assert.Equal("Grasslands_02_CheckPoint", GameSaveData.GetLastCheckPointVisited());
+
+		NewRun();
+		StartStory();
+		Assert.Equal("Grasslands_02", CampaignGameStart.manager.currentSheetName);
+		Assert.Equal(new Vector3(200f, -46f, 0f), Hero().transform.position);
+		Assert.Contains("GameIntro", LoadedSheets());
+		Assert.Contains("IceKingdom_06", LoadedSheets());
+		Assert.DoesNotContain("StoryIntroConversation", conversationsEnded);
+	}
+
+	[Fact]
+	public void TheEndPortalBringsBackTheTitleScreenWhichPlaysTheEnding()
+	{
+		GameSaveData.AddToCheckPointVisits("IceKingdom_08_CheckPoint");
+		GameObject portal = null;
+		sheetContent["IceKingdom_08"] = sheet =>
+		{
+			portal = Child(sheet, "EndGamePortal");
+			portal.AddComponent<BoxCollider2D>();
+			portal.AddComponent<EndGamePortal>();
+			portal.transform.position = new Vector3(600f, -46f, 0f);
+		};
+		NewRun();
+		StartStory();
+		RunUntil(() => portal.GetComponentsInChildren<tk2dSpriteAnimator>(true).Length > 0);
+		Touch(portal);
+
+		RunUntil(() => Object.FindObjectOfType<TitleScreenBook>() != null);
+		Assert.True(TitleScreenBook.showGameEndingDirty);
+		Engine.RunFrame();
+		Assert.False(TitleScreenBook.showGameEndingDirty);
+	}
+}
