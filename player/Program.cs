@@ -37,7 +37,9 @@ public static class Program
 		Scene("Gameplay", "PageController", typeof(GameplayController));
 		Scene("ArcadeGameplay", "ArcadeGameplayController", typeof(ArcadeGameplayController), "LevelBuilder", typeof(LevelBuilder),
 			"ArcadeGameStart", typeof(ArcadeGameStart), "GameHUD", typeof(GameHUD));
+		// The story opens on Grasslands_02 when neither the tutorial nor a checkpoint picks its sheet.
 		Scene("StoryMode", "_GAMEPLAY_ROOT", typeof(ObjectLookup), "Controls", typeof(Controls), "CampaignGameStart", typeof(CampaignGameStart),
+			(Action<GameObject>)(go => go.GetComponent<CampaignGameStart>().currentSheetName = "Grasslands_02"),
 			"LevelDataLoader", typeof(LevelDataLoader), "GameHUD", typeof(GameHUD));
 		Scene("CreateRoom", "CreateRoom", typeof(CreateRoom), "GameHUD", typeof(GameHUD));
 		// The story's sheets, loaded additively by name: each a root of the sheet's name with its loader.
@@ -50,7 +52,8 @@ public static class Program
 		Scene("TransitionScene", "TransitionScene", typeof(TransitionScene));
 	}
 
-	// roots: a GameObject's name, then the classes it carries; then the next name, and so on.
+	// roots: a GameObject's name, then the classes it carries and the settings made on it; then the
+	// next name, and so on.
 	static void Scene(string name, params object[] roots)
 	{
 		Engine.RegisterScene(name, () =>
@@ -63,6 +66,8 @@ public static class Program
 					made.Add(new GameObject((string)root));
 					made[made.Count - 1].SetActive(false);
 				}
+				else if (root is Action<GameObject>)
+					((Action<GameObject>)root)(made[made.Count - 1]);
 				else
 					made[made.Count - 1].AddComponent((Type)root);
 			}

@@ -8,8 +8,7 @@
  * item and returns once pausedEnding is clear. Outside scripts steer it through static flags:
  * paused holds everything, pausedStart holds the next line from appearing, pausedDialogue ignores
  * taps, pausedEnding holds the end, and dialogueDelay makes the current line wait that many
- * seconds before a tap counts (it is used once and reset). A tap is a touch on the screen or a
- * click on the bubble's button.
+ * seconds before a tap counts (it is used once and reset).
  */
 using UnityEngine;
 using System.Collections;
@@ -45,7 +44,6 @@ public static class DialogueSystem
 
 	static GameObject leftBubble;
 	static GameObject rightBubble;
-	static bool bubbleTapped;
 
 	/// <summary>
 	/// Runs the named conversation on the caller's coroutine. A conversation with no asset or no
@@ -167,35 +165,20 @@ public static class DialogueSystem
 		{
 			if (leftBubble == null)
 			{
-				leftBubble = NewBubble("Prefabs/Dialogue/DialogueBubbleLeft");
+				leftBubble = Object.Instantiate(Resources.Load("Prefabs/Dialogue/DialogueBubbleLeft")) as GameObject;
 			}
 			return leftBubble;
 		}
 
 		if (rightBubble == null)
 		{
-			rightBubble = NewBubble("Prefabs/Dialogue/DialogueBubbleRight");
+			rightBubble = Object.Instantiate(Resources.Load("Prefabs/Dialogue/DialogueBubbleRight")) as GameObject;
 		}
 		return rightBubble;
 	}
 
-	/// <summary>
-	/// A tap on the bubble's button counts as a tap on the screen.
-	/// </summary>
-	static GameObject NewBubble(string prefab)
-	{
-		GameObject bubble = Object.Instantiate(Resources.Load(prefab)) as GameObject;
-		tk2dUIItem button = bubble.GetComponent<tk2dUIItem>();
-		if (button != null)
-		{
-			button.OnClick += () => bubbleTapped = true;
-		}
-		return bubble;
-	}
-
 	static void ShowLine(GameObject bubble, ConversationItem item)
 	{
-		bubbleTapped = false;
 		bubble.SetActive(true);
 		tk2dTextMesh textMesh = bubble.GetComponentInChildren<tk2dTextMesh>();
 		if (textMesh != null)
@@ -207,11 +190,6 @@ public static class DialogueSystem
 
 	static bool Tapped()
 	{
-		if (bubbleTapped)
-		{
-			bubbleTapped = false;
-			return true;
-		}
 		for (int i = 0; i < Input.touchCount; i++)
 		{
 			if (Input.GetTouch(i).phase == TouchPhase.Began)

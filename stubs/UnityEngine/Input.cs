@@ -1,6 +1,7 @@
 /*
  * Stand-in for Unity's Input: no keyboard and no touch screen, so no key is ever down and there are
- * no touches. Touch, TouchPhase and KeyCode go with it. Only the members the game calls.
+ * no touches, but for a tap that a test asks for (Tap), which begins in the next frame and lasts
+ * that frame. Touch, TouchPhase and KeyCode go with it. Only the members the game calls.
  */
 using System;
 
@@ -43,19 +44,31 @@ namespace UnityEngine
 
 	public static class Input
 	{
+		static int tapFrame = -1;
+		static Vector2 tapPosition;
+
+		// A test's tap: a touch that begins in the next frame, at the given screen position.
+		public static void Tap(Vector2 position)
+		{
+			tapFrame = Time.frameCount + 1;
+			tapPosition = position;
+		}
+
 		public static int touchCount
 		{
-			get { return 0; }
+			get { return tapFrame == Time.frameCount ? 1 : 0; }
 		}
 
 		public static Touch[] touches
 		{
-			get { return new Touch[0]; }
+			get { return touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) }; }
 		}
 
 		public static Touch GetTouch(int index)
 		{
-			throw new IndexOutOfRangeException("Index out of bounds.");
+			if (index >= touchCount)
+				throw new IndexOutOfRangeException("Index out of bounds.");
+			return new Touch { fingerId = 0, position = tapPosition, phase = TouchPhase.Began };
 		}
 
 		public static bool GetKey(KeyCode key)

@@ -93,7 +93,6 @@ public class StoryTests : GameTest
 		foreach (string side in new[] { "Left", "Right" })
 		{
 			GameObject bubble = Prefab("Prefabs/Dialogue/DialogueBubble" + side);
-			bubble.AddComponent<tk2dUIItem>();
 			Child(bubble, "Text").AddComponent<tk2dTextMesh>();
 		}
 		Prefab("Prefabs/Tutorial/JakeHand_glyphPage").AddComponent<Animator>();
@@ -156,7 +155,6 @@ public class StoryTests : GameTest
 		GameObject heart = Child(hud.heartContainer.gameObject, "Heart");
 		heart.AddComponent<tk2dSprite>();
 		hud.heartContainer.hearts = new[] { heart.transform };
-		CampaignGameStart.manager.currentSheetName = "Grasslands_02";
 	}
 
 	// One frame of play: each sheet that has just loaded gets its parallax portal (spanning the
@@ -183,9 +181,7 @@ public class StoryTests : GameTest
 					sheetContent[sheet](loader.gameObject);
 			}
 		if (Time.time - lineShownAt > 1.5f)
-			foreach (tk2dUIItem bubble in Object.FindObjectsOfType<tk2dUIItem>())
-				if (bubble.name.StartsWith("DialogueBubble"))
-					bubble.SimulateClick();
+			Input.Tap(Vector2.zero);
 		Engine.RunFrame();
 	}
 
