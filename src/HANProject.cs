@@ -639,7 +639,12 @@ public class HANProject
 	// one above the other, or 4016, a portal; a two-by-two square, or 4000, a hero pickup),
 	// equal-pipe a checkpoint, double pipe a key; boxed: plus a treasure chest, equal-pipe the
 	// waving snail, pipe a falling block, a caret a spring launcher, and two or more left or right
-	// carets side by side a treadmill.
+	// carets side by side a treadmill. Slashes either way (or 4032) are lava, X spikes, a boxed dash
+	// vines or a ladder and a boxed equal a tiny tunnel, each piece classed by the sides where the
+	// next cell is of another kind, a tunnel by its left and right only; lava sends up fireballs. A
+	// boxed double pipe is a secret passage, land that is walked through, classed with the land
+	// around it. Boxed X cells side by side are one barrier, breakable until design mode makes it
+	// switchable, locked or a switch. An unboxed caret makes a moving block or an expanding one.
 	static Sheet BuildSheet(GlyphSheet glyphSheet, Sheet replaced)
 	{
 		GlyphGrid grid = glyphSheet.grid();
@@ -656,9 +661,10 @@ public class HANProject
 			for (int column = 0; column < columns; column++)
 			{
 				int glyph = grid.blockAt(column, row) & GlyphGrid.GlyphBits;
-				terrain[column, row] = glyph == 4080 || (terrain[column, row] && glyph == 0);
+				terrain[column, row] = glyph == 4080 || (terrain[column, row] && glyph == 0) || grid.blockAt(column, row) == 111;
 			}
 		}
+		AddCaretBlocks(grid, land, sheet.movingLandMasses, terrain);
 		for (int row = rows - 1; row >= 0; row--)
 		{
 			for (int column = 0; column < columns; column++)
@@ -667,9 +673,20 @@ public class HANProject
 				int glyph = block & GlyphGrid.GlyphBits;
 				bool boxed = (block & GlyphGrid.EdgeBits) == GlyphGrid.EdgeBits;
 				if (terrain[column, row])
-					land.SetTileAtColumnRow(column, row, TerrainTile(terrain, column, row));
+				{
+					Tile tile = TerrainTile(terrain, column, row);
+					land.SetTileAtColumnRow(column, row, block == 111 ? SecretTiles[Array.IndexOf(LandTiles, tile)] : tile);
+				}
 				else if (glyph == 4064 || glyph == 4048)
 					land.SetTileAtColumnRow(column, row, PlatformTile(grid, glyph, column, row));
+				else if (IsLava(block))
+					land.SetTileAtColumnRow(column, row, LavaTiles[OpenSides(grid, IsLava, column, row)]);
+				else if (IsSpike(block))
+					land.SetTileAtColumnRow(column, row, SpikeTiles[OpenSides(grid, IsSpike, column, row)]);
+				else if (block == 127)
+					land.SetTileAtColumnRow(column, row, VineTiles[OpenSides(grid, next => next == 127, column, row)]);
+				else if (block == 143)
+					land.SetTileAtColumnRow(column, row, TunnelTiles[OpenSides(grid, next => next == 143, column, row) & 3]);
 				else if (glyph == 4016)
 					land.portals.Add(new Portal(column, row, land.portals.Count));
 				else if (glyph == 4000)
@@ -698,11 +715,220 @@ public class HANProject
 					land.fallingBlocks.Add(new GridLocation(column, row));
 				else if (boxed && (glyph == 160 || glyph == 176 || glyph == 192 || glyph == 208))
 					AddCaretBox(grid, land, claimed, glyph, column, row);
+				else if (block == 79)
+					land.explodingBlocks.Add(Group(grid, claimed, (c, r) => grid.blockAt(c, r) == 79, false, column, row));
 			}
 		}
+		AddFireballs(grid, land);
 		sheet.stillFeatures = land;
-		KeepSettings(ref sheet, replaced);
+		KeepSettings(ref sheet, replaced, grid);
 		return sheet;
+	}
+
+	// The land pieces and, in the same order, their secret-passage forms.
+	static readonly Tile[] LandTiles = { Tile.TerrainTop, Tile.TerrainTopLeft, Tile.TerrainTopRight, Tile.TerrainMid, Tile.TerrainRight,
+		Tile.TerrainLeft, Tile.TerrainBottom, Tile.TerrainTopBothEdges, Tile.TerrainBothEdges, Tile.TerrainBottomBothEdges,
+		Tile.TerrainTopBottomLeft, Tile.TerrainTopBottom, Tile.TerrainTopBottomRight, Tile.TerrainSingle, Tile.TerrainBottomLeft,
+		Tile.TerrainBottomRight, Tile.TerrainTopLeftEdgeCaps, Tile.TerrainTopRightEdgeCaps, Tile.TerrainTopLeftCap, Tile.TerrainTopRightCap,
+		Tile.TerrainTopBottomLeftCap, Tile.TerrainTopBottomRightCap, Tile.TerrainTopBothCaps, Tile.TerrainTopBottomBothCaps,
+		Tile.TerrainTopBottomRightEdgeCaps, Tile.TerrainTopBottomLeftEdgeCaps };
+	static readonly Tile[] SecretTiles = { Tile.TerrainTunnelTopLeftCorner, Tile.TerrainTunnelTopLeft, Tile.TerrainTunnelTopRight,
+		Tile.TerrainTunnelTopMid, Tile.TerrainTunnelRight, Tile.TerrainTunnelLeft, Tile.TerrainTunnelBottom, Tile.TerrainTunnelTopBothEdges,
+		Tile.TerrainTunnelBothEdges, Tile.TerrainTunnelBottomBothEdges, Tile.TerrainTunnelTopBottomLeft, Tile.TerrainTunnelTopBottom,
+		Tile.TerrainTunnelTopBottomRight, Tile.TerrainTunnelSingleBlock, Tile.TerrainTunnelLeftCorner, Tile.TerrainTunnelRightCorner,
+		Tile.TerrainTunnelTopLeftEdgeCaps, Tile.TerrainTunnelTopRightEdgeCaps, Tile.TerrainTunnelTopLeftCap, Tile.TerrainTunnelTopRightCap,
+		Tile.TerrainTunnelTopBottomLeftCap, Tile.TerrainTunnelTopBottomRightCap, Tile.TerrainTunnelTopBothCaps,
+		Tile.TerrainTunnelTopBottomBothCaps, Tile.TerrainTunnelTopBottomRightEdgeCaps, Tile.TerrainTunnelTopBottomLeftEdgeCaps };
+
+	// Lava, spike, vine and tunnel pieces by the sides open to another kind (OpenSides).
+	static readonly Tile[] LavaTiles = { Tile.HazardPit, Tile.HazardPitMidLeft, Tile.HazardPitMidRight, Tile.HazardPitRight,
+		Tile.HazardPitTopCornerInside, Tile.HazardPitTopLeftCornerInside, Tile.HazardPitTopRightCornerInside, Tile.HazardPitSingle,
+		Tile.HazardPitBottom, Tile.HazardPitBottomLeftCornerInside, Tile.HazardPitBottomRightCornerInside, Tile.HazardPitLeft,
+		Tile.HazardPitUpperLeftSmall, Tile.HazardPitTopLeftCornerOutside, Tile.HazardPitCornerOutside, Tile.HazardPitBottomLeftCornerOutside };
+	static readonly Tile[] SpikeTiles = { Tile.HazardSpikeLeftEdge, Tile.HazardSpikeRightEdge, Tile.HazardSpikeDownRightEdge,
+		Tile.HazardSpikeSideEdges, Tile.HazardSpikeUpEdge, Tile.HazardSpikeSingleUp, Tile.HazardSpikeSingleRight, Tile.HazardSpikeTopCap,
+		Tile.HazardSpikeSingleDown, Tile.HazardSpikeDownLeftEdge, Tile.HazardSpikeDownRightCorner, Tile.HazardSpikeBottomCap,
+		Tile.HazardSpikeUpDownEdges, Tile.HazardSpikeDownLeftCornerBothEdges, Tile.HazardSpikeLeftRightEdges, Tile.HazardSpikeQuad };
+	static readonly Tile[] VineTiles = { Tile.VineH_Center, Tile.VineH_Left, Tile.VineH_Right, Tile.VineV_LeftRight, Tile.VineH_Top,
+		Tile.VineH_TopLeft, Tile.VineH_TopRight, Tile.VineV_TopLeftRight, Tile.VineH_Bottom, Tile.VineH_BottomLeft, Tile.VineH_BottomRight,
+		Tile.VineV_LeftBottomRight, Tile.VineV_TopBottom, Tile.VineV_TopLeftBottom, Tile.VineV_TopRightBottom, Tile.VineV_Single };
+	static readonly Tile[] TunnelTiles = { Tile.TunnelEnd_Center, Tile.TunnelEnd_Left, Tile.TunnelEnd_Right, Tile.TunnelEnd_Single };
+
+	static bool IsLava(int block)
+	{
+		int glyph = block & GlyphGrid.GlyphBits;
+		return glyph == 32 || glyph == 48 || glyph == 4032;
+	}
+
+	static bool IsSpike(int block)
+	{
+		return (block & GlyphGrid.GlyphBits) == 64 && (block & GlyphGrid.EdgeBits) != GlyphGrid.EdgeBits;
+	}
+
+	static bool IsCaret(int block)
+	{
+		int glyph = block & GlyphGrid.GlyphBits;
+		return (glyph == 160 || glyph == 176 || glyph == 192 || glyph == 208) && (block & GlyphGrid.EdgeBits) != GlyphGrid.EdgeBits;
+	}
+
+	static Direction CaretDirection(int glyph)
+	{
+		return glyph == 160 ? Direction.Up : glyph == 176 ? Direction.Down : glyph == 192 ? Direction.Left : Direction.Right;
+	}
+
+	// The sides of a cell whose next cell is not of the kind: 1 left, 2 right, 4 top, 8 bottom, as
+	// the drawn edges are numbered.
+	static int OpenSides(GlyphGrid grid, Predicate<int> kind, int column, int row)
+	{
+		return (kind(grid.blockAt(column - 1, row)) ? 0 : 1) | (kind(grid.blockAt(column + 1, row)) ? 0 : 2)
+			| (kind(grid.blockAt(column, row - 1)) ? 0 : 4) | (kind(grid.blockAt(column, row + 1)) ? 0 : 8);
+	}
+
+	// The cells joined to (column, row) through neighbours that pass the test and are not taken yet,
+	// taking them all; with walls a drawn edge between two cells parts them.
+	static List<GridLocation> Group(GlyphGrid grid, bool[,] taken, Func<int, int, bool> joins, bool walls, int column, int row)
+	{
+		List<GridLocation> group = new List<GridLocation>();
+		Stack<GridLocation> open = new Stack<GridLocation>();
+		taken[column, row] = true;
+		open.Push(new GridLocation(column, row));
+		while (open.Count > 0)
+		{
+			GridLocation cell = open.Pop();
+			group.Add(cell);
+			for (int side = 0; side < 4; side++)
+			{
+				int c = cell.column + (side == 0 ? -1 : side == 1 ? 1 : 0);
+				int r = cell.row + (side == 2 ? -1 : side == 3 ? 1 : 0);
+				bool parted = walls && ((grid.blockAt(cell.column, cell.row) & (1 << side)) != 0 || (grid.blockAt(c, r) & (1 << (side ^ 1))) != 0);
+				if (c >= 0 && r >= 0 && c < grid.columns() && r < grid.rows() && !taken[c, r] && !parted && joins(c, r))
+				{
+					taken[c, r] = true;
+					open.Push(new GridLocation(c, r));
+				}
+			}
+		}
+		return group;
+	}
+
+	static void Bounds(List<GridLocation> cells, out GridLocation topLeft, out GridLocation bottomRight)
+	{
+		topLeft = bottomRight = cells[0];
+		foreach (GridLocation cell in cells)
+		{
+			topLeft = new GridLocation(Mathf.Min(topLeft.column, cell.column), Mathf.Min(topLeft.row, cell.row));
+			bottomRight = new GridLocation(Mathf.Max(bottomRight.column, cell.column), Mathf.Max(bottomRight.row, cell.row));
+		}
+	}
+
+	// Unboxed carets (160 up, 176 down, 192 left, 208 right) side by side are a moving block, as the
+	// stamp view draws them, together with the land closed in with them by drawn edges: its cells
+	// leave the still land and, classed as land of their own, go toward the first caret in reading
+	// order and back, as far as the cells ahead hold nothing drawn. Carets just outside the edge of
+	// drawn land, pointing away from it, are arrows instead: that land expands toward them by its own
+	// length, as an expanding platform does. Stamped land (4080) is never taken along.
+	static void AddCaretBlocks(GlyphGrid grid, LandMass land, List<MovingLandMass> moving, bool[,] terrain)
+	{
+		Func<int, int, bool> drawnLand = (c, r) => IsDrawnLand(grid, terrain, new GridLocation(c, r));
+		bool[,] taken = new bool[grid.columns(), grid.rows()];
+		for (int row = 0; row < grid.rows(); row++)
+		{
+			for (int column = 0; column < grid.columns(); column++)
+			{
+				if (taken[column, row] || !IsCaret(grid.blockAt(column, row)))
+					continue;
+				List<GridLocation> cells = Group(grid, taken, (c, r) => drawnLand(c, r) || IsCaret(grid.blockAt(c, r)), true, column, row);
+				GridLocation topLeft, bottomRight;
+				int arrow = cells.FindIndex(cell => IsDrawnLand(grid, terrain, Behind(grid, cell)));
+				if (arrow >= 0 && !cells.Exists(cell => terrain[cell.column, cell.row]))
+				{
+					GridLocation behind = Behind(grid, cells[arrow]);
+					Direction outward = CaretDirection(grid.blockAt(cells[arrow].column, cells[arrow].row) & GlyphGrid.GlyphBits);
+					Bounds(Group(grid, new bool[grid.columns(), grid.rows()], drawnLand, true, behind.column, behind.row),
+						out topLeft, out bottomRight);
+					int length = outward == Direction.Up || outward == Direction.Down
+						? bottomRight.row - topLeft.row + 1 : bottomRight.column - topLeft.column + 1;
+					land.landSpikes.Add(new LandSpike(topLeft, bottomRight, outward, length));
+					continue;
+				}
+				Bounds(cells, out topLeft, out bottomRight);
+				bool[,] block = new bool[bottomRight.column - topLeft.column + 1, bottomRight.row - topLeft.row + 1];
+				foreach (GridLocation cell in cells)
+				{
+					block[cell.column - topLeft.column, cell.row - topLeft.row] = true;
+					terrain[cell.column, cell.row] = false;
+				}
+				LandMass mass = new LandMass(block.GetLength(0), block.GetLength(1));
+				foreach (GridLocation cell in cells)
+				{
+					GridLocation at = new GridLocation(cell.column - topLeft.column, cell.row - topLeft.row);
+					mass.SetTileAtColumnRow(at.column, at.row, TerrainTile(block, at.column, at.row));
+				}
+				Direction direction = CaretDirection(grid.blockAt(column, row) & GlyphGrid.GlyphBits);
+				int distance = 0;
+				while (cells.TrueForAll(cell => IsFreeFor(grid, terrain, cells, Step(cell, direction, distance + 1))))
+					distance++;
+				moving.Add(new MovingLandMass(topLeft.column, topLeft.row, mass, direction, distance));
+			}
+		}
+	}
+
+	static GridLocation Step(GridLocation cell, Direction direction, int cells)
+	{
+		int column = direction == Direction.Left ? -cells : direction == Direction.Right ? cells : 0;
+		int row = direction == Direction.Up ? -cells : direction == Direction.Down ? cells : 0;
+		return new GridLocation(cell.column + column, cell.row + row);
+	}
+
+	// The cell a caret points away from.
+	static GridLocation Behind(GlyphGrid grid, GridLocation caret)
+	{
+		return Step(caret, CaretDirection(grid.blockAt(caret.column, caret.row) & GlyphGrid.GlyphBits), -1);
+	}
+
+	static bool IsInside(GlyphGrid grid, GridLocation cell)
+	{
+		return cell.column >= 0 && cell.row >= 0 && cell.column < grid.columns() && cell.row < grid.rows();
+	}
+
+	// Land closed in by drawn edges, not stamped.
+	static bool IsDrawnLand(GlyphGrid grid, bool[,] terrain, GridLocation cell)
+	{
+		return IsInside(grid, cell) && terrain[cell.column, cell.row] && (grid.blockAt(cell.column, cell.row) & GlyphGrid.GlyphBits) == 0;
+	}
+
+	// A cell a moving block may pass: inside the sheet and the block's own, or with nothing drawn
+	// and no land.
+	static bool IsFreeFor(GlyphGrid grid, bool[,] terrain, List<GridLocation> block, GridLocation cell)
+	{
+		if (!IsInside(grid, cell))
+			return false;
+		return block.Contains(cell) || (grid.blockAt(cell.column, cell.row) == 0 && !terrain[cell.column, cell.row]);
+	}
+
+	// Each pool of lava sends fireballs up from the middle of its surface (its cells under an empty
+	// cell), as high as the empty cells above go.
+	static void AddFireballs(GlyphGrid grid, LandMass land)
+	{
+		bool[,] taken = new bool[grid.columns(), grid.rows()];
+		for (int row = 0; row < grid.rows(); row++)
+		{
+			for (int column = 0; column < grid.columns(); column++)
+			{
+				if (taken[column, row] || !IsLava(grid.blockAt(column, row)))
+					continue;
+				List<GridLocation> surface = Group(grid, taken, (c, r) => IsLava(grid.blockAt(c, r)), false, column, row)
+					.FindAll(cell => cell.row > 0 && land.TileAtColumnRow(cell.column, cell.row - 1) == Tile.Empty);
+				if (surface.Count == 0)
+					continue;
+				surface.Sort((a, b) => a.row != b.row ? a.row - b.row : a.column - b.column);
+				GridLocation at = surface[surface.Count / 2];
+				int reach = 1;
+				while (at.row - reach > 0 && land.TileAtColumnRow(at.column, at.row - reach - 1) == Tile.Empty)
+					reach++;
+				land.fireballEmitters.Add(new HazardEmitter(at.column, at.row, Direction.Up, reach));
+			}
+		}
 	}
 
 	// True for the cells that cannot be reached from outside the grid without crossing a drawn edge.
@@ -841,7 +1067,7 @@ public class HANProject
 				width++;
 			}
 		}
-		Direction direction = glyph == 160 ? Direction.Up : glyph == 176 ? Direction.Down : glyph == 192 ? Direction.Left : Direction.Right;
+		Direction direction = CaretDirection(glyph);
 		if (width > 1)
 			land.treadmills.Add(new Treadmill(column, row, width, direction));
 		else
@@ -849,8 +1075,9 @@ public class HANProject
 	}
 
 	// Enemies are placed on the level sheet itself; they and the choices made for a hero pickup,
-	// power-up or chest stay with the rebuilt sheet while a feature of that kind is at the cell.
-	static void KeepSettings(ref Sheet sheet, Sheet replaced)
+	// power-up or chest stay with the rebuilt sheet while a feature of that kind is at the cell, and
+	// so do a barrier's kind and a switch with its target while a barrier is drawn there.
+	static void KeepSettings(ref Sheet sheet, Sheet replaced, GlyphGrid grid)
 	{
 		LandMass old = replaced.stillFeatures;
 		if (old.enemies == null)
@@ -877,6 +1104,26 @@ public class HANProject
 			int index = old.treasureChests.FindIndex(item => item.location == at);
 			if (index >= 0)
 				land.treasureChests[i] = old.treasureChests[index];
+		}
+		KeepBlocks(ref sheet, old.switchableBlocks, BlockType.Switchable);
+		KeepBlocks(ref sheet, old.minorLockedBlocks, BlockType.LockedMinor);
+		KeepBlocks(ref sheet, old.majorLockedBlocks, BlockType.LockedMajor);
+		foreach (SwitchButton button in old.switchButtons)
+		{
+			if (grid.blockAt(button.location.column, button.location.row) != 79)
+				continue;
+			sheet.subdefineSwitchButton(button.location.column, button.location.row);
+			land.switchButtons[land.switchButtons.Count - 1] = button;
+		}
+	}
+
+	// A barrier made switchable or locked in design mode stays so while it is drawn.
+	static void KeepBlocks(ref Sheet sheet, List<List<GridLocation>> groups, BlockType type)
+	{
+		foreach (List<GridLocation> group in groups)
+		{
+			foreach (GridLocation at in group)
+				sheet.subdefineBlock(type, at.column, at.row);
 		}
 	}
 
