@@ -801,7 +801,7 @@ public class HANProject
 				int c = cell.column + (side == 0 ? -1 : side == 1 ? 1 : 0);
 				int r = cell.row + (side == 2 ? -1 : side == 3 ? 1 : 0);
 				bool parted = walls && ((grid.blockAt(cell.column, cell.row) & (1 << side)) != 0 || (grid.blockAt(c, r) & (1 << (side ^ 1))) != 0);
-				if (c >= 0 && r >= 0 && c < grid.columns() && r < grid.rows() && !taken[c, r] && !parted && joins(c, r))
+				if (IsInside(grid, new GridLocation(c, r)) && !taken[c, r] && !parted && joins(c, r))
 				{
 					taken[c, r] = true;
 					open.Push(new GridLocation(c, r));

@@ -41,11 +41,6 @@ public class GameplayTests : GameTest
 		return child.AddComponent<T>();
 	}
 
-	static void SetField(object target, string name, object value)
-	{
-		target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-	}
-
 	// The confirm pop-up prefab: a MessagePopUp with its texts, icons, buttons and overlay.
 	static void PopUpPrefab()
 	{

@@ -22,18 +22,6 @@ public class HeroTests : GameTest
 		controls = Pad();
 	}
 
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.parent = parent.transform;
-		return child;
-	}
-
-	static void SetField(object target, string name, object value)
-	{
-		target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-	}
-
 	static GameObject Prefab<T>(string path) where T : Component
 	{
 		GameObject prefab = (GameObject)Resources.Load(path);

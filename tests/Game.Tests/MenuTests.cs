@@ -11,13 +11,6 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
 	// The loading screen as DoNotDestroyLoadingScreenGroup holds it, kept through loads.
 	static LoadingScreen BuildLoadingScreen()
 	{

@@ -57,13 +57,6 @@ public class StoryTests : GameTest
 		conversationsEnded.Add(DialogueSystem.currentConversationName);
 	}
 
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
 	static GameObject Prefab(string path)
 	{
 		return (GameObject)Resources.Load(path);
