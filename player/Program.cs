@@ -36,12 +36,17 @@ public static class Program
 		Scene("Browse", "PageController", typeof(BrowseController));
 		Scene("Gameplay", "PageController", typeof(GameplayController));
 		Scene("ArcadeGameplay", "ArcadeGameplayController", typeof(ArcadeGameplayController), "LevelBuilder", typeof(LevelBuilder),
-			"ArcadeGameStart", typeof(ArcadeGameStart), "GameHUD", typeof(GameHUD));
-		// The story opens on Grasslands_02 when neither the tutorial nor a checkpoint picks its sheet.
-		Scene("StoryMode", "_GAMEPLAY_ROOT", typeof(ObjectLookup), "Controls", typeof(Controls), "CampaignGameStart", typeof(CampaignGameStart),
-			(Action<GameObject>)(go => go.GetComponent<CampaignGameStart>().currentSheetName = "Grasslands_02"),
-			"LevelDataLoader", typeof(LevelDataLoader), "GameHUD", typeof(GameHUD));
-		Scene("CreateRoom", "CreateRoom", typeof(CreateRoom), "GameHUD", typeof(GameHUD));
+			"ArcadeGameStart", typeof(ArcadeGameStart), "GameHUD", typeof(GameHUD), SwapButton);
+		// The story opens on Grasslands_02, near its left edge, when neither the tutorial nor a
+		// checkpoint picks its sheet. The HUD wakes before Controls, which binds to it.
+		Scene("StoryMode", "_GAMEPLAY_ROOT", typeof(ObjectLookup), "GameHUD", typeof(GameHUD), SwapButton,
+			"Controls", typeof(Controls), "CampaignGameStart", typeof(CampaignGameStart), (Action<GameObject>)(go =>
+			{
+				go.GetComponent<CampaignGameStart>().currentSheetName = "Grasslands_02";
+				go.GetComponent<CampaignGameStart>().spawnPosition = new Vector3(192f, -46f, 0f);
+			}),
+			"LevelDataLoader", typeof(LevelDataLoader));
+		Scene("CreateRoom", "CreateRoom", typeof(CreateRoom), "GameHUD", typeof(GameHUD), SwapButton);
 		// The story's sheets, loaded additively by name: each a root of the sheet's name with its loader.
 		Scene("GameIntro", "GameIntro", typeof(LevelLoader));
 		Scene("Grasslands_02", "Grasslands_02", typeof(LevelLoader));
@@ -51,6 +56,21 @@ public static class Program
 		Scene("EmptyScene");
 		Scene("TransitionScene", "TransitionScene", typeof(TransitionScene));
 	}
+
+	// The HUD's hot-swap button, a child of the GameHUD root: its collider, sprite and tk2d button.
+	static readonly Action<GameObject> SwapButton = hud =>
+	{
+		GameObject button = new GameObject("HotSwapButton");
+		button.transform.parent = hud.transform;
+		hud.GetComponent<GameHUD>().hotSwapCollider = button.AddComponent<CircleCollider2D>();
+		button.AddComponent<tk2dSprite>();
+		button.AddComponent<tk2dUIItem>();
+		button.AddComponent<HotSwapButton>();
+	};
+
+	// Called with a scene's name and roots once they are built and before they wake, for what else
+	// the scene file would hold (the tests' wiring).
+	public static Action<string, List<GameObject>> SceneBuilt;
 
 	// roots: a GameObject's name, then the classes it carries and the settings made on it; then the
 	// next name, and so on.
@@ -71,6 +91,8 @@ public static class Program
 				else
 					made[made.Count - 1].AddComponent((Type)root);
 			}
+			if (SceneBuilt != null)
+				SceneBuilt(name, made);
 			foreach (GameObject go in made)
 				go.SetActive(true);
 		});

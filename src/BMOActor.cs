@@ -21,6 +21,7 @@ public class BMOActor : CharacterActor {
     }
 
     public void OnDisable() {
+        base.OnDisable();
         StateCollection.ClearExceptPriority0();
         AnimationController.Play("Idle", false, true, false);
     }

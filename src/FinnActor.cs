@@ -24,6 +24,7 @@ public class FinnActor : CharacterActor
 
 	public void OnDisable()
 	{
+		base.OnDisable();
 		// Clearing states on disable leaves the actor idle when it is enabled again.
 		StateCollection.ClearExceptPriority0();
 		AnimationController.Play("Idle", false, true, false);

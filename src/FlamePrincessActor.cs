@@ -159,6 +159,7 @@ public class FlamePrincessActor : CharacterActor
 
     public void OnDisable()
     {
+        base.OnDisable();
         // Drops every state above priority 0 and shows Idle, so no hurt or attack state remains
         // when the object is re-enabled.
         StateCollection.ClearExceptPriority0();

@@ -28,6 +28,7 @@ public class IceKingActor : CharacterActor
 
 	public void OnDisable()
 	{
+		base.OnDisable();
 		StateCollection.ClearExceptPriority0();
 		AnimationController.Play("Idle", false, true, false);
 	}

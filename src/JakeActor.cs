@@ -27,6 +27,7 @@ public class JakeActor : CharacterActor
 
 	public void OnDisable()
 	{
+		base.OnDisable();
 		StateCollection.ClearExceptPriority0();
 		AnimationController.Play("Idle", false, true, false);
 	}

@@ -236,7 +236,7 @@ namespace UnityEngine
 				GameObject child = t.gameObject;
 				if (nowActive && !child.activeInHierarchy)
 					continue;
-				if (!nowActive && !child.activeSelf)
+				if (!nowActive && !ActiveBelow(child.transform, go.transform))
 					continue;
 				foreach (Component c in child.components.ToArray())
 				{
@@ -256,6 +256,16 @@ namespace UnityEngine
 					}
 				}
 			}
+		}
+
+		// Whether the object and each parent below the root are active themselves, i.e. whether it
+		// was active in the hierarchy before the root was switched off.
+		static bool ActiveBelow(Transform t, Transform root)
+		{
+			for (; t != root; t = t.parent)
+				if (!t.gameObject.activeSelf)
+					return false;
+			return true;
 		}
 
 		internal static void ScheduleDestroy(Object obj, float delay)

@@ -19,6 +19,7 @@ public abstract class GameTest : IDisposable
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
 		Engine.Reset();
+		Program.SceneBuilt = null;
 	}
 
 	protected static GameObject Child(GameObject parent, string name)
@@ -26,6 +27,39 @@ public abstract class GameTest : IDisposable
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent.transform;
 		return go;
+	}
+
+	// The HUD's part of the controls: its A, B and C buttons in each layout, the arrows'
+	// MobileControls and the rage bar. The arrows stay asleep, as their touch handling needs the UI
+	// camera and hitboxes: the tests raise the arrow events themselves.
+	protected static void WireControls(GameHUD hud)
+	{
+		hud.controlsUI = Child(hud.gameObject, "ControlsUI");
+		hud.controlsUI.SetActive(false);
+		MobileControls mobile = hud.controlsUI.AddComponent<MobileControls>();
+		GameObject[] layouts = new GameObject[4];
+		for (int i = 0; i < layouts.Length; i++)
+		{
+			layouts[i] = new GameObject("Layout" + i);
+			foreach (string button in new[] { "A Button", "B Button", "C Button" })
+				Child(layouts[i], button).AddComponent<tk2dUIItem>();
+		}
+		mobile.buttonControlsDiag1 = layouts[0];
+		mobile.buttonControlsDiag2 = layouts[1];
+		mobile.buttonControlsHori1 = layouts[2];
+		mobile.buttonControlsHori2 = layouts[3];
+		hud.AButtons = new[] { layouts[0].transform.Find("A Button").gameObject };
+		hud.BButtons = new[] { layouts[0].transform.Find("B Button").gameObject };
+		hud.CButtons = new[] { layouts[0].transform.Find("C Button").gameObject };
+
+		GameObject bar = new GameObject("EnrageBar");
+		bar.SetActive(false);
+		EnrageGUI enrage = bar.AddComponent<EnrageGUI>();
+		enrage.barFill = Child(bar, "Fill").AddComponent<tk2dSprite>();
+		enrage.multiplierText = Child(bar, "Multiplier").AddComponent<tk2dTextMesh>();
+		enrage.enragedButton = Child(bar, "Button").AddComponent<tk2dUIItem>();
+		bar.SetActive(true);
+		hud.enrangeBar = bar;
 	}
 
 	protected static void SetField(object target, string name, object value)

@@ -31,38 +31,13 @@ public class HeroTests : GameTest
 		return prefab;
 	}
 
-	// The HUD's part of the controls (its A, B and C buttons in each layout, the arrows' MobileControls
-	// and the rage bar), then the Controls that binds to them.
+	// The HUD with its part of the controls, then the Controls that binds to them.
 	static Controls Pad()
 	{
 		GameObject hud = new GameObject("GameHUD");
 		hud.SetActive(false);
 		GameHUD.manager = hud.AddComponent<GameHUD>();
-		GameHUD.manager.controlsUI = Child(hud, "ControlsUI");
-		MobileControls mobile = GameHUD.manager.controlsUI.AddComponent<MobileControls>();
-		GameObject[] layouts = new GameObject[4];
-		for (int i = 0; i < layouts.Length; i++)
-		{
-			layouts[i] = new GameObject("Layout" + i);
-			foreach (string button in new[] { "A Button", "B Button", "C Button" })
-				Child(layouts[i], button).AddComponent<tk2dUIItem>();
-		}
-		mobile.buttonControlsDiag1 = layouts[0];
-		mobile.buttonControlsDiag2 = layouts[1];
-		mobile.buttonControlsHori1 = layouts[2];
-		mobile.buttonControlsHori2 = layouts[3];
-		GameHUD.manager.AButtons = new[] { layouts[0].transform.Find("A Button").gameObject };
-		GameHUD.manager.BButtons = new[] { layouts[0].transform.Find("B Button").gameObject };
-		GameHUD.manager.CButtons = new[] { layouts[0].transform.Find("C Button").gameObject };
-
-		GameObject bar = new GameObject("EnrageBar");
-		bar.SetActive(false);
-		EnrageGUI enrage = bar.AddComponent<EnrageGUI>();
-		enrage.barFill = Child(bar, "Fill").AddComponent<tk2dSprite>();
-		enrage.multiplierText = Child(bar, "Multiplier").AddComponent<tk2dTextMesh>();
-		enrage.enragedButton = Child(bar, "Button").AddComponent<tk2dUIItem>();
-		bar.SetActive(true);
-		GameHUD.manager.enrangeBar = bar;
+		WireControls(GameHUD.manager);
 		return new GameObject("Controls").AddComponent<Controls>();
 	}
 
@@ -273,5 +248,24 @@ public class HeroTests : GameTest
 		// A second hit inside the window after the first is refused.
 		iceKing.GetComponent<IceKingReactToDamage>().React(new DamageEventArgs { DamageAmount = 1 });
 		Assert.Equal(5f, iceKing.GetComponent<Health>().CurrentHitPoints);
+	}
+
+	// Hiding a hero (as a swap or a respawn does) takes him off the pause, so however often he was
+	// drawn in again, resuming gives back the velocity he had.
+	[Fact]
+	public void AHeroHiddenAndDrawnInAgainKeepsHisVelocityThroughAPause()
+	{
+		CharacterActor finn = Hero(CharacterName.Finn);
+		for (int i = 0; i < 3; i++)
+		{
+			finn.gameObject.SetActive(false);
+			finn.gameObject.SetActive(true);
+		}
+		finn.GetComponent<Rigidbody2D>().velocity = new Vector2(4f, 2f);
+
+		Pause.TogglePause(true);
+		Assert.Equal(Vector2.zero, finn.GetComponent<Rigidbody2D>().velocity);
+		Pause.TogglePause(false);
+		Assert.Equal(new Vector2(4f, 2f), finn.GetComponent<Rigidbody2D>().velocity);
 	}
 }

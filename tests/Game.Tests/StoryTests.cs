@@ -1,5 +1,5 @@
 /*
- * Story mode: the title screen's Story button starting a first session (StoryMode, the GameIntro
+ * Story mode: the title screen's tutorial intro starting a first session (StoryMode, the GameIntro
  * sheet and its neighbour, the tutorial's opening conversation, the hero placed), the sheets
  * streaming in as the hero crosses them, a checkpoint saved and a later run starting there, and the
  * end portal bringing back the title screen with the ending. The tests build what the scenes and
@@ -8,6 +8,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -24,6 +25,13 @@ public class StoryTests : GameTest
 	{
 		NewRun();
 		Program.RegisterScenes();
+		Program.SceneBuilt = (scene, roots) =>
+		{
+			if (scene == "StoryMode")
+				WireStoryScene(roots.Find(root => root.name == "GameHUD").GetComponent<GameHUD>());
+			if (scene == "TitleScreen")
+				WireTitleScreen(roots[0].GetComponent<TitleScreenBook>());
+		};
 		Prefabs();
 	}
 
@@ -115,10 +123,26 @@ public class StoryTests : GameTest
 		screen.loadingAnimationGOText.AddComponent<AEAnimationControllerTk2dNew>();
 	}
 
-	// The StoryMode scene's wiring: the HUD's parts and the sheet the story opens on.
-	static void WireStoryScene()
+	// The title screen's book as its scene holds it, with the scene's loading screen group.
+	static void WireTitleScreen(TitleScreenBook book)
 	{
-		GameHUD hud = GameHUD.manager;
+		GameObject go = book.gameObject;
+		book.logoPositions = new Transform[7];
+		for (int i = 0; i < book.logoPositions.Length; i++)
+			book.logoPositions[i] = Child(go, "Logo" + i).transform;
+		book.animator = go.AddComponent<Animator>();
+		book.cameraAnimator = Child(go, "Camera").AddComponent<Animator>();
+		book.rockSettings = Child(go, "RockSettings");
+		book.rockSettings.AddComponent<Animator>();
+		book.settingsCollider = book.rockSettings.AddComponent<BoxCollider>();
+		book.moreGamesCollider = Child(go, "MoreGames").AddComponent<BoxCollider>();
+		book.loadingAnim = Child(go, "LoadingAnim");
+		book.doNotDestroyGroup = (GameObject)Object.Instantiate(Prefab("Prefabs/GUI/DoNotDestroyLoadingScreenGroup"));
+	}
+
+	// The StoryMode scene's wiring: the HUD's parts.
+	static void WireStoryScene(GameHUD hud)
+	{
 		GameObject go = hud.gameObject;
 		hud.uiHearts = Child(go, "Hearts");
 		hud.uiUpperLeft = Child(go, "UpperLeft");
@@ -138,9 +162,7 @@ public class StoryTests : GameTest
 		hud.counterFancyKey = Child(go, "FancyKeys").AddComponent<tk2dTextMesh>();
 		hud.counterSuperCoin = Child(go, "SuperCoins").AddComponent<tk2dTextMesh>();
 		hud.counterCoin = Child(go, "Coins").AddComponent<tk2dTextMesh>();
-		hud.controlsUI = Child(go, "Controls");
-		hud.AButtons = new[] { Child(hud.uiLowerRight, "A") };
-		hud.BButtons = new[] { Child(hud.uiLowerRight, "B") };
+		WireControls(hud);
 		hud.tutorialArrow = Child(go, "TutorialArrow");
 		hud.tutorialSkip = Child(go, "TutorialSkip");
 		hud.heartOverPortraits = Child(go, "HeartOverPortraits").AddComponent<Animator>();
@@ -190,7 +212,6 @@ public class StoryTests : GameTest
 	{
 		Application.LoadLevel("StoryMode");
 		Engine.RunFrame();
-		WireStoryScene();
 		RunUntil(() => CampaignGameStart.manager.finishedInitialLoading && Hero() != null && Hero().activeSelf
 			&& LevelDataLoader.manager.CheckAllConnectionsLoadedForCurrentSheet());
 	}
@@ -211,42 +232,27 @@ public class StoryTests : GameTest
 	}
 
 	[Fact]
-	public void StoryButtonStartsTheTutorialOnGameIntroWithItsNeighbourAndItsOpeningConversation()
+	public void AFirstRunPlaysTheTutorialIntoGameIntroWithItsNeighbourAndItsOpeningConversation()
 	{
 		PlayerPrefs.SetInt("Game_Tutorial_Dirty", 1);
-		GameObject loading = (GameObject)Object.Instantiate(Prefab("Prefabs/GUI/DoNotDestroyLoadingScreenGroup"));
-		Object.DontDestroyOnLoad(loading);
-		GameObject bookObject = new GameObject("TitleScreenBook");
-		bookObject.SetActive(false);
-		TitleScreenBook book = bookObject.AddComponent<TitleScreenBook>();
-		book.storyButtonAnimator = bookObject.AddComponent<Animation>();
-		book.createButtonAnimator = book.storyButtonAnimator;
-		book.arcadeButtonAnimator = book.storyButtonAnimator;
-		book.pageNicks = Child(bookObject, "PageNicks");
-		book.gameStartPage = Child(bookObject, "GameStartPage");
-		book.gameStartPage.AddComponent<Animator>();
-		book.privacyPolicy = Child(bookObject, "PrivacyPolicy");
-		book.privacyPolicy.AddComponent<Animator>();
-		book.pageFlipAnimators = new Animator[0];
-		TitleScreenBook.manager = book;
-		GameObject story = new GameObject("StoryButton");
-		story.SetActive(false);
-		story.AddComponent<tk2dUIItem>();
-		story.AddComponent<Animator>();
-		TitleScreenButton button = story.AddComponent<TitleScreenButton>();
-		button.type = TitleScreenButton.Type.Story;
-		button.cameraAnimator = story.AddComponent<Animator>();
-		story.SetActive(true);
-		Engine.RunFrame();
-
-		story.GetComponent<tk2dUIItem>().SimulateClick();
-		RunUntil(() => CampaignGameStart.manager != null);
-		Assert.Equal("StoryMode", LoadingScreen.lastSceneLoaded);
-		WireStoryScene();
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
 		GameObject finn = null;
-		RunUntil(() => conversationsEnded.Contains("IntroConversation") && LoadedSheets().Count == 2
-			&& BadServiceLocator.GetPlayerInfo().GetCharacterList().TryGetValue(CharacterName.Finn, out finn) && finn.activeSelf);
+		try
+		{
+			Application.LoadLevel("TitleScreen");
+			RunUntil(() => CampaignGameStart.manager != null);
+			Assert.Equal("StoryMode", LoadingScreen.lastSceneLoaded);
+			RunUntil(() => conversationsEnded.Contains("IntroConversation") && LoadedSheets().Count == 2
+				&& BadServiceLocator.GetPlayerInfo().GetCharacterList().TryGetValue(CharacterName.Finn, out finn) && finn.activeSelf);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
 
+		Assert.DoesNotContain("[Exception]", log.ToString());
 		Assert.Equal("GameIntro", CampaignGameStart.manager.currentSheetName);
 		Assert.Equal(new[] { "GameIntro", "Grasslands_02" }, LoadedSheets());
 		Assert.Equal(0, PlayerPrefs.GetInt("Game_Tutorial_Dirty"));
@@ -273,7 +279,7 @@ public class StoryTests : GameTest
 	}
 
 	[Fact]
-	public void ATouchedCheckpointIsSavedAndTheNextRunStartsThere()
+	public void AStoryWithNoCheckpointOpensInsideGrasslandsAndATouchedCheckpointIsWhereTheNextRunStarts()
 	{
 		sheetContent["Grasslands_02"] = sheet =>
 		{
@@ -285,6 +291,8 @@ public class StoryTests : GameTest
 			flag.transform.position = new Vector3(200f, -46f, 0f);
 		};
 		StartStory();
+		Assert.Equal("Grasslands_02", CampaignGameStart.manager.currentSheetName);
+		Assert.Equal(new Vector3(192f, -46f, 0f), Hero().transform.position);
 		Touch(GameObject.Find("Flag"));
 		Assert.Equal("Grasslands_02_CheckPoint", GameSaveData.GetLastCheckPointVisited());
 
