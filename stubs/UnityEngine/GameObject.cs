@@ -65,7 +65,8 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (!activeFlag || destroyed)
+				// A prefab asset and what is under it are in no scene.
+				if (!activeFlag || destroyed || isAsset)
 					return false;
 				Transform parent = ownTransform.parent;
 				return parent == null || parent.gameObject.activeInHierarchy;

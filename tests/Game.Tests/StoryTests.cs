@@ -96,6 +96,20 @@ public class StoryTests : GameTest
 			GameObject bubble = Prefab("Prefabs/Dialogue/DialogueBubble" + side);
 			Child(bubble, "Text").AddComponent<tk2dTextMesh>();
 		}
+		// The swap wheel's portraits, as the wheel shows them: a heart row, the pick and its tap area.
+		foreach (CharacterName name in new[] { CharacterName.Finn, CharacterName.Jake })
+		{
+			GameObject portrait = Prefab("Prefabs/UI/HotSwap/" + name + "_Portrait");
+			portrait.AddComponent<HotSwapPortrait>();
+			portrait.AddComponent<SphereCollider>();
+			Child(portrait, name + "_Portrait_AnimGRP");
+			Child(portrait, "DeadSprite").AddComponent<tk2dSprite>();
+			PortraitHeartContainer hearts = Child(portrait, "Hearts").AddComponent<PortraitHeartContainer>();
+			hearts.characterType = name;
+			GameObject heart = Child(hearts.gameObject, "Heart");
+			heart.AddComponent<tk2dSprite>();
+			hearts.hearts = new[] { heart.transform };
+		}
 		Prefab("Prefabs/Tutorial/JakeHand_glyphPage").AddComponent<Animator>();
 		Prefab("Prefabs/Tutorial/tutorialDrawMask").AddComponent<Animator>();
 		GameObject prefab = Prefab("Prefabs/Tutorial/StoryModeIntro");
@@ -165,6 +179,9 @@ public class StoryTests : GameTest
 		WireControls(hud);
 		hud.tutorialArrow = Child(go, "TutorialArrow");
 		hud.tutorialSkip = Child(go, "TutorialSkip");
+		hud.tutorialHotSwapWheel = Child(go, "TutorialHotSwapWheel");
+		hud.pauseButton = Child(go, "PauseButton");
+		hud.pauseButton.AddComponent<BoxCollider>();
 		hud.heartOverPortraits = Child(go, "HeartOverPortraits").AddComponent<Animator>();
 		hud.heartContainer = Child(go, "HeartContainer").AddComponent<HeartContainer>();
 		GameObject heart = Child(hud.heartContainer.gameObject, "Heart");
@@ -326,5 +343,44 @@ public class StoryTests : GameTest
 		Assert.True(TitleScreenBook.showGameEndingDirty);
 		Engine.RunFrame();
 		Assert.False(TitleScreenBook.showGameEndingDirty);
+	}
+
+	// Found Jake: the story points at the HUD's swap button and waits for it. A press opens the
+	// wheel (and the story goes on), the next one closes it; from the wheel Jake is picked.
+	[Fact]
+	public void TheHUDsSwapButtonOpensAndClosesTheWheelWhereJakeIsPickedAndTheStoryWaitsForIt()
+	{
+		sheetContent["Grasslands_02"] = sheet =>
+		{
+			GameObject trigger = Child(sheet, "FoundJake");
+			trigger.AddComponent<GUID>().ID = "Grasslands_02_FoundJake";
+			trigger.AddComponent<DialogueTrigger>().conversation = "ADVFOUNDJAKE";
+		};
+		StartStory();
+		BadServiceLocator.GetPlayerInfo().UnlockCharacter(CharacterName.Jake);
+		Touch(GameObject.Find("FoundJake"));
+		RunUntil(() => GameHUD.manager.tutorialHotSwapWheel.activeSelf);
+		for (int i = 0; i < 200; i++)
+			Frame();
+		Assert.DoesNotContain("ADVFOUNDJAKE", conversationsEnded);
+
+		tk2dUIItem button = GameObject.Find("HotSwapButton").GetComponent<tk2dUIItem>();
+		button.SimulateClick();
+		float opened = Time.time;
+		Assert.True(Pause.isPaused);
+		GameObject jake = GameObject.Find("Jake_Portrait");
+		Assert.NotNull(jake);
+		RunUntil(() => !GameHUD.manager.tutorialHotSwapWheel.activeSelf && conversationsEnded.Contains("ADVFOUNDJAKE"));
+		// The wheel takes no press while it grows (a second).
+		RunUntil(() => Time.time - opened > 1f);
+		button.SimulateClick();
+		Assert.False(Pause.isPaused);
+		RunUntil(() => !jake.activeSelf);
+
+		button.SimulateClick();
+		RunUntil(() => jake.GetComponent<SphereCollider>().enabled);
+		jake.GetComponent<HotSwapPortrait>().Select();
+		RunUntil(() => Hero().GetComponent<CharacterActor>().characterName == CharacterName.Jake && !Pause.isPaused);
+		Assert.False(BadServiceLocator.GetPlayerInfo().GetCharacterList()[CharacterName.Finn].activeSelf);
 	}
 }
