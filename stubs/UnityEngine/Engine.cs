@@ -234,9 +234,7 @@ namespace UnityEngine
 			foreach (Transform t in go.GetComponentsInChildren<Transform>(true))
 			{
 				GameObject child = t.gameObject;
-				if (nowActive && !child.activeInHierarchy)
-					continue;
-				if (!nowActive && !ActiveBelow(child.transform, go.transform))
+				if (!ActiveBelow(child.transform, go.transform))
 					continue;
 				foreach (Component c in child.components.ToArray())
 				{
@@ -259,7 +257,8 @@ namespace UnityEngine
 		}
 
 		// Whether the object and each parent below the root are active themselves, i.e. whether it
-		// was active in the hierarchy before the root was switched off.
+		// is active in the hierarchy while the root is (before it was switched off, or now that it
+		// is on).
 		static bool ActiveBelow(Transform t, Transform root)
 		{
 			for (; t != root; t = t.parent)

@@ -104,11 +104,7 @@ public class StoryTests : GameTest
 			portrait.AddComponent<SphereCollider>();
 			Child(portrait, name + "_Portrait_AnimGRP");
 			Child(portrait, "DeadSprite").AddComponent<tk2dSprite>();
-			PortraitHeartContainer hearts = Child(portrait, "Hearts").AddComponent<PortraitHeartContainer>();
-			hearts.characterType = name;
-			GameObject heart = Child(hearts.gameObject, "Heart");
-			heart.AddComponent<tk2dSprite>();
-			hearts.hearts = new[] { heart.transform };
+			Hearts<PortraitHeartContainer>(portrait).characterType = name;
 		}
 		Prefab("Prefabs/Tutorial/JakeHand_glyphPage").AddComponent<Animator>();
 		Prefab("Prefabs/Tutorial/tutorialDrawMask").AddComponent<Animator>();
@@ -135,6 +131,16 @@ public class StoryTests : GameTest
 		screen.loadingAnimationGO.AddComponent<AEAnimationControllerTk2dNew>();
 		screen.loadingAnimationGOText = Child(root, "LoadingText");
 		screen.loadingAnimationGOText.AddComponent<AEAnimationControllerTk2dNew>();
+	}
+
+	// A row of hearts with its one heart, which the container clones for the rest.
+	static T Hearts<T>(GameObject parent) where T : HeartContainer
+	{
+		T hearts = Child(parent, "Hearts").AddComponent<T>();
+		GameObject heart = Child(hearts.gameObject, "Heart");
+		heart.AddComponent<tk2dSprite>();
+		hearts.hearts = new[] { heart.transform };
+		return hearts;
 	}
 
 	// The title screen's book as its scene holds it, with the scene's loading screen group.
@@ -183,10 +189,7 @@ public class StoryTests : GameTest
 		hud.pauseButton = Child(go, "PauseButton");
 		hud.pauseButton.AddComponent<BoxCollider>();
 		hud.heartOverPortraits = Child(go, "HeartOverPortraits").AddComponent<Animator>();
-		hud.heartContainer = Child(go, "HeartContainer").AddComponent<HeartContainer>();
-		GameObject heart = Child(hud.heartContainer.gameObject, "Heart");
-		heart.AddComponent<tk2dSprite>();
-		hud.heartContainer.hearts = new[] { heart.transform };
+		hud.heartContainer = Hearts<HeartContainer>(go);
 	}
 
 	// One frame of play: each sheet that has just loaded gets its parallax portal (spanning the
