@@ -681,8 +681,6 @@ public static partial class ATBuilder
 		emitter.startHoldDuration = startHoldDuration;
 		emitter.endHoldDuration = endHoldDuration;
 
-		theme = Theme.IceKingdom;
-
 		switch (direction)
 		{
 			case EmitDirection.Up:
