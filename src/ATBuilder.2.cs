@@ -903,8 +903,10 @@ public static partial class ATBuilder {
         // This uses the general box helper with an explicit size of 1 by 1, a zero offset, true as
         // its second argument and the "Interactable" layer, instead of the standard trigger helper
         // used by the other pieces.
-        GameObject collider = ColliderBuilder.CreateBoxCollider(gameObj.transform, true, new Vector2(1.0f, 1.0f), Vector2.zero, LayerMask.NameToLayer("Interactable"));
-        collider.tag = "delete";
+        if (gameObj != null) {
+            GameObject collider = ColliderBuilder.CreateBoxCollider(gameObj.transform, true, new Vector2(1.0f, 1.0f), Vector2.zero, LayerMask.NameToLayer("Interactable"));
+            collider.tag = "delete";
+        }
 
         return gameObj;
     }
