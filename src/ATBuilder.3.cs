@@ -54,7 +54,7 @@ public static partial class ATBuilder {
         // edge, and a bottom row of bottom edge with a right corner.
         if (height > 1)
         {
-            ctBx2D.size = new Vector2(width * TILE_SIZE, 0.1f);
+            ctBx2D.size = new Vector2(height * TILE_SIZE, 0.1f);
             // The cap sits in the fixed rightmost column and gets no trigger, so it is never
             // toggled.
             rightCap    = CreateTerrainTile(theme, TileClassification.terrain_ground_rightCap, variant);
@@ -98,7 +98,7 @@ public static partial class ATBuilder {
             // Right edge clones fill the fixed column between the top and bottom rows and, like
             // the cap, get no trigger.
             rightEdge = CreateTerrainTile(theme, TileClassification.terrain_wall_rightEdge, variant);
-            for (var i = 0; i < squeezeHeight; i++)
+            for (var i = 0; i < height - 2; i++)
             {
                 // Row i = 0 is one tile below the top row; for height 4 the inner rows land at -T
                 // and -2T, leaving -3T for the bottom row.
@@ -112,7 +112,7 @@ public static partial class ATBuilder {
             // Reuses the middle variable for the wall template; the ground template was already
             // destroyed, so nothing is left behind.
             middle = CreateTerrainTile(theme, TileClassification.terrain_wall, variant);
-            for (var i = 0; i < squeezeHeight; i++)
+            for (var i = 0; i < height - 2; i++)
             {
                 var yPos = -TILE_SIZE - i * TILE_SIZE;
                 // Wall tiles fill every growing column of every inner row, each with its own
@@ -227,8 +227,9 @@ public static partial class ATBuilder {
         var        middleSqueeze       = new GameObject[squeezeHeight, squeezeWidth];
 
         movingPlatform.MoveDirection = -Vector2.right;
-        // Only the scale is set here; the object's local X keeps whatever value it had.
+        // Stretches the MoveWithTrigger object across all columns and centres it on them.
         moveWithTrigger.transform.SetScaleX(TILE_SIZE * width);
+        moveWithTrigger.transform.SetLocalX(width * TILE_SIZE * 0.5f - TILE_SIZE_HALF);
         ctBx2D.size = new Vector2(height * TILE_SIZE, 0.1f);
         // Puts the component trigger 1.36 left of the fixed column at x = 0, centred on the rows
         // in the same way as the rightward builder.
@@ -240,8 +241,8 @@ public static partial class ATBuilder {
         // left column.
         if (height > 1)
         {
-            // Overwrites the height-based size set above with the full platform width.
-            ctBx2D.size = new Vector2(width * TILE_SIZE, 0.1f);
+            // Sets the same height-based size as above, spanning the platform rows.
+            ctBx2D.size = new Vector2(height * TILE_SIZE, 0.1f);
             leftCap   = CreateTerrainTile(theme, TileClassification.terrain_ground_leftCap, variant);
             leftCap.transform.parent = body.transform;
             leftCap.transform.SetLocalPosition(0, 0, 0);
@@ -272,7 +273,7 @@ public static partial class ATBuilder {
             // Left edge clones fill the fixed column between the top and bottom rows and get no
             // trigger.
             leftEdge = CreateTerrainTile(theme, TileClassification.terrain_wall_leftEdge, variant);
-            for (var i = 0; i < squeezeHeight; i++)
+            for (var i = 0; i < height - 2; i++)
             {
                 var yPos = -TILE_SIZE - i * TILE_SIZE;
                 leftEdgeSqueeze[i] = Object.Instantiate(leftEdge) as GameObject;
@@ -283,7 +284,7 @@ public static partial class ATBuilder {
 
             // The wall template reuses middle after the ground template has been destroyed.
             middle = CreateTerrainTile(theme, TileClassification.terrain_wall, variant);
-            for (var i = 0; i < squeezeHeight; i++)
+            for (var i = 0; i < height - 2; i++)
             {
                 var yPos = -TILE_SIZE - i * TILE_SIZE;
                 for (var j = 0; j < squeezeWidth; j++)
@@ -419,7 +420,7 @@ public static partial class ATBuilder {
             // Bottom edge clones sit between the corners; for width 4, squeezeWidth is 2, so they
             // go at T and 2T with the corners at 0 and 3T.
             middle = CreateTerrainTile(theme, TileClassification.terrain_wall_bottomEdge, variant);
-            for (var i = 0; i < squeezeWidth; i++)
+            for (var i = 0; i < width - 2; i++)
             {
                 bottomEdgeSqueeze[i] = Object.Instantiate(middle) as GameObject;
                 var xPos = TILE_SIZE + i * TILE_SIZE;
@@ -465,7 +466,7 @@ public static partial class ATBuilder {
             for (var i = 0; i < squeezeHeight; i++)
             {
                 var yPos = (height - 1) * -TILE_SIZE + i * TILE_SIZE + TILE_SIZE;
-                for (var j = 0; j < squeezeWidth; j++)
+                for (var j = 0; j < width - 2; j++)
                 {
                     var xPos = TILE_SIZE + j * TILE_SIZE;
                     middleSqueeze[i, j] = Object.Instantiate(middle) as GameObject;
