@@ -91,7 +91,7 @@ private class HazardPit_RightEdge : TileModel {
         if (theme != Theme.IceKingdom) {
             theme = Theme.IceKingdom;
         }
-        root.name = theme.ToString () + "_HazardPit_LeftEdge";
+        root.name = theme.ToString () + "_HazardPit_RightEdge";
         GameObject pieceObject = null;
 
         // Same layer list as HazardPit_LeftEdge, with GL_HazardPit_RightEdge in place of the left
