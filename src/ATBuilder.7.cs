@@ -673,10 +673,11 @@ public static partial class ATBuilder
             hiddenTile.fadeSpeed = 0.25f;
             hiddenTile.decoy = tilePiece;
 
-            // Five points are passed, and the last one repeats the first at (-1.3, -1.3). That
-            // closes the loop, so this chain covers all four sides, the top and bottom included,
-            // even though the drawn piece has only side edges.
-            ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(-1.3f, -1.3f), new Vector2(-1.3f, 1.3f), new Vector2(1.3f, 1.3f), new Vector2(1.3f, -1.3f), new Vector2(-1.3f, -1.3f));
+            // Two separate chains are passed, one vertical segment on each side, so only the left
+            // and right sides are covered and the top and bottom stay open, matching the drawn
+            // piece.
+            ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(-1.3f, 1.3f), new Vector2(-1.3f, -1.3f));
+            ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(1.3f, 1.3f), new Vector2(1.3f, -1.3f));
             ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, (int)LayerMask.NameToLayer("HiddenTile"));
 
             return root;
