@@ -105,11 +105,11 @@ public class Actor : MonoBehaviour
 		this.mCollider2D = this.GetComponent<Collider2D>();
 		this.animationController = this.GetComponentInChildren<AEAnimationControllerTk2dNew>();
 		
-		// Falls back to searching children for AEAnimationControllerTk2d and casts it to the type
-		// of the field.
+		// Falls back to searching children for AEAnimationControllerTk2d; one that is not of the
+		// field's type leaves the field null.
 		if (this.animationController == null)
 		{
-			this.animationController = (AEAnimationControllerTk2dNew)this.GetComponentInChildren<AEAnimationControllerTk2d>();
+			this.animationController = this.GetComponentInChildren<AEAnimationControllerTk2d>() as AEAnimationControllerTk2dNew;
 		}
 		this.arcadeGameStart = ArcadeGameStart.manager;
 	}
@@ -205,6 +205,7 @@ public class Actor : MonoBehaviour
             values[0] = velocityMod;
             values[1] = duration;
             // Started by string name so StopVelocityModifyOverTime can stop it by the same name.
+            this.StopCoroutine("VelocityModifyOverTime");
             this.StartCoroutine("VelocityModifyOverTime", values);
         }
     }
