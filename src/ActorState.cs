@@ -186,6 +186,10 @@ public class StateCollection
             }
         }
 
+        if (lastPriorityIndex > 0 && unitStates[0] != null)
+        {
+            unitStates[0].Continue();
+        }
         lastPriorityIndex = 0;
     }
 
@@ -298,7 +302,7 @@ public class StateCollection
         // at 0, pushing an attack at 3 stages Idle, enters the attack and makes 3 active.
         if (lastPriorityIndex <= state.Priority)
         {
-            if (lastPriorityIndex != -1)
+            if (lastPriorityIndex != -1 && lastPriorityIndex != state.Priority)
             {
                 unitStates[lastPriorityIndex].Stage();
             }
