@@ -209,6 +209,7 @@ public class ArcadeGameStart : MonoBehaviour, IGameStart
 		// window from the last run does not carry into this one.
 		loadingFinished = false;
 		isTestMode = false;
+		inArcade = false;
 		PlayerMove.pauseMovement = false;
 		CheckPointWindow.isOpen = false;
 		Pause.isPaused = false;
@@ -360,9 +361,8 @@ public class ArcadeGameStart : MonoBehaviour, IGameStart
 			case Theme.DoodleKingdom:	SoundManager.PlayConnection("DoodleKingdom"); 	break;
 		}
 		
-		// Declared as a local, so it is passed to StartInit but the field of the same name is left
-		// as it is.
-		CharacterName startingCharacter = CharacterNameForHeroType(levelBuilder.project.GetStartingCharacter());
+		// Stored in the field, so StartInit and CheckLoadingFinished use the same character.
+		startingCharacter = CharacterNameForHeroType(levelBuilder.project.GetStartingCharacter());
 		// The same five characters are unlocked every time, whatever the project says.
 		unlockedCharacters = new CharacterName[]{CharacterName.Finn, CharacterName.Jake, CharacterName.IceKing, CharacterName.BMO, CharacterName.FlamePrincess};
 		playerInfo.StartInit(unlockedCharacters, startingCharacter);
@@ -430,8 +430,7 @@ public class ArcadeGameStart : MonoBehaviour, IGameStart
 		// inventory.
 		playerInfo.CheckUnlockedCharacters();
 
-		// Reads the startingCharacter field; the local variable of the same name in BeginGame does
-		// not reach this method.
+		// Reads the startingCharacter field, which BeginGame sets from the project.
 		playerInfo.StartWithCharacter(SpawnPosition, startingCharacter);
 		Messenger.Broadcast<CharacterName>("SetButtonPortrait", startingCharacter);
 		
