@@ -33,6 +33,9 @@ public class ArcadeProgressBar : MonoBehaviour
 	/// otherwise labels are set back to white, since a re-enabled panel would keep an old tint.
 	/// </summary>
 	Color completedColor = new Color(0.1f, 1f, 0.27f, 1f);
+	Vector3 percentStartPosition;
+	Vector3 superCoinsGrandparentStartPosition;
+	bool startPositionsSaved = false;
 	
 	private void OnEnable()
 	{
@@ -128,6 +131,7 @@ public class ArcadeProgressBar : MonoBehaviour
 		if(totalTresureChests > 0)
 		{
 			numberOfIcons++;
+			treasureChestsCollected.transform.parent.gameObject.SetActive(true);
 		}
 		else
 		{
@@ -137,6 +141,7 @@ public class ArcadeProgressBar : MonoBehaviour
 		if(totalSuperCoins > 0)
 		{
 			numberOfIcons++;
+			superCoinsCollected.transform.parent.gameObject.SetActive(true);
 		}
 		else
 		{
@@ -212,6 +217,14 @@ public class ArcadeProgressBar : MonoBehaviour
 		Transform trSuper = superCoinsCollected.transform.parent.gameObject.transform;
 		Transform trSnails = snailCheckmark.transform.parent.gameObject.transform;
 		Transform trBosses = bossCheckmark.transform.parent.gameObject.transform;
+		if(!startPositionsSaved)
+		{
+			percentStartPosition = percentComplete.gameObject.transform.localPosition;
+			superCoinsGrandparentStartPosition = superCoinsCollected.transform.parent.transform.parent.gameObject.transform.localPosition;
+			startPositionsSaved = true;
+		}
+		percentComplete.gameObject.transform.localPosition = percentStartPosition;
+		superCoinsCollected.transform.parent.transform.parent.gameObject.transform.localPosition = superCoinsGrandparentStartPosition;
 		
 		// Slots are given in a fixed left-to-right order: chests, sheets, super coins, snails,
 		// bosses, and then the completed checkmark last.
