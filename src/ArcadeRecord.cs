@@ -113,16 +113,16 @@ public class ArcadeRecord : MonoBehaviour {
 					fieldString = formatStringArray(field.Key, field.Value);
 				break;
 				case "likes":
-					fieldString = JSON.Parse("{}");
+					fieldString = formatStringArray(field.Key, field.Value);
 				break;
 				case "favorites":
-					fieldString = JSON.Parse("{}");
+					fieldString = formatStringArray(field.Key, field.Value);
 				break;
 				case "_creator":
-					fieldString = new UserRecord().ToJSON(0);
+					fieldString = "\""+field.Key+"\": "+new UserRecord().ToJSON(0);
 				break;
 				case "thumbs":
-					fieldString = "\""+field.Key+"\": [";
+					fieldString = "\""+field.Key+"\": {";
 					int thumbCounter = 1;
 					Dictionary<string, string> castField = field.Value as Dictionary<string, string>;
 					foreach(KeyValuePair<string, string> thumbField in castField){
@@ -132,7 +132,7 @@ public class ArcadeRecord : MonoBehaviour {
 						}
 						thumbCounter++;
 					}
-					fieldString+="]";
+					fieldString+="}";
 					break;
 				default: 
 					fieldString = "\""+field.Key+"\": \""+field.Value+"\"";
