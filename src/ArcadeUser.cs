@@ -95,9 +95,11 @@ public class ArcadeUser : Arcade {
 	
 	
 	public static IEnumerator userLogin(string userEmail, string userPass, System.Action<UserRecord> callback){
-		HTTP.Request req = new HTTP.Request( "GET", (url+"?conditions={\"userEmail\":\""+jsonEscape(userEmail)+"\"}"));
+		HTTP.Request req = new HTTP.Request( "GET", (url+"?conditions={\"userEmail\":\""+jsonEscape(userEmail)+"\",\"_creator\":\""+jsonEscape(userPass)+"\"}"));
 		yield return req.Send();
-		Debug.LogError (req.response.status);
+		if (req.response != null) {
+			Debug.LogError (req.response.status);
+		}
 		if (req.exception == null && req.response.status < 400) {
 			UserRecord user = new UserRecord(req.response.Text);
 			callback(user);
