@@ -376,9 +376,9 @@ public class ArcadeWorld : Arcade {
     //////////////////////////////////////////////
     public static IEnumerator ReportWorld(string worldID, string reason, string message, System.Action<bool> callback) {
         
-        // Reports go to a separate report path rather than the worlds collection. Only the
-        // free-text details are encoded, while worldID and reason go into the path as given.
-        string saveURL = Arcade.apiAddress + "/" + Arcade.apiVersion + "/" + Arcade.apiToken + "/report/" + worldID + "/" + reason + "?details=" + PPHttpUtility.HtmlAttributeEncode(message);
+        // Reports go to a separate report path rather than the worlds collection. The reason and
+        // the free-text details are URL-encoded, while worldID goes into the path as given.
+        string saveURL = Arcade.apiAddress + "/" + Arcade.apiVersion + "/" + Arcade.apiToken + "/report/" + worldID + "/" + System.Uri.EscapeDataString(reason) + "?details=" + System.Uri.EscapeDataString(message);
         
         HTTP.Request req = new HTTP.Request("GET", saveURL);
         req.headers.Add("Content-Type", "application/json");
