@@ -58,7 +58,10 @@ public static class Audio
         // clean up old AudioSources
         for(int i = 0; i < sfxAudioSources.Count; i++)
         {
-            Object.Destroy(sfxAudioSources[i].gameObject);
+            if(sfxAudioSources[i] != null)
+            {
+                Object.Destroy(sfxAudioSources[i].gameObject);
+            }
         }
 
         sfxAudioSources.Clear();
