@@ -276,6 +276,8 @@ public class AxeThrow : AIActorBehavior
         // handlers again.
         if(attackQueued)
         {
+            Actor.AnimationController.GetClipByName(currentAttackAnimation).anim.OnEnterFrame -= new System.Action<int>(AttackAnimationOnEnterFrame);
+            Actor.AnimationController.GetClipByName(currentAttackAnimation).anim.OnComplete -= new System.Action<AfterEffectAnimation>(AttackAnimationOnComplete);
             attackQueued = false;
             StartAttack();
         }
