@@ -61,7 +61,7 @@ public class BMOBullet : MonoBehaviour {
                 args.StunDuration = stunDuration;
 
                 ReactToDamage reactToDamage = hit.collider.gameObject.GetComponent(typeof(ReactToDamage)) as ReactToDamage;
-                if (reactToDamage != null) {
+                if (reactToDamage != null && !(deflected && hit.collider.gameObject.GetComponent<BreakableBarrier>() != null)) {
                     reactToDamage.React(args);
                 }
 
