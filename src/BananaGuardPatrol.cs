@@ -50,8 +50,8 @@ public class BananaGuardPatrol : AIActorBehavior
 
     public override void Update()
     {
-        // The checks run unless the behavior is both staged and the guard is hurt.
-        if (!Staged || !BGReactToDamage.IsHurt)
+        // The checks run only while the behavior is active and the guard is not hurt.
+        if (!Staged && !BGReactToDamage.IsHurt)
         {
             // Obstacle and player checks run at most once every 0.3 seconds, not every frame.
             if (Time.time - lastCheck > 0.3f)
@@ -196,8 +196,8 @@ public class BananaGuardPatrol : AIActorBehavior
 
     public override void LateUpdate()
     {
-        // Travel is counted only while active and unhurt. previousPosition is not updated
-        // meanwhile, so the first counted frame afterwards adds the whole gap moved in between.
+        // Travel is counted only while active and unhurt. previousPosition is still updated
+        // meanwhile, so movement in between is not counted afterwards.
         if (!Staged && !BGReactToDamage.IsHurt)
         {
             distanceTravelled += Mathf.Abs(AIActor.transform.position.x - previousPosition.x);
@@ -208,8 +208,8 @@ public class BananaGuardPatrol : AIActorBehavior
                 Flip();
                 distanceTravelled = 0f;
             }
-            previousPosition = AIActor.transform.position;
         }
+        previousPosition = AIActor.transform.position;
         base.LateUpdate();
     }
 }
