@@ -162,6 +162,7 @@ public class BananaGuardReactToDamage : MonoBehaviour, ReactToDamage
             }
             else if(args.StunDuration != 0)
             {
+                stunTime = args.StunDuration;
                 StopCoroutine("StunTime");
                 StartCoroutine("StunTime");
             }
