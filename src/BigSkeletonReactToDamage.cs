@@ -32,6 +32,7 @@ public class BigSkeletonReactToDamage : MonoBehaviour, ReactToDamage {
 
     private float contactDamageDisabledDuration = 0.75f;
     private float stunTime = 1f;
+    private bool stunRunning;
 
     // Use this for initialization
     public void Awake() {
@@ -72,10 +73,10 @@ public class BigSkeletonReactToDamage : MonoBehaviour, ReactToDamage {
 
             directionAttackedFrom = args.AttackDirection;
 
-            // A zero stun leaves any running stun alone; otherwise the coroutine is stopped by
-            // name and restarted, so the new stun replaces the remaining time instead of running
-            // alongside it.
-            if (args.StunDuration != 0f) {
+            // A zero stun leaves any running stun alone, and with none running starts one with no
+            // wait; otherwise the coroutine is stopped by name and restarted, so the new stun
+            // replaces the remaining time instead of running alongside it.
+            if (args.StunDuration != 0f || !stunRunning) {
                 stunTime = args.StunDuration;
                 StopCoroutine("StunTime");
                 StartCoroutine("StunTime");
@@ -106,6 +107,7 @@ public class BigSkeletonReactToDamage : MonoBehaviour, ReactToDamage {
     }
 
     private IEnumerator StunTime() {
+        stunRunning = true;
 
         yield return new WaitForSeconds(stunTime);
         
@@ -114,6 +116,7 @@ public class BigSkeletonReactToDamage : MonoBehaviour, ReactToDamage {
 
         freezeSprite.SetActive(false);
         IsHurt = false;
+        stunRunning = false;
 
         yield return new WaitForSeconds(contactDamageDisabledDuration);
 
