@@ -62,9 +62,10 @@ public class BugBatReactToDamage : MonoBehaviour, ReactToDamage
 	  public void React(DamageEventArgs args)
 	  {
 		if(isAlive) {
+		    bool stunRunning = IsHurt;
 		    IsHurt = true;
 			// Contact damage goes off on every hit. Only StunTime turns it back on, and that
-			// coroutine runs only when the hit carries a non-zero stun.
+			// coroutine runs only when the hit carries an attack direction.
 			contactDamage.isActive = false;
 		    health.TakeDamage(args);
 		    directionAttackedFrom = args.AttackDirection;
@@ -83,9 +84,9 @@ public class BugBatReactToDamage : MonoBehaviour, ReactToDamage
 		      if(force.x != 0 || force.y != 0)
 		      	applyForce = true;
 
-		      if(stunTime != 0) {
+		      if(stunTime != 0 || !stunRunning) {
 		        // Stopping by name first restarts the stun timer on repeated hits instead of
-		        // leaving two timers running.
+		        // leaving two timers running. A zero stun leaves a running stun alone.
 		        StopCoroutine("StunTime");
 		        StartCoroutine("StunTime");
 		      }
@@ -114,6 +115,7 @@ public class BugBatReactToDamage : MonoBehaviour, ReactToDamage
 			  Audio.PlaySoundEffect(clips[Random.Range(0, clips.Length)]);
 		      contactDamage.isActive = false;
 		      IsHurt = false;
+		      isAlive = false;
 		      Die();
 		    }
 		}
