@@ -301,7 +301,7 @@ public class CameraController : MonoBehaviour
                 currentTargetLerp = nonPlayerTargetLerpTime;
             }
 
-            float t = currentTargetLerp / nonPlayerTargetLerpTime;
+            float t = nonPlayerTargetLerpTime > 0f ? currentTargetLerp / nonPlayerTargetLerpTime : 1f;
             t = t * t * (3f - 2f * t);
 
             transform.position = Vector3.Lerp(nonPlayerStartPosition, target, t);  
@@ -328,6 +328,7 @@ public class CameraController : MonoBehaviour
             {
 				shaking = false;
                 shakeStrength = 0;
+                positionBeforeShake = Vector3.zero;
 
 				xShakeOffset = 0;
 				yShakeOffset = 0;
@@ -371,6 +372,7 @@ public class CameraController : MonoBehaviour
             // Places the camera directly over the player, without the offsets.
             gameObject.transform.position = 
                 new Vector3(player.position.x, player.position.y, gameObject.transform.position.z);
+            previousPosition = gameObject.transform.position;
         }
         
         for(int i = 0; i < parallaxers.Length; i++)
