@@ -38,6 +38,8 @@ public class CameraTrigger : MonoBehaviour
             // All actions are skipped while triggered is true.
             if(!triggered)
             {
+                triggered = true;
+
                 if(zoomCamera)
                 {
                     CameraController.manager.ZoomCameraTo(zoomTarget, zoomSpeed);
