@@ -242,8 +242,11 @@ public class CandyArmor : MonoBehaviour
       Physics2D.OverlapAreaAll(topLeft, bottomRight,
                                LayerMask.GetMask(new string[] { "Enemy" }));
 
-    // Runs every frame while the armour is active, with no tick check, so each overlapping enemy
-    // takes 12 damage per frame; the area query does not depend on the ignored layer collisions.
+    // Runs at most once per damageTickSpeed seconds while enemies overlap, so each overlapping
+    // enemy takes contactDamage per tick; the area query does not depend on the ignored layer
+    // collisions.
+    if (objsTouched.Length == 0 || EnhancedTime.TimeAtBeginningOfFrame < damageTickTimer) return;
+    damageTickTimer = EnhancedTime.TimeAtBeginningOfFrame + damageTickSpeed;
     foreach (Collider2D hit in objsTouched)
     {
       int attackDirection = -1;
@@ -251,7 +254,7 @@ public class CandyArmor : MonoBehaviour
       if (hit.gameObject.transform.position.x < this.transform.position.x) attackDirection = -1;
       else if (hit.gameObject.transform.position.x > this.transform.position.x) attackDirection = 1;
 
-      attackInfo.DamageAmount = 12;
+      attackInfo.DamageAmount = contactDamage;
       attackInfo.DamageType = DamageEventArgs.DamageTypes.Invincibility;
 
       attackInfo.VerticalVelocity = knockbackVelocity.y;
