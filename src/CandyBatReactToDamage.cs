@@ -51,6 +51,7 @@ public class CandyBatReactToDamage : MonoBehaviour, ReactToDamage
  	  private float OGrev;
  	  private float extraRemainder;
  	  private float delayTimer;
+ 	  private bool died;
  	  //Death Spiral End
 
 	  public void Awake()
@@ -120,6 +121,7 @@ public class CandyBatReactToDamage : MonoBehaviour, ReactToDamage
 		    	if(args.DamageType == DamageEventArgs.DamageTypes.BounceDamage || args.DamageType == DamageEventArgs.DamageTypes.Crush) {
 			      psm.Play("DeathParticle", transform);
 			      DeathDive();
+			      StopCoroutine("StunTime");
 			      applyForce = false;
 			      isAlive = false;
 			      IsHurt = false;
@@ -135,6 +137,7 @@ public class CandyBatReactToDamage : MonoBehaviour, ReactToDamage
 		      	applyForce = false;
 				psm.Play("DeathParticle", transform);
 				DeathSpiral();
+				StopCoroutine("StunTime");
 				isAlive = false;
 				IsHurt = false;
 				contactDamage.isActive = false;
@@ -225,7 +228,7 @@ public class CandyBatReactToDamage : MonoBehaviour, ReactToDamage
 	      // ends.
 	      if(rev == 1 && extraRemainder > 0) {
 	        t = Mathf.Sin(t * Mathf.PI * 0.5f);
-	        angle = Mathf.Lerp(0, extraRemainder * 360, t);
+	        angle = Mathf.Lerp(0, extraRemainder, t);
 	        transform.eulerAngles = new Vector3(0,0, angle);
 	      } else if(rev > 0){
 	        angle = Mathf.Lerp(0, 360, t);
@@ -315,6 +318,8 @@ public class CandyBatReactToDamage : MonoBehaviour, ReactToDamage
 	  //Die function
 	  public void Die()
 	  {
+	    if(died) return;
+	    died = true;
 	    Game.IncreaseKilledEnemies();
 	    
 	    psm.Play("DeathParticle", transform);
