@@ -78,6 +78,7 @@ public class CandyBomb : MonoBehaviour
 		fuseLit = false;
 		detonated = false;
 		rigidbody2D.gravityScale = gravityScale;
+		StopCoroutine("WaitToLightFuse");
 		StartCoroutine("WaitToLightFuse");
 	}
 	
