@@ -178,6 +178,7 @@ public class CandyRocket : MonoBehaviour {
 			keepAliveTime -= Time.deltaTime;
 			if(keepAliveTime <= 0) {
 				Detonate();
+				detonated = true;
 			}
 		}
 		
