@@ -96,7 +96,7 @@ public class ChangePassword : MonoBehaviour
             return;
         }
 
-        if (string.IsNullOrEmpty(currentPassword.text))
+        if (string.IsNullOrEmpty(currentPassword.text) || string.IsNullOrEmpty(newPassword.text))
         {
             Error(Messages.ChangePassword.blank);
             return;
