@@ -1,9 +1,9 @@
 /*
  * Drives the checkpoint menu. It animates in, hides the upper-left HUD, shows the story or arcade
  * button group, and closes itself once the active character moves more than 4 units away on either
- * axis. The static isOpen is shared with CheckPoint to block new windows and is cleared only when
- * Remove destroys the window. The pressed flag guards Exit and IAP against repeat presses, and the
- * walk-away close also sets it.
+ * axis. The static isOpen is shared with CheckPoint to block new windows and is cleared when
+ * Remove destroys the window or when IAP leaves the scene. The pressed flag guards Exit and IAP
+ * against repeat presses, and the walk-away close also sets it.
  */
 using System.Collections;
 using UnityEngine;
@@ -108,6 +108,7 @@ public class CheckPointWindow : MonoBehaviour {
 		// project ID.
 		if (!pressed) {
 			pressed = true;
+			isOpen = false;
 			
 			GameObject loadingScreenGroup = Instantiate(Resources.Load("Prefabs/GUI/DoNotDestroyLoadingScreenGroup")) as GameObject;
 			DontDestroyOnLoad(loadingScreenGroup);
