@@ -176,13 +176,14 @@ public class Climber: MonoBehaviour
 		}
 		
 		//This section of code has to do with where player can and can't climb
-		if((mStates.CurrentHas(StateFlags.Jumping) || 
+		if(((mStates.CurrentHas(StateFlags.Jumping) && !mStates.CurrentHas(StateFlags.Climbing)) || 
 			mStates.CurrentHas(StateFlags.Stunned) ||
 			mStates.CurrentHas(StateFlags.Attacking) ||
 			mStates.CurrentHas(StateFlags.Hurting) ||
 			mStates.CurrentHas(StateFlags.KnockedBack)))
 		{
-			// Any of these action states both blocks starting a climb and ends one in progress.
+			// Any of these action states both blocks starting a climb and ends one in progress;
+			// a jump while climbing is left to the jump handling further down.
 			allowedToClimb = false;
 			if(mStates.CurrentHas(StateFlags.Climbing))
 				CancelClimbing();
