@@ -186,6 +186,7 @@ public class Climbing : ActorState {
 			// A drag of (1, 0.9) is about 42 degrees, and 42/45 rounds to 1, so the angle becomes
 			// 45 and the direction up-right (1, 1).
 			SetDirection(RoundToNearestDegree(FindAngleBetweenVectors(dirToCheck), directionAngleToRoundTo));
+			CheckForVinesAbove();
 		}
 		
 		// Delete self if vines are no longer valid
@@ -209,9 +210,10 @@ public class Climbing : ActorState {
 		if (moving) {
 			moving = false;
 			climbDirection = Vector2.zero;
-			// Only vertical speed is cleared here; once moving is false, FixedUpdate stops writing
-			// velocity.
-			Actor.Rigidbody2D.velocity = new Vector2(Actor.Rigidbody2D.velocity.x, 0);
+			// Both axes and the input speed that the actor adds each step are cleared here; once
+			// moving is false, FixedUpdate stops writing velocity.
+			Actor.Rigidbody2D.velocity = Vector2.zero;
+			Actor.SetInputVelocityX(0f);
 		}
 	}
 	
