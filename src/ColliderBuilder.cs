@@ -119,6 +119,7 @@ public class ColliderBuilder
     gameObject1.layer = LayerMask.NameToLayer("Terrain");
     gameObject1.tag = "OneSided";
     gameObject1.transform.parent = root.transform;
+    gameObject1.transform.localPosition = Vector3.zero;
     gameObject1.transform.SetLocalY(0.45f);
     gameObject1.transform.SetScaleX(Game.TILE_SIZE);
     // The trigger is a unit box scaled to a tile in both axes and centered at local y 0.5, just
@@ -133,6 +134,7 @@ public class ColliderBuilder
     boxCollider2D.size = Vector2.one;
     boxCollider2D.center = Vector2.zero;
     gameObject2.transform.parent = root.transform;
+    gameObject2.transform.localPosition = Vector3.zero;
     gameObject2.transform.SetScaleX(Game.TILE_SIZE);
     gameObject2.transform.SetScaleY(Game.TILE_SIZE);
     gameObject2.transform.SetLocalY(0.5f);
@@ -166,6 +168,7 @@ public class ColliderBuilder
     EdgeCollider2D edgeCollider2D = child.AddComponent<EdgeCollider2D>();
     edgeCollider2D.tag = "Ground";
     ((Component) edgeCollider2D).transform.parent = root;
+    child.transform.localPosition = new Vector3(0.0f, 1.035f, 0.0f);
     return child;
   }
 
