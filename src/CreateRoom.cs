@@ -117,8 +117,8 @@ public class CreateRoom : MonoBehaviour {
 			
 		}
 		
-		// With eight or fewer projects, or none, this stays 1; with nine, the last row index is 2.
-		projectsScroller.ContentLength = maxColumnCount;
+		// The content length is the number of rows times the row height.
+		projectsScroller.ContentLength = ((projectsCount + maxColumnHeight - 1) / maxColumnHeight) * Mathf.Abs(modifyY);
 		
 	}
 	
