@@ -14,6 +14,7 @@ public class CupcakeAIActor : AIActor {
 
 	//Cupcake attack properties
 	private CupcakeCherryBombProperties cherryBombProperties;
+	private CupcakeCherryBombAttack cherryBombAttack;
 
 	/* AIActor overrides */
 
@@ -45,7 +46,9 @@ public class CupcakeAIActor : AIActor {
 		cherryBombProperties = GetComponent<CupcakeCherryBombProperties>();
 		
 		//setup attacks
-		CupcakeCherryBombAttack s0 = new CupcakeCherryBombAttack(this, cherryBombProperties, cherryBombProperties.detectionAreaInNumberOfTiles);
+		if (cherryBombAttack == null)
+			cherryBombAttack = new CupcakeCherryBombAttack(this, cherryBombProperties, cherryBombProperties.detectionAreaInNumberOfTiles);
+		CupcakeCherryBombAttack s0 = cherryBombAttack;
 
 		AddAIBehavior(s0);
 		BehaviorCollection.Push(s0);
