@@ -50,7 +50,7 @@ public class CupcakeReactToDamage : MonoBehaviour, ReactToDamage
     {
         if (isAlive)
         {
-
+            bool stunRunning = IsHurt;
             IsHurt = true;
             //set the contact damage aside 
             contactDamage.isActive = false;
@@ -58,11 +58,11 @@ public class CupcakeReactToDamage : MonoBehaviour, ReactToDamage
             //get hurt lol 
             health.TakeDamage(args);
             stunTime = args.StunDuration;
-            if (stunTime != 0)
+            if (stunTime != 0 || !stunRunning)
             {
                 // Stopping first restarts the timer, so a new hit extends the stun instead of
                 // running two timers side by side. The coroutine is started by name so that the
-                // stop by name can find it.
+                // stop by name can find it. A zero stun leaves a running stun alone.
                 StopCoroutine("StunTime");
                 StartCoroutine("StunTime");
             }

@@ -89,7 +89,8 @@ public class DamageEventArgs : System.EventArgs
     }
 
     /// <summary>
-    /// CupcakeReactToDamage treats 0 as no stun and then starts no stun timer.
+    /// CupcakeReactToDamage treats 0 as no stun: a running stun timer is left alone, and with none
+    /// running the timer ends at once.
     /// </summary>
     public float StunDuration
     {
