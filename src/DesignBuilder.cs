@@ -2285,7 +2285,7 @@ public class DesignBuilder : MonoBehaviour
 		}
 		
 		// hide the stamped opposite pieces
-		if (isHiddenByStamp)
+		if (isHiddenByStamp && tileGameObject != null)
 		{
 			// The rgb values are kept and only alpha is replaced, so a color of (1, 0.8, 0.6, 1)
 			// becomes (1, 0.8, 0.6, 0.55). Capture copies that color into each recipe.
