@@ -21,7 +21,7 @@ public class DisableOnFinish : MonoBehaviour {
 		}
 	}
 
-	void OnEnabled()
+	void OnEnable()
 	{
 
 		if(animator !=null)
