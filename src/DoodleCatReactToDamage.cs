@@ -44,6 +44,7 @@ public class DoodleCatReactToDamage : MonoBehaviour, ReactToDamage
 
 	public void React(DamageEventArgs args)
 	{
+		bool stunRunning = IsHurt;
 		IsHurt = true;
 		if(isAlive)
 		{
@@ -68,15 +69,15 @@ public class DoodleCatReactToDamage : MonoBehaviour, ReactToDamage
 				stunTime = args.StunDuration;
 				if (force.x != 0 || force.y != 0)
 					applyForce = true;
-				if (stunTime != 0)
+				if (stunTime != 0 || !stunRunning)
 				{
 					// Restarting by name means a new hit resets the stun timer instead of running
-					// a second one.
+					// a second one. A zero stun leaves a running stun alone.
 					StopCoroutine("StunTime");
 					StartCoroutine("StunTime");
 				}
 			}
-			else if (args.StunDuration != 0)
+			else if (args.StunDuration != 0 || !stunRunning)
 			{
 				stunTime = args.StunDuration;
 				StopCoroutine("StunTime");
