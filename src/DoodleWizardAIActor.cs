@@ -474,7 +474,7 @@ public class DoodleWizardAIActor : AIActor
             {
                 currentLerp = lerpTime;
             }
-            t = currentLerp / lerpTime;
+            t = lerpTime > 0f ? currentLerp / lerpTime : 1f;
 
             transform.position = new Vector3(Mathfx.Sinerp(startingPos.x, recordedPathPosition.x, t), Mathfx.Sinerp(startingPos.y, recordedPathPosition.y, t), Mathfx.Sinerp(startingPos.z, recordedPathPosition.z, t));
             yield return null;
