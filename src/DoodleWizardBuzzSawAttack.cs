@@ -256,8 +256,8 @@ public class DoodleWizardBuzzSawAttack : AIActorBehavior
                     // Walks up from the collider's parent to the first ancestor with TileInfo; if
                     // none has it, the collider's own object is used for the tile lookups.
                     Transform transform = collider2D.transform.parent;
-                    TileInfo component = transform.GetComponent<TileInfo>();
-                    while (component == null)
+                    TileInfo component = (transform != null) ? transform.GetComponent<TileInfo>() : null;
+                    while (component == null && transform != null)
                     {
                         transform = transform.parent;
                         if (transform == null)
