@@ -133,6 +133,7 @@ public class DoodleWizardCatSpawn : AIActorBehavior
 	}
 
     private void SpawnCatOnComplete (AfterEffectAnimation obj) {
+        this.DWActor.AnimationController.GetClipByName("GlyphCat").anim.OnComplete -= SpawnCatOnComplete;
         this.DWActor.ReturnToPathAndResume();
         this.DWActor.onResumeMainPath += OnResumeMainPath;
         this.DWActor.AnimationController.Play("Laugh", true, true, true);
@@ -169,6 +170,7 @@ public class DoodleWizardCatSpawn : AIActorBehavior
 		if (list.Count == 0)
 		{
 			this.DWActor.BehaviorCollection.Remove(this);
+			return this.DWActor.transform.position;
 		}
 		Vector3 position = list[UnityEngine.Random.Range(0, list.Count)].transform.position;
 		return position;
@@ -176,6 +178,7 @@ public class DoodleWizardCatSpawn : AIActorBehavior
 
 	private void OnResumeMainPath()
 	{
+		this.DWActor.onResumeMainPath -= OnResumeMainPath;
 		this.DWActor.BehaviorCollection.Remove(this);
 	}
 }
