@@ -32,6 +32,7 @@ public class DoodleWizardGlyphFire : AIActorBehavior
     /// </summary>
     bool glyphsSpawned;
     bool glyphsFired;
+    Coroutine spawnGlyphsRoutine;
     int currentNumOfGlyphsToFire;
     /// <summary>
     /// When true, the next Enter picks scattered tiles away from the player instead of a run near
@@ -112,6 +113,7 @@ public class DoodleWizardGlyphFire : AIActorBehavior
         // attack.
         glyphsFired = false;
         glyphsSpawned = false;
+        spawnedGroundGlyphs.Clear();
 
         StartAttack();
 
@@ -145,6 +147,12 @@ public class DoodleWizardGlyphFire : AIActorBehavior
             // firing, glyphs already in flight are left to land.
             if (glyphsFired == false && glyphsSpawned == false)
             {
+                if (spawnGlyphsRoutine != null)
+                {
+                    Actor.StopCoroutine(spawnGlyphsRoutine);
+                }
+                DestroyAllSpawnedGlyphs();
+                DWActor.AnimationController.GetClipByName(properties.glyphAttackAnimationName).anim.OnEnterFrame -= AttackAnimationOnEnterFrame;
                 DWActor.BehaviorCollection.Remove(this);
             }            
         }            
@@ -170,7 +178,7 @@ public class DoodleWizardGlyphFire : AIActorBehavior
     {
         if (currentFrame == properties.spawnGlyphsOnFrame)
         {
-            Actor.StartCoroutine(SpawnGlyphs());                
+            spawnGlyphsRoutine = Actor.StartCoroutine(SpawnGlyphs());                
         }
 
         if (currentFrame == properties.fireGlyphsOnFrame)
@@ -376,10 +384,10 @@ public class DoodleWizardGlyphFire : AIActorBehavior
             }                
         }
 
-        // The remaining count is the budget for the leftward walk, which also begins at offset 0,
-        // the anchor.
+        // The remaining count is the budget for the leftward walk, which begins at offset 1, the
+        // tile left of the anchor.
         length = num;
-        for (int z = 0; z < length; z++)
+        for (int z = 1; z <= length; z++)
         {            
             if (DWActor.GroundTiles.ContainsKey(new Vector2(randomTilePositon.x - z, randomTilePositon.y)) && 
                 DWActor.GroundTiles[new Vector2(randomTilePositon.x - z, randomTilePositon.y)].activeInHierarchy &&
