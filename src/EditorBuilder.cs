@@ -873,7 +873,7 @@ public class EditorBuilder : ScriptableObject
 		// collection next to each other.
 		outputSprites.Sort(delegate(tk2dBatchedSprite l1, tk2dBatchedSprite r1)
 			{
-				return (int)((r1.relativeMatrix.m23) == (l1.relativeMatrix.m23) ? (r1.spriteCollection.GetHashCode() - l1.spriteCollection.GetHashCode()) : (r1.relativeMatrix.m23 - (l1.relativeMatrix.m23)));
+				return (int)((r1.relativeMatrix.m23) == (l1.relativeMatrix.m23) ? (r1.spriteCollection.GetHashCode() - l1.spriteCollection.GetHashCode()) : Math.Sign(r1.relativeMatrix.m23 - (l1.relativeMatrix.m23)));
 			}
 		);
 		tk2dSpriteBatcher.batchedSprites = outputSprites.ToArray();
@@ -1267,7 +1267,7 @@ public class EditorBuilder : ScriptableObject
 		{
 			
 			//remove buttons that might be in here from the last loading pass
-			if (configManager.configSwitchesForAllSheets.ContainsKey(sheet.sheetID)) {
+			if (!movingPlatform && configManager.configSwitchesForAllSheets.ContainsKey(sheet.sheetID)) {
 				configManager.configSwitchesForAllSheets[sheet.sheetID].Clear();
 			}
 			
