@@ -67,7 +67,7 @@ public class FallingPlatform : MonoBehaviour {
 			if (mRigidbody2D)
 				mRigidbody2D.isKinematic = true;
 		}
-		else if(activated)
+		else if(activated && !edgeCollider2D.enabled && mRenderer.enabled)
 		{
 			if(mRigidbody2D)
 				mRigidbody2D.isKinematic = false;
