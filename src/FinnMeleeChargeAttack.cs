@@ -80,7 +80,7 @@ public class FinnMeleeChargeAttack : ActorState {
 			}
 		}
 		
-		if (Controls.ButtonReleased(ControlButton.BButton, true)) {
+		if (Controls.ButtonReleased(ControlButton.BButton, true) && !attacking) {
 			if (maxed) {
 				BeginAttack();
 			} else {
