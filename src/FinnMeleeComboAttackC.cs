@@ -211,6 +211,7 @@ public class FinnMeleeComboAttackC : ActorState  {
 
 				if (!Controls.ButtonHeld(ControlButton.BButton, false)) {
 					Actor.StateCollection.Remove(this);
+					return;
 				}
 			}
 		}
@@ -223,9 +224,8 @@ public class FinnMeleeComboAttackC : ActorState  {
 	}
 	
 	public override void Exit() {
-		if (currentAttack > 1) {
-			currentAttack = 0;
-		}
+		currentAttack = -1;
+		previousAttackHitEnemy = false;
 		attacking = false;
 		accumulatedHoldTime = 0.0f;
 		Actor.Rigidbody2D.gravityScale = originalGravityScale;
