@@ -160,6 +160,11 @@ public class FlamePrincessActor : CharacterActor
     public void OnDisable()
     {
         base.OnDisable();
+        if (enraged)
+        {
+            StopEnrage();
+        }
+
         // Drops every state above priority 0 and shows Idle, so no hurt or attack state remains
         // when the object is re-enabled.
         StateCollection.ClearExceptPriority0();
