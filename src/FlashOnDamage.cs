@@ -8,6 +8,7 @@
  */
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 public class FlashOnDamage : MonoBehaviour 
 {
@@ -30,6 +31,7 @@ public class FlashOnDamage : MonoBehaviour
     private Shader whiteShader;
     private Shader originalShader;
 	private Material originalMaterial ;
+	private Dictionary<Renderer, Material> originalMaterials = new Dictionary<Renderer, Material>();
 	
 
 	public void Awake()
@@ -56,6 +58,12 @@ public class FlashOnDamage : MonoBehaviour
 			allRenderers = blinkObject.GetComponentsInChildren<Renderer>(true);
 		else
         	allRenderers = GetComponentsInChildren<Renderer>(true);
+		
+		foreach (Renderer r in allRenderers)
+		{
+			if (r.sharedMaterials[0] != null && r.sharedMaterials[0].shader != whiteShader)
+				originalMaterials[r] = r.sharedMaterials[0];
+		}
 		
 		for(int x = 0; x < allRenderers.Length ; x++)
 		{
@@ -175,13 +183,17 @@ public class FlashOnDamage : MonoBehaviour
     {
         foreach (Renderer renderer in allRenderers)
         {
-			// With revertMaterial, every renderer is given the single captured originalMaterial,
-			// whichever material it had before.
+			// With revertMaterial, every renderer is given its own captured material, or the
+			// single captured originalMaterial when none was captured for it.
 			renderer.materials[0].shader = newShader;
 			renderer.materials[0].SetColor("_Color", Color.white);
 			if(revertMaterial == true)
 			{
-				renderer.material = originalMaterial;
+				Material ownMaterial;
+				if (originalMaterials.TryGetValue(renderer, out ownMaterial))
+					renderer.material = ownMaterial;
+				else
+					renderer.material = originalMaterial;
 			}
         }
     }
