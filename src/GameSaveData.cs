@@ -4,7 +4,7 @@
  * data folder, and each player-made world has its own file under Worlds/<uuid>. Progress methods
  * add GUIDs or names to lists on that record, and many of them ask the loaded LevelData's canvas
  * groups which items belong to a theme. Save and Load share the static path, so the last Load,
- * GetDataForWorld or ResetData decides which file Save writes. Reads pass through
+ * GetDataForWorld, ResetData or ResetWorldData decides which file Save writes. Reads pass through
  * VersionDeserializationBinder, which admits only an allow-list of types.
  */
 using System.Collections.Generic;
@@ -22,8 +22,8 @@ public class GameSaveData : MonoBehaviour
 
     private static string fileName = "AT_GW_SAVE";
     /// <summary>
-    /// The file Save writes to and Load reads from. Load, GetDataForWorld and ResetData reassign
-    /// it; setting worldPath alone does not change where Save writes.
+    /// The file Save writes to and Load reads from. Load, GetDataForWorld, ResetData and
+    /// ResetWorldData reassign it; setting worldPath alone does not change where Save writes.
     /// </summary>
     private static string path = Application.persistentDataPath + "/" + fileName;
     /// <summary>
@@ -77,7 +77,7 @@ public class GameSaveData : MonoBehaviour
         if (inArcade) {
             if (!SaveData.hasPlayedWorldArcade) {
                 gameSaveData = new GameData();
-                SaveData.hasPlayedWorldArcade = true;
+                gameSaveData.hasPlayedWorldArcade = true;
                 Save();
             }
         }
@@ -112,30 +112,32 @@ public class GameSaveData : MonoBehaviour
     }
 
     /// <summary>
-    /// Writes a fresh record for the world. Save targets path, not the worldPath set here, unless
-    /// the SaveData getter reloads during Save and moves path.
+    /// Writes a fresh record for the world. path is pointed at the world's file so that Save
+    /// writes there.
     /// </summary>
     public static void ResetWorldData(string worldUUID, bool setHasPlayedWorld = false) {
         gameSaveData = new GameData();
         worldPath = Application.persistentDataPath + "/Worlds/" + worldUUID + "/" + fileName;
+        path = worldPath;
         Save(setHasPlayedWorld);
     }
 
     /// <summary>
-    /// Writes the object with BinaryFormatter, replacing any existing file. Any exception is caught
-    /// and dropped, so callers get no signal when a write fails.
+    /// Writes the object with BinaryFormatter, replacing any existing file and creating its folder
+    /// when missing. Any exception is caught and logged, so callers get no signal when a write fails.
     /// </summary>
     public static void SerializeObjectToFile(object serializableObject, string filePath)
     {
         try {
             SetEnvironmentVariables();
+            Directory.CreateDirectory(Path.GetDirectoryName(filePath));
             Stream Filestream = File.Open(filePath, FileMode.Create);
             BinaryFormatter bin = new BinaryFormatter();
             bin.Binder = new VersionDeserializationBinder();
             bin.Serialize(Filestream, serializableObject);
             Filestream.Close();
-        } catch {
-
+        } catch (Exception e) {
+            Debug.LogException(e);
         }
     }
 
@@ -206,8 +208,8 @@ public class GameSaveData : MonoBehaviour
 
     /// <summary>
     /// Reads a world's record without replacing the current one, but it does set the shared path.
-    /// When the file is missing it calls Save, which writes the current in-memory record to that
-    /// path, and returns null.
+    /// When the file is missing it calls Save with a fresh record in place, so a blank record is
+    /// written to that path, and returns null.
     /// </summary>
     public static GameData GetDataForWorld(string worldPath="") {
         if (worldPath != string.Empty) {
@@ -223,7 +225,10 @@ public class GameSaveData : MonoBehaviour
         else
         {
             Debug.Log("File not found, creating a new save file...");
+            GameData currentData = gameSaveData;
+            gameSaveData = new GameData();
             Save();
+            gameSaveData = currentData;
             return null;
         }
     }
@@ -495,11 +500,13 @@ public class GameSaveData : MonoBehaviour
     }
 
     /// <summary>
-    /// Reads the world's file by way of GetDataForWorld, so it also moves the shared path to that
-    /// world and may create the file when it is missing.
+    /// Reads the world's file by way of GetDataForWorld, then puts the shared path back; it may
+    /// create the file when it is missing.
     /// </summary>
     public static bool HasCompletedWorld(string uuid) {
+        string previousPath = path;
         GameData data = GetDataForWorld(Application.persistentDataPath + "/Worlds/" + uuid + "/" + fileName);
+        path = previousPath;
 
         if (data != null) {
             return data.completedWorld;
