@@ -96,7 +96,7 @@ public class GiantGunterAIActor : AIActor
 		BoxCollider2D CD = transform.FindChild("ContactDamage").GetComponent<BoxCollider2D> ();
 		CD.size = new Vector2 (3.36f, 4.19f);
 		CD.center = new Vector2 (0.0f, -0.21f);
-		CD.transform.position = new Vector3 (-0.334f, -0.2545f);
+		CD.transform.localPosition = new Vector3 (-0.334f, -0.2545f);
 		
 		// Keeps playerRef on the current character. OnDestroy removes this handler.
 		GameHUD.manager.NewCharacterLoaded += UpdatePlayerTarget;
