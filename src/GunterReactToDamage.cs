@@ -54,6 +54,7 @@ public class GunterReactToDamage : MonoBehaviour, ReactToDamage
         // Hits after death are ignored; isAlive goes false just before Die destroys the object.
         if (isAlive)
         {
+            bool stunRunning = IsHurt;
             IsHurt = true;
             contactDamage.isActive = false;
             directionAttackedFrom = args.AttackDirection;
@@ -80,8 +81,8 @@ public class GunterReactToDamage : MonoBehaviour, ReactToDamage
             health.TakeDamage(args);
 			Audio.PlaySoundEffect("sfx_npc_gunter_hurt");
 
-            // A zero attack direction skips knockback and stun entirely. Otherwise they apply when
-            // not sliding, or when the hit is a freeze even mid-slide.
+            // A zero attack direction skips knockback. Knockback and stun apply when not
+            // sliding, or when the hit is a freeze even mid-slide.
             if (args.AttackDirection != 0)
             {
                 if (!actor.BehaviorCollection.Contains(actor.ValidBehaviors[AIBehavior.GunterSlide]) || args.DamageType == DamageEventArgs.DamageTypes.Freeze) // is not in slide mode
@@ -98,14 +99,21 @@ public class GunterReactToDamage : MonoBehaviour, ReactToDamage
                         applyForce = true;
                     }
 
-					if (stunTime != 0)
+					if (stunTime != 0 || !stunRunning)
 					{
 						// Stopping by name before starting means a repeated stun restarts the full
-						// timer and does not run two timers side by side.
+						// timer and does not run two timers side by side. A zero stun leaves a
+						// running stun alone.
 						StopCoroutine("StunTime");
 						StartCoroutine("StunTime");
 					}
                 }
+            }
+            else if ((args.StunDuration != 0 || !stunRunning) && (!actor.BehaviorCollection.Contains(actor.ValidBehaviors[AIBehavior.GunterSlide]) || args.DamageType == DamageEventArgs.DamageTypes.Freeze))
+            {
+                stunTime = args.StunDuration;
+                StopCoroutine("StunTime");
+                StartCoroutine("StunTime");
             }
 
             if (args.DamageType == DamageEventArgs.DamageTypes.Freeze)
@@ -144,8 +152,8 @@ public class GunterReactToDamage : MonoBehaviour, ReactToDamage
 
     private IEnumerator StunTime()
     {
-        // Runs only when a hit carried a nonzero stun. It then resets the velocity modifier,
-        // resumes Wander, hides the ice block and clears IsHurt, in that order.
+        // Runs after a hit taken while not sliding, or a freeze. It then resets the velocity
+        // modifier, resumes Wander, hides the ice block and clears IsHurt, in that order.
         yield return new UnityEngine.WaitForSeconds(stunTime);
         actor.SetVelocityModifier(Vector2.zero, 0f);
         actor.BehaviorCollection.Push(actor.ValidBehaviors[AIBehavior.Wander]);
