@@ -68,7 +68,7 @@ public class HazardPillarEmitter : MonoBehaviour {
 				animators[i].gameObject.SetActive(false);
 			}
 			
-			index = 1;
+			index = 0;
 			growing = true;
 		}
 	}
