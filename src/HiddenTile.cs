@@ -127,7 +127,10 @@ public class HiddenTile : MonoBehaviour
 		{
 			if(adjacent[i] != null && adjacent[i].checkedForPlayer == false)
 			{
-				return adjacent[i].IsPlayerWithinBounds();
+				if(adjacent[i].IsPlayerWithinBounds())
+				{
+					return true;
+				}
 			}
 		}
 		return false;
