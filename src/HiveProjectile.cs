@@ -37,9 +37,6 @@ public class HiveProjectile : EnemyProjectile
 		allowPlayerCollisions = true;
 		allowTerrainCollisions = true;
 		allowAttackableCollisions = true;
-
-        delayed = false;
-        initialized = false;
 	}
 
     protected override void Update()
