@@ -41,6 +41,7 @@ public class HiveReactToDamage : MonoBehaviour, ReactToDamage
     {
         if (isAlive)
         {
+			bool stunRunning = IsHurt;
 			IsHurt = true;
 			contactDamage.isActive = false;
             // Damage is applied before the death check below, which reads the updated hit points.
@@ -48,10 +49,10 @@ public class HiveReactToDamage : MonoBehaviour, ReactToDamage
             directionAttackedFrom = args.AttackDirection;
 
 			stunTime = args.StunDuration;
-			if (stunTime != 0)
+			if (stunTime != 0 || !stunRunning)
 			{
 				// Stopping by name before starting restarts the full stun timer on a repeated hit
-				// and does not run two timers.
+				// and does not run two timers. A zero stun leaves a running stun alone.
 				StopCoroutine("StunTime");
 				StartCoroutine("StunTime");
 			}
@@ -81,6 +82,7 @@ public class HiveReactToDamage : MonoBehaviour, ReactToDamage
                 Audio.PlaySoundEffect(deathSounds[Random.Range(0, deathSounds.Length - 1)]);
 				contactDamage.isActive = false;
 				IsHurt = false;
+				isAlive = false;
 				Die();
 			}
         }
