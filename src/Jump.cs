@@ -144,9 +144,9 @@ public class Jump : MonoBehaviour
 
             //SHOULD be true if you are in air from falling unexpectedly, will use the first jump velocity
             //If this does not need to be done, you can remove this check
-            if (mStates.CurrentHas(StateFlags.InAir) && currentJumpCount <= 0) {
+            if (mStates.CurrentHas(StateFlags.InAir) && currentJumpCount <= 0 && jumpVariables.Length > 1) {
                 // An actor already in the air with no jump taken, for example after walking off a
-                // ledge, starts from the entry at index 1 rather than index 0.
+                // ledge, starts from the entry at index 1 rather than index 0 when there is one.
                 currentJumpCount++;
             }
 			
