@@ -116,9 +116,9 @@ public class JumpOn : MonoBehaviour
         if (!actor.IsGrounded() && !bouncing && previousFrameYVelocity < 0.0f) {
             // These are opposite corners of a box that spans the collider's width and reaches
             // rayOffsetFromBottom below its bottom edge. For example, extents (0.5, 1) at x 3 and
-            // local y 2 give corners (2.5, 1) and (3.5, 0.5).
-            pointA = new Vector2(transform.position.x - boxCollider.bounds.extents.x, transform.localPosition.y - boxCollider.bounds.extents.y);
-            pointB = new Vector2(transform.position.x + boxCollider.bounds.extents.x, transform.localPosition.y - boxCollider.bounds.extents.y - rayOffsetFromBottom);
+            // y 2 give corners (2.5, 1) and (3.5, 0.5).
+            pointA = new Vector2(transform.position.x - boxCollider.bounds.extents.x, transform.position.y - boxCollider.bounds.extents.y);
+            pointB = new Vector2(transform.position.x + boxCollider.bounds.extents.x, transform.position.y - boxCollider.bounds.extents.y - rayOffsetFromBottom);
         
             //instead of one ray in middle of collider, check collider area beneath actor
             
