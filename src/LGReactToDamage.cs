@@ -43,7 +43,7 @@ public class LGReactToDamage : MonoBehaviour, ReactToDamage
 		IsHurt = true;
 		contactDamage.isActive = false;
 		StopCoroutine("HurtTimer");
-		StartCoroutine("HurtTimer");
+		if(!dead) StartCoroutine("HurtTimer");
 		DamageEventArgs realArgs = new DamageEventArgs(args);
 		if (LGActor.stuckInGround)
 		{
@@ -62,6 +62,7 @@ public class LGReactToDamage : MonoBehaviour, ReactToDamage
 		if(health.CurrentHitPoints <= 0 && !dead)
 		{
 			dead = true;
+			StopCoroutine("HurtTimer");
 			contactDamage.isActive = false;
 			StartCoroutine("StartDeath");
 		}
