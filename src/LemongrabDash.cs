@@ -113,7 +113,7 @@ public class LemongrabDash : AIActorBehavior {
       }
 
       // This also runs on the same frame as a bounce.
-      if (CheckIfPlayerInFront()) {
+      if (dashMode && CheckIfPlayerInFront()) {
         Chomp();
       }
     }
@@ -185,6 +185,7 @@ public class LemongrabDash : AIActorBehavior {
     StopDash();
     Audio.PlaySoundEffect("sfx_boss_lemongrab_chomp");
     chomped = true;
+    dashMode = false;
 
     // Same box as CheckIfPlayerInFront, so a chomp caused by running out of bounces only hurts a
     // player who is actually in range.
