@@ -973,6 +973,7 @@ public class LevelBuilder : MonoBehaviour
 				// This guy's a prefab, don't mess with the name
 				if (tileAT != null)  
 				{
+					tilesCreated.Add(tileAT);
 					tileAT.transform.parent = currentSheetStaticTilesHolder;
 					tileAT.transform.localScale = Vector3.one;
 					tileAT.transform.localPosition = new Vector3(tileColumn * tileWidth, tileRow * -tileWidth, 0);					
@@ -1638,7 +1639,7 @@ public class LevelBuilder : MonoBehaviour
 				else
 				{
 					// Check player chests
-					for (int j = 0; j < sheet.stillFeatures.treasureChests.Count; j++)
+					for (int j = 0; sheet.stillFeatures.treasureChests != null && j < sheet.stillFeatures.treasureChests.Count; j++)
 					{
 						// Enemies sharing a cell with any chest in the sheet's still features are
 						// dropped as well, whichever land mass they belong to.
