@@ -78,7 +78,7 @@ public class LevelDataLoader : MonoBehaviour
 	
 	void HandleLoadingFinished (LevelLoader levelLoaded)
 	{
-		loaded.Add(levelLoaded);
+		if (!loaded.Contains(levelLoaded)) loaded.Add(levelLoaded);
 		CheckNextToLoad(levelLoaded.levelName);
 		
 		checkLoadQueue = true;	//check to see if we can load any more things
