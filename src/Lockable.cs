@@ -372,10 +372,13 @@ public class Lockable : MonoBehaviour
 		}
 		else if (forceExit == true)
 		{
-			overheadObj.transform.SetScale(0,0,0);
 			overheadSpriteActive = false;
-			overheadObj.transform.parent = transform;
-			overheadObj.SetActive(false);
+			if (overheadObj != null)
+			{
+				overheadObj.transform.SetScale(0,0,0);
+				overheadObj.transform.parent = transform;
+				overheadObj.SetActive(false);
+			}
 		}
 		RemoveKeyButtonEvents();
 		
@@ -422,6 +425,7 @@ public class Lockable : MonoBehaviour
 		{
 			overheadUIItem.OnDown -= UseKey;
 		}
+		if (overheadObj != null)
 		overheadObj.transform.parent = transform;
 	}
 	
