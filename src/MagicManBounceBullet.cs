@@ -91,9 +91,9 @@ public class MagicManBounceBullet : MagicManBullet
     /// </summary>
     public void BounceCheck()
     {
-        Vector2 raycastStartingPointV = new Vector2(transform.position.x, transform.position.y + collider2D.bounds.size.x + rayOffset);
+        Vector2 raycastStartingPointV = new Vector2(transform.position.x, transform.position.y + collider2D.bounds.extents.y + rayOffset);
         Vector2 raycastStartingPointH = new Vector2(transform.position.x - collider2D.bounds.extents.x - rayOffset, transform.position.y);
-        RaycastHit2D hitV = Physics2D.Raycast(raycastStartingPointV, -Vector2.up, collider2D.bounds.size.x + (rayOffset * 2), LayerMask.GetMask("Terrain"));
+        RaycastHit2D hitV = Physics2D.Raycast(raycastStartingPointV, -Vector2.up, collider2D.bounds.size.y + (rayOffset * 2), LayerMask.GetMask("Terrain"));
         RaycastHit2D hitH = Physics2D.Raycast(raycastStartingPointH, Vector2.right, collider2D.bounds.size.x + (rayOffset * 2), LayerMask.GetMask("Terrain"));
 
         // The latch flips the direction only on the first frame a ray touches terrain and re-arms
