@@ -27,6 +27,8 @@ public class MagicManEvasiveTeleport : AIActorBehavior
 
 	public override void Enter ()
 	{
+		currentHealth = MMActor.health.CurrentHitPoints;
+
 		SetUpTeleport();
 
 		base.Enter ();
