@@ -73,6 +73,7 @@ public class MagicManReactToDamage : MonoBehaviour, ReactToDamage
 			Audio.PlaySoundEffect("sfx_boss_magicman_death");
 
 			IsHurt = false;
+			StopCoroutine ("HurtTimer");
 			contactDamage.isActive = false;
 
 			MMActor.StateCollection.Clear();
