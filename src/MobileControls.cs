@@ -170,12 +170,13 @@ public class MobileControls : MonoBehaviour
         if (arrowTouch.phase == TouchPhase.Canceled ||
             arrowTouch.phase == TouchPhase.Ended ||
             lastArrowTouchID != arrowTouch.fingerId ||
-            Input.touchCount == 0)
+            Input.touchCount == 0 ||
+            !IsFingerDown(arrowTouch.fingerId))
         {
             // After a reset, arrowTouch.fingerId is 0 while lastArrowTouchID is -1. This branch
             // therefore runs again every frame, re-raising the Out events, until a finger hits the
             // hitbox. When the finger lifts outside the hitbox, its Ended phase is never copied,
-            // so the reset then comes from Input.touchCount reaching zero.
+            // so the reset then comes from that finger no longer being down.
             if (Controls.dpadControlType == Controls.DPAD)
             {
                 
@@ -208,7 +209,8 @@ public class MobileControls : MonoBehaviour
         if (sliderTouch.phase == TouchPhase.Canceled ||
             sliderTouch.phase == TouchPhase.Ended ||
             lastSliderTouchID != sliderTouch.fingerId ||
-            Input.touchCount == 0)
+            Input.touchCount == 0 ||
+            !IsFingerDown(sliderTouch.fingerId))
         {
             // Slider mode also clears the moving flags, since CheckSliderControls keeps them
             // between frames.
@@ -242,6 +244,17 @@ public class MobileControls : MonoBehaviour
             }
         }
 
+    }
+
+    private bool IsFingerDown(int fingerId)
+    {
+        for (int i = 0; i < Input.touchCount; i++)
+        {
+            Touch t = Input.GetTouch(i);
+            if (t.fingerId == fingerId && t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
+                return true;
+        }
+        return false;
     }
 
     private void CastRays(int i)
