@@ -26,20 +26,24 @@ public class MovementParticleControl : MonoBehaviour {
 		_transform = GetComponent<Transform2D>();
 		
 		particleObj = transform.FindChild("InkParticles");
-		_particleSystem = particleObj.GetComponentInChildren<ParticleSystem>();
-		_particleSystem.enableEmission = false;
-		_particleSystem.renderer.sortingLayerName = "Player";
-		_particleSystem.renderer.sortingOrder = 3;
+		if (particleObj != null) {
+			_particleSystem = particleObj.GetComponentInChildren<ParticleSystem>();
+			_particleSystem.enableEmission = false;
+			_particleSystem.renderer.sortingLayerName = "Player";
+			_particleSystem.renderer.sortingOrder = 3;
+		}
 		
 		ActivateMovementParticle();
 	}
 
 	public void ActivateMovementParticle() {
-		StartCoroutine("UpdateParticle");
+		if (particleObj != null)
+			StartCoroutine("UpdateParticle");
 		
 		if (particleObj == null || !allowMovementParticleControl) {
 			isActive = false;
-			particleSystem.enableEmission = false;
+			if (_particleSystem != null)
+				_particleSystem.enableEmission = false;
 			StopCoroutine("UpdateParticle");
 		}
 	}
@@ -51,7 +55,7 @@ public class MovementParticleControl : MonoBehaviour {
 			if (Mathf.Abs(_transform.CurrentVelocity.magnitude) > 0f) {
 				isActive = true;
 				_particleSystem.enableEmission = true;
-				_particleSystem.startRotation = -FindAngleBetweenVectors(_transform.CurrentVelocity);
+				_particleSystem.startRotation = -FindAngleBetweenVectors(_transform.CurrentVelocity) * Mathf.Deg2Rad;
 				particleObj.eulerAngles = new Vector3(0f, 0f, FindAngleBetweenVectors(_transform.CurrentVelocity));
 			} else {
 				isActive = false;
