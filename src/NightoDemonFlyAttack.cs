@@ -100,7 +100,8 @@ public class NightoDemonFlyAttack : AIActorBehavior
         Actor.AnimationController.Play("Attack", false, true, false);
 
         // The handler stays subscribed until frame 14, so the clip must reach that frame to detach
-        // it.
+        // it. Any copy left from an earlier attack is removed first so only one is ever attached.
+        Actor.AnimationController.GetClipByName("Attack").anim.OnEnterFrame -= AttackOnEnterFrame;
         Actor.AnimationController.GetClipByName("Attack").anim.OnEnterFrame += AttackOnEnterFrame;
     }
 
