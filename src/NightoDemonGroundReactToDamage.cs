@@ -63,6 +63,8 @@ public class NightoDemonGroundReactToDamage : MonoBehaviour, ReactToDamage
 
     bool applyForce;
 
+    bool stunned;
+
     public void Awake()
     {
         actor = GetComponent<AIActor>();
@@ -129,8 +131,8 @@ public class NightoDemonGroundReactToDamage : MonoBehaviour, ReactToDamage
             }
 
             // Restarting by name makes each stunning hit reset the timer rather than running a
-            // second one.
-            if (args.StunDuration != 0)
+            // second one. A zero stun leaves a running stun alone.
+            if (args.StunDuration != 0 || !stunned)
             {
                 stunTime = args.StunDuration;
                 StopCoroutine("StunTime");
@@ -140,7 +142,10 @@ public class NightoDemonGroundReactToDamage : MonoBehaviour, ReactToDamage
             // With gravity at zero, melee knockback is not pulled down until the stun ends.
             if (args.DamageType == DamageEventArgs.DamageTypes.Melee)
             {
-                originalGravityScale = actor.Rigidbody2D.gravityScale;
+                if (actor.Rigidbody2D.gravityScale != 0f)
+                {
+                    originalGravityScale = actor.Rigidbody2D.gravityScale;
+                }
                 actor.Rigidbody2D.gravityScale = 0f;
             }
 
@@ -178,6 +183,8 @@ public class NightoDemonGroundReactToDamage : MonoBehaviour, ReactToDamage
 
     IEnumerator StunTime()
     {
+        stunned = true;
+
         // Unlike the flying demon, no extra stun time is added here.
         yield return new WaitForSeconds(stunTime);
 
@@ -189,6 +196,8 @@ public class NightoDemonGroundReactToDamage : MonoBehaviour, ReactToDamage
         freezeSprite.SetActive(false);
 
         IsHurt = false;
+
+        stunned = false;
         
         yield return new WaitForSeconds(contactDamageDisabledDuration);
 
