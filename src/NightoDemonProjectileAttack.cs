@@ -69,8 +69,10 @@ public class NightoDemonProjectileAttack : AIActorBehavior
         animationOver = false;
         Actor.AnimationController.Play(properties.attackAnimation, true, false, true);
 
+        Actor.AnimationController.GetClipByName(properties.attackAnimation).anim.OnComplete -= AttackAnimationOver;
         Actor.AnimationController.GetClipByName(properties.attackAnimation).anim.OnComplete += AttackAnimationOver;
 
+        Actor.AnimationController.GetClipByName(properties.attackAnimation).anim.OnEnterFrame -= WaitTillAttackFrame;
         Actor.AnimationController.GetClipByName(properties.attackAnimation).anim.OnEnterFrame += WaitTillAttackFrame;
 
         if (properties.attackClip != null)
