@@ -471,7 +471,7 @@ public class PPEditorController : MonoBehaviour
 	void Update()
 	{
 		// The Escape key (the Android back button) takes the same path as the exit button.
-		if (Input.GetKeyDown (KeyCode.Escape)) {
+		if (Input.GetKeyDown (KeyCode.Escape) && uiButtonExit.GetComponent<Collider>().enabled) {
 			buttonExitPressed(uiButtonExit);
 		}
 		
