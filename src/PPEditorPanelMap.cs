@@ -715,8 +715,8 @@ public class PPEditorPanelMap : MonoBehaviour
 		
 	/// <summary>
 	/// The sheet snaps to wherever the outline currently sits, so the outline must already be
-	/// positioned for this sheet. The recorded cell uses integer division of the rounded location,
-	/// which truncates toward zero instead of rounding like coordinatesToGrid.
+	/// positioned for this sheet. The recorded cell is the one rounded by coordinatesToGrid, the
+	/// same cell that was checked for availability.
 	/// </summary>
 	public bool addSheetToCanvasOnLoad(GameObject sheet, Vector2 location)
 	{
@@ -735,8 +735,8 @@ public class PPEditorPanelMap : MonoBehaviour
 			removeSheetPlacement(sheet);
 			
 			PPSheetPlacement placement = new PPSheetPlacement();
-			placement.x = Mathf.RoundToInt(location.x) / gridSize;
-			placement.y = Mathf.RoundToInt(location.y) / gridSize;
+			placement.x = (int)gridPoint.x;
+			placement.y = (int)gridPoint.y;
 			placement.gameObject = sheet;
 			sheetPlacements.Add(placement);
 
