@@ -520,7 +520,9 @@ public class PPEditorSheet : UIDragDropItem
 				NGUITools.MarkParentAsChanged(gameObject);
                 if (mTable != null) mTable.repositionNow = true;
 				if (mGrid != null) mGrid.repositionNow = true;
-            }
+                pageController.project.UnpositionGlyphSheet(sheetID);
+                GetComponent<Animator>().enabled = true;
+            } else {
             
             // Positioning in project
             gridDropTargetPos.x = gridDropTargetPos.x * 20;
@@ -537,6 +539,7 @@ public class PPEditorSheet : UIDragDropItem
             {
                 pageController.guidedModeController.EventSheetAddedToCanvas();
                 PlayerPrefs.SetInt("didExplainSheetZoom", 1);
+            }
             }
         }
         
