@@ -38,7 +38,7 @@ public class PPEditorTileHero : PPEditorTile {
 			// = 4.
 			int locationID = (this.location.column + this.location.row)*(this.location.column + this.location.row + 1)/2 + this.location.row;
 			pageControllerComponent.editorBuilder.configManager.configInfoForAllSheets[this.sheetID].Remove(locationID);
-			pageControllerComponent.editorBuilder.configManager.AddHeroToSheet(this.sheetID, this.location, transform.localPosition, hero);
+			pageControllerComponent.editorBuilder.configManager.AddHeroToSheet(this.sheetID, this.location, transform.localPosition, newHeroType);
 			
 			pageControllerComponent.project.SetHeroPickup (sheetID, location, newHeroType);
 			hero = newHeroType;
