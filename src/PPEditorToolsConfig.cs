@@ -472,8 +472,8 @@ public class PPEditorToolsConfig : MonoBehaviour
 	public void PortalSelected(PPEditorTilePortal portal)
 	{
 		// First click with no stored portal: opens the portal panel, selects this portal, switches
-		// the design tool to Portal and stores it. Second click: the clicked portal is given the
-		// stored one as its destination, the tool and stored target are reset, and the clicked
+		// the design tool to Portal and stores it. Second click: the stored portal is given the
+		// clicked one as its destination, the tool and stored target are reset, and the clicked
 		// portal is destroyed. Both branches then call ActivateConfigure.
 		if (pageController.overlayBottomDesign.GetComponent<PPEditorToolsDesign>().activePortalTarget == null)	// set this one's destination
 		{
@@ -485,7 +485,7 @@ public class PPEditorToolsConfig : MonoBehaviour
 		}
 		else	// set the first one activated's destination
 		{
-			portal.SetDestination( pageController.overlayBottomDesign.GetComponent<PPEditorToolsDesign>().activePortalTarget );
+			pageController.overlayBottomDesign.GetComponent<PPEditorToolsDesign>().activePortalTarget.SetDestination( portal );
 
 			drawerPortal.SetActive(false);
 			pageController.overlayBottomDesign.GetComponent<PPEditorToolsDesign>().activeDesignTool = PPEditorToolsDesign.DesignToolId.None;
