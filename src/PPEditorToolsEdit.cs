@@ -3053,11 +3053,11 @@ public class PPEditorToolsEdit : MonoBehaviour
                         }
                     }
                     
-                    // Finally a sample whose offsets are both below the upper band bound gets 4080
+                    // Finally a sample whose offsets both lie strictly inside the band gets 4080
                     // instead, which updateEditorGridAt_withTool_Recurse turns into clearing the
-                    // cell's inside; at normal zoom that holds for x and y below 7.94, so the
-                    // (3.29, 2.19) sample clears the inside rather than an edge.
-                    if (halfStepX > fractionalThresholdParallelMid && fractionalBlock.x < fractionalThresholdXMid && halfStepY > fractionalThresholdParallelMidY && fractionalBlock.y < fractionalThresholdYMid)
+                    // cell's inside; at normal zoom that holds for x and y between 3.06 and 7.94,
+                    // so the (3.29, 2.19) sample keeps the top edge (4).
+                    if (fractionalBlock.x > fractionalThresholdParallelMid && fractionalBlock.x < fractionalThresholdXMid && fractionalBlock.y > fractionalThresholdParallelMidY && fractionalBlock.y < fractionalThresholdYMid)
                     {
                         glyphPoint = 4080;
                     }
