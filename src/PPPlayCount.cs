@@ -24,6 +24,7 @@ public class PPPlayCount : MonoBehaviour {
         // The bands are 500–1999 bronze, 2000–4999 silver, 5000–9999 gold, and 10000 or more
         // platinum. For example, 499 plays hides the medal by setting alpha to 0, while 500 shows
         // bronze.
+        medal.alpha = 1;
         if(plays > 499 && plays <= 1999) {
             medal.spriteName = "bronze";
         }
