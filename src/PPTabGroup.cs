@@ -259,6 +259,7 @@ public partial class PPTabGroup : MonoBehaviour {
 		{
 			scrollViewMyFriends.SetActive(false);
 			scrollViewInProgress.SetActive(false);
+			scrollViewRecentlyPlayed.SetActive(false);
 			scrollViewMostRecent.SetActive(false);
 			scrollViewMostPopular.SetActive(false);
 		}
@@ -289,6 +290,7 @@ public partial class PPTabGroup : MonoBehaviour {
 		{
 			scrollViewMyFriends.GetComponent<UIPanel>().alpha = 0f;
 			scrollViewInProgress.GetComponent<UIPanel>().alpha = 0f;
+			scrollViewRecentlyPlayed.GetComponent<UIPanel>().alpha = 0f;
 			scrollViewMostRecent.GetComponent<UIPanel>().alpha = 0f;
 			scrollViewMostPopular.GetComponent<UIPanel>().alpha = 0f;
 		}
