@@ -93,7 +93,7 @@ public class ParallaxObject
         scroller.Add(new ParallaxReplicant(gameObject, new Vector2(x_Offset, y_Offset)));
 
         Debug.Log("Checking Left Replication Amount For : " + this.gameObject.name);
-        // Steps left by padding while a corner of the sprite box is still on screen. The position
+        // Steps left by padding while the sprite box still overlaps the screen. The position
         // is recorded after each step, so the last one recorded is the first one off screen. A
         // start position that is already off screen records nothing.
         while (IsObjectWithinScreenBounds(modifiablePosition, objExtents))
@@ -148,9 +148,8 @@ public class ParallaxObject
     }
 
     /// <summary>
-    /// Returns true when any of the sprite box's four corners lies inside a screen-sized rectangle
-    /// centred on the camera. A sprite wider than the view, with every corner outside it, reports
-    /// false.
+    /// Returns true when the sprite box overlaps a screen-sized rectangle centred on the camera,
+    /// including a sprite wider than the view with every corner outside it.
     /// </summary>
     private bool IsObjectWithinScreenBounds(Vector3 objPosition, Vector2 objExtents)
     {
@@ -187,6 +186,11 @@ public class ParallaxObject
         }
 
         if (camRect.Contains(LRPos) == true)
+        {
+            return true;
+        }
+
+        if (camRect.Overlaps(new Rect(LLPos.x, LLPos.y, objExtents.x * 2f, objExtents.y * 2f)) == true)
         {
             return true;
         }
@@ -230,8 +234,8 @@ public class ParallaxObject
 
     private void CorrectPosition(GameObject item)
     {
-        // A sprite left of camera x minus minEdge jumps to camera x plus maxEdge, and one past the
-        // right edge jumps to the left edge, so copies cycle around the view.
+        // A sprite left of camera x minus minEdge jumps to camera x plus maxEdge, less its overshoot,
+        // and one past the right edge jumps likewise to the left edge, so copies cycle around the view.
         float cameraX = cam.transform.position.x;
 
         float leftExtent = cameraX - minEdge;
@@ -239,11 +243,11 @@ public class ParallaxObject
 
         if (item.transform.position.x < leftExtent)
         {
-            item.transform.localPosition = new Vector3(rightExtent, item.transform.localPosition.y, item.transform.localPosition.z);
+            item.transform.localPosition = new Vector3(rightExtent - (leftExtent - item.transform.position.x), item.transform.localPosition.y, item.transform.localPosition.z);
         }
         else if (item.transform.position.x > rightExtent)
         {
-            item.transform.localPosition = new Vector3(leftExtent, item.transform.localPosition.y, item.transform.localPosition.z);
+            item.transform.localPosition = new Vector3(leftExtent + (item.transform.position.x - rightExtent), item.transform.localPosition.y, item.transform.localPosition.z);
         }
     }
 
