@@ -516,6 +516,7 @@ public class ParallaxPortal : MonoBehaviour
 		else
 		{
 			mesh = portalMeshFilter.sharedMesh;
+			mesh.Clear();
 		}
 		
 		mesh.name = "Portal Mesh";

@@ -142,6 +142,13 @@ namespace UnityEngine
 			}
 		}
 
+		public void Clear()
+		{
+			vertices = new Vector3[0];
+			uv = new Vector2[0];
+			triangles = new int[0];
+		}
+
 		public void CombineMeshes(CombineInstance[] combine)
 		{
 			List<Vector3> v = new List<Vector3>();
