@@ -531,7 +531,7 @@ public class ParallaxingObject
             // starts false, so the first off result hides the copy.
             if (themeParalaxOn && child.previouslyOff)
             {
-                child.renderer.enabled = true;
+                if (child.renderer) child.renderer.enabled = true;
                 child.previouslyOff = false;
 
                 if (child.Obj)
@@ -548,7 +548,7 @@ public class ParallaxingObject
             }
             else if (!themeParalaxOn && !child.previouslyOff)
             {
-                child.renderer.enabled = false;
+                if (child.renderer) child.renderer.enabled = false;
 
                 if (child.Obj)
                 {
@@ -610,12 +610,12 @@ public class ParallaxingObject
         // size. The test uses Rect.Overlaps, so any overlap at all counts as on screen.
         this.camRect = new Rect(
             this.camera.ScreenCamera.transform.localPosition.x - Mathf.Abs(this.camera.ScreenExtents.x),
-            this.camera.ScreenCamera.transform.localPosition.y + Mathf.Abs(this.camera.ScreenExtents.y),
+            this.camera.ScreenCamera.transform.localPosition.y - Mathf.Abs(this.camera.ScreenExtents.y),
             this.camera.ScreenExtents.width,
             this.camera.ScreenExtents.height);
 
         this.objRect = new Rect(objPosition.x - objExtents.x, 
-                                   objPosition.y + objExtents.y,
+                                   objPosition.y - objExtents.y,
                                    objExtents.x * 2f, objExtents.y * 2f);
 
         if (this.camRect.Overlaps(this.objRect))
