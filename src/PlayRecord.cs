@@ -280,6 +280,8 @@ public class PlayRecord : JSONNode
 					AppStateManager.loggedInUserRecord.Update(delegate(bool collected) {
 						callback(true);
 					});
+				} else {
+					callback(true);
 				}
 			} else {
 				callback(false);
