@@ -140,6 +140,21 @@ public class PortalAT : MonoBehaviour {
 		// The coroutines were started by name, so they are stopped by name here.
 		StopCoroutine("SpinPortal");
 		StopCoroutine("Activated");
+		
+		// Objects still being pulled are let go; ones already hidden for sending finish their trip.
+		for(int i = grabbedObjList.Count - 1; i >= 0; i--)
+		{
+			GameObject grabbedObj = grabbedObjList[i].gameObject;
+			if(!grabbedObj.activeInHierarchy)
+			{
+				continue;
+			}
+			if(grabbedObj.tag == "Player")
+			{
+				grabbedObj.GetComponent<JumpOn>().enabled = true;
+			}
+			ReleaseObjectFromPull(grabbedObj);
+		}
 	}
 	
 	public void SetExitPortal(Transform transform)
@@ -242,7 +257,7 @@ public class PortalAT : MonoBehaviour {
 								if(grabbedObjList[i].gameObject.tag == "Player")
 								{
 									// The player's JumpOn stays disabled through the pull and is
-									// re-enabled when EjectObjectFromPortal runs.
+									// re-enabled when EjectObjectFromPortal or Deactivate runs.
 									grabbedObjList[i].gameObject.GetComponent<JumpOn>().enabled = false;
 								}
 								
