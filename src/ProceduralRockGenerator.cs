@@ -130,7 +130,7 @@ public class ProceduralRockGenerator : MonoBehaviour
 			if( bush.transform.localPosition.x + (sprite.GetBounds().size.x / 2.0f) > maxX )
 			{
 				float removeHalf = (bush.transform.localPosition.x + (sprite.GetBounds().size.x / 2.0f)) - maxX;
-				float scalex = bush.transform.localScale.x - removeHalf;
+				float scalex = bush.transform.localPosition.x - removeHalf;
 				
 				bush.transform.localPosition = new Vector3( scalex, bush.transform.localPosition.y, bush.transform.localPosition.z );
 			}
