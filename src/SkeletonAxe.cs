@@ -205,8 +205,9 @@ public class SkeletonAxe : MonoBehaviour
 
 		// A boomerang begins its slowed turn once it passes boomerangRange, and its distance count
 		// starts again from zero.
-		if(isBoomerang && distanceTravelled >= boomerangRange && !hasFlipped)
+		if(isBoomerang && distanceTravelled >= boomerangRange && !hasFlipped && !isReturning)
 		{
+			isReturning = true;
 			distanceTravelled = 0;
 			StartCoroutine(DelayFlip());
 		}
