@@ -39,6 +39,10 @@ public class SkeletonReactToDamage : MonoBehaviour, ReactToDamage {
     private bool applyForce = false;
 
     private bool isAlive = true;
+    /// <summary>
+    /// True while StunTime is waiting out a stun, before it clears the hurt flag.
+    /// </summary>
+    private bool stunRunning = false;
 
     public void Awake()
     {
@@ -117,15 +121,15 @@ public class SkeletonReactToDamage : MonoBehaviour, ReactToDamage {
                 {
                     applyForce = true;
                 }
-                if (stunTime != 0)
+                if (stunTime != 0 || !stunRunning)
                 {
                     // Restarting the coroutine by name cancels a stun already running, so each new
-                    // hit measures its stun from now.
+                    // hit measures its stun from now. A zero stun leaves a running stun alone.
                     StopCoroutine("StunTime");
                     StartCoroutine("StunTime");
                 }
             }
-            else if (args.StunDuration != 0)
+            else if (args.StunDuration != 0 || !stunRunning)
             {
                 // A directionless hit can still stun, but without knockback.
                 stunTime = args.StunDuration;
@@ -178,6 +182,7 @@ public class SkeletonReactToDamage : MonoBehaviour, ReactToDamage {
     /// </summary>
     IEnumerator StunTime()
     {
+        stunRunning = true;
         yield return new WaitForSeconds(stunTime);
         rigidbody2D.velocity = Vector2.zero;
         actor.SetVelocityModifier(Vector2.zero, 0);
@@ -186,6 +191,7 @@ public class SkeletonReactToDamage : MonoBehaviour, ReactToDamage {
             actor.StateCollection.Push(actor.ValidStates[ActorStateType.Idle]);
         }
         freezeSprite.SetActive(false);
+        stunRunning = false;
         IsHurt = false;
         yield return new WaitForSeconds(contactDamageDisabledDuration);
         contactDamage.isActive = true;
