@@ -23,10 +23,10 @@ public class Spawner : MonoBehaviour
 	
 	public void Awake()
 	{
-		// Builds the method from spawnMethod's value at Awake time and captures the local position
-		// used as the spawn origin.
+		// Builds the method from spawnMethod's value at Awake time and uses the spawner's own
+		// local origin as the spawn origin, since items are parented under this transform.
 		SetSpawnMethod(spawnMethod);
-		origin = transform.localPosition;
+		origin = Vector3.zero;
 	}
 
 	public void Spawn()
