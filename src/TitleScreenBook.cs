@@ -1591,7 +1591,7 @@ public class TitleScreenBook : MonoBehaviour
     if (inHeroShop)
     {
       int heroShopPagesLength = heroShopPages.Length;
-      if (currentHeroShopPage < heroShopPagesLength)
+      if (currentHeroShopPage < heroShopPagesLength - 1)
       {
         DelayAnimation delayAnim = this.gameObject.AddComponent<DelayAnimation> ();
         delayAnim.DeActivateGameObjectWithFrameDelay (heroShopPages [currentHeroShopPage], 7);
