@@ -175,7 +175,7 @@ public class UILevelDetails: MonoBehaviour {
     /// Shows the denied indicator only for the logged-in user's own level whose status is exactly
     /// "denied", and only if a local project with the same world ID exists. It hands that project,
     /// the record and this controller to ArcadeDeniedGame. If no such project is found, the
-    /// indicator keeps whatever active state it already had.
+    /// indicator is hidden.
     /// </summary>
     public void CheckDeniedGame() {
 	    if (appStateManager.loggedInUser._id == userRecord._id) {
@@ -187,6 +187,8 @@ public class UILevelDetails: MonoBehaviour {
 				    denied.project = project;
 				    denied.record = record;
 				    denied.menuController = this;
+			    } else {
+				    deniedIndicator.SetActive(false);
 			    }
 		    } else {
 			    deniedIndicator.SetActive(false);
