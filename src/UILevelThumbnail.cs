@@ -135,7 +135,7 @@ public class UILevelThumbnail : MonoBehaviour {
 		    int pixelsX = 0;
 		    int pixelsY = 0;
 		    
-		    for (int j = 0; j < size * size; j++)
+		    for (int j = 0; floorCount == 1 && j < size * size; j++)
 		    {
 		        Rect bounds = spriteRenderer.sprite.rect;
 		        
@@ -163,7 +163,7 @@ public class UILevelThumbnail : MonoBehaviour {
 		    pixelsX = 0;
 		    pixelsY = 0;
 		    
-		    for (int j = 0; j < size * size; j++)
+		    for (int j = 0; floorCount == 2 && j < size * size; j++)
 		    {
 		        Rect bounds = spriteRenderer2.sprite.rect;
 		        
@@ -187,7 +187,7 @@ public class UILevelThumbnail : MonoBehaviour {
 		    pixelsX = 0;
 		    pixelsY = 0;
 		    
-		    for (int j = 0; j < size * size; j++)
+		    for (int j = 0; floorCount == 3 && j < size * size; j++)
 		    {
 		        Rect bounds = spriteRenderer3.sprite.rect;
 		        
@@ -211,13 +211,13 @@ public class UILevelThumbnail : MonoBehaviour {
 		    // draw an entire block using all of the pixels 
 		    for (int y = 0; y < floorHeight; y++)
 		    {
-		        // Every one of the 59×15 cells gets the same tile, offset up by size*floorHeight*2
-		        // = 1020 pixels, which is the third strip.
+		        // Every one of the 59×15 cells gets the same tile, offset up by
+		        // size*floorHeight*(floorCount - 1) pixels, which is strip floorCount.
 		        for (int x = 0; x < floorWidth; x++)
 		        {
 		            
 		            //Draw the tile onto the output texture at the right location
-		            outputTexture.SetPixels(size * x, size * y + size * floorHeight * 2, size, size, sourcePixels);
+		            outputTexture.SetPixels(size * x, size * y + size * floorHeight * (floorCount - 1), size, size, sourcePixels);
 		        }
 		    }
 		    
@@ -226,9 +226,9 @@ public class UILevelThumbnail : MonoBehaviour {
 
 		    // Copy the pixel data to the output texture
 		    outputTexture.Apply();
-		    // Uploads the pixel changes to the GPU, then compresses the texture in high-quality
-		    // mode.
-		    outputTexture.Compress(true);
+		    // Uploads the pixel changes to the GPU, then, after the last pass, compresses the
+		    // texture in high-quality mode.
+		    if (floorCount == floor1end) outputTexture.Compress(true);
 		    
 		    Resources.UnloadUnusedAssets();
 		    //initialize target render texture with output texture
