@@ -237,7 +237,9 @@ public class UIMenuProjectSettings : MonoBehaviour {
 
 		string fullName = name1.text + " " + name2.text + " " + name3.text;
 
-		pageController.project.SetWorldTitle(fullName);
+		if (pageController.project != null) {
+			pageController.project.SetWorldTitle(fullName);
+		}
 
 		// update the tab title when the save button is pressed
 
