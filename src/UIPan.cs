@@ -18,7 +18,7 @@ public class UIPan : MonoBehaviour {
 	PPEditorController pageControllerComponent;
 
 	/// <summary>
-	/// Subscribes for the object's whole life; the handler is never removed.
+	/// Subscribes for the object's whole life; the handler is removed in OnDestroy.
 	/// </summary>
 	void Awake()
 	{
@@ -26,6 +26,11 @@ public class UIPan : MonoBehaviour {
 
 		pageController = GameObject.Find("PageController");
 		pageControllerComponent = pageController.GetComponent("CreateEditorController") as PPEditorController;
+	}
+
+	void OnDestroy()
+	{
+		FingerGestures.OnGestureEvent -= FingerGestures_OnGestureEvent;
 	}
 
 	void Start () {
@@ -53,9 +58,9 @@ public class UIPan : MonoBehaviour {
 								// The bound is half of how far the scaled sheet exceeds the view,
 								// e.g. width 1024 at scale 2: sheet 2048, xMax 512, xMin -512; at
 								// scale 1 both are 0.
-								float xMax = (sizeSheet.x - width) / 2;
+								float xMax = Mathf.Max (0f, (sizeSheet.x - width) / 2);
 								float xMin = -xMax;
-								float yMax = (sizeSheet.y - height) / 2;
+								float yMax = Mathf.Max (0f, (sizeSheet.y - height) / 2);
 								float yMin = -yMax;
 				
 								float lerpX = gameObject.transform.localPosition.x;
