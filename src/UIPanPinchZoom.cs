@@ -724,11 +724,11 @@ public class UIPanPinchZoom : MonoBehaviour
 		
 		public Vector2 screenPointToScrollViewPoint (Vector2 worldPoint)
 		{ //for right now, only deals with sheets
-				// Converts screen pixels into UI units when the screen is wider than width, takes
+				// Converts screen pixels into UI units when the screen width differs from width, takes
 				// the offset from the view centre, then undoes this transform's position and
 				// scale. For example, multiplier 2, width 1024 and height 768 map (1536, 768) to
 				// (256, 0); with position (56, 0) and scale 2 the result is (100, 0).
-				if (Screen.width > width) {
+				if (Screen.width != width) {
 						worldPoint = worldPoint / coordinateMultiplier;
 				}
 				float deltaX = Mathf.Abs (worldPoint.x - width / 2);
