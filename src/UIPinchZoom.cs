@@ -21,8 +21,13 @@ public class UIPinchZoom : MonoBehaviour {
 	
 	void Awake()
 	{
-		// Subscribes for the object's whole life; the handler is never removed.
+		// Subscribes for the object's whole life; the handler is removed in OnDestroy.
 		FingerGestures.OnGestureEvent += FingerGestures_OnGestureEvent;
+	}
+	
+	void OnDestroy()
+	{
+		FingerGestures.OnGestureEvent -= FingerGestures_OnGestureEvent;
 	}
 	
 	void Start () {
