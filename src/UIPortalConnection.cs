@@ -58,7 +58,7 @@ public class UIPortalConnection : MonoBehaviour {
 		}
 
 		lineRenderer.SetWidth(startW, endW);
-		lineRenderer.SetColors(new Color(255f,255f,255f, startA), new Color(255f,255f,255f,endA));
+		lineRenderer.SetColors(new Color(255f,255f,255f, startA / 255f), new Color(255f,255f,255f,endA / 255f));
 	}
 
 	/// <summary>
