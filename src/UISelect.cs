@@ -90,6 +90,7 @@ public class UISelect : MonoBehaviour {
 	
 		LabelChanged();
 
+		ClosePopup();
 		SpringPanel.Begin(scrollView.gameObject, new Vector3(66f, 84f, 0f), 8f);
 	}
 
@@ -121,8 +122,8 @@ public class UISelect : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Every call flips the popup, so a row click closes an open popup. Init also ends with this
-	/// call.
+	/// Every call flips the popup, so a row click closes an open popup. Init closes the popup
+	/// again after this call.
 	/// </summary>
 	public void LabelChanged() {
 		current = triggerLabel.text;
