@@ -182,9 +182,8 @@ public partial class UserMenu : MonoBehaviour
 
         foreach (UIInput input in inputFields)
         {
-            // ValidateFormField validates the previously current field, not the one passed, so
-            // each isValid read reflects the last time that field was validated.
-            ValidateFormField(input);
+            // Each field is validated directly, so each isValid read is current.
+            if (input == loginUsername) PPValidate.validateEmail(input); else PPValidate.validateLoginPassword(input);
             if (!input.GetComponent<PPUIFormField>().isValid)
             {
                 Debug.Log("Returning false from loginFieldsValid");
@@ -199,7 +198,8 @@ public partial class UserMenu : MonoBehaviour
 	{
 		foreach (UIInput input in registerFields) 
 		{
-			ValidateFormField(input);
+			if (input == registerEmail) PPValidate.validateEmail(input);
+			else PPValidate.validatePassword(input, (input == registerPassword) ? registerPasswordConfirm : registerPassword);
 			if (!input.GetComponent<PPUIFormField>().isValid) 
 			{
 				return false;
@@ -249,7 +249,7 @@ public partial class UserMenu : MonoBehaviour
 		
 		foreach (UIInput field in fieldList) 
 		{
-			// Unlike loginFieldsValid, both fields are validated directly here, so their flags are
+			// As in loginFieldsValid, both fields are validated directly here, so their flags are
 			// current before they are read.
 			PPValidate.validateEmail(loginUsername);
 			PPValidate.validateLoginPassword(loginPassword);
