@@ -243,6 +243,7 @@ public partial class WorldRecord : JSONNode
 		if(HANProject.IsWorldAvailableLocally(worldID)) {
 			Debug.Log("We have it locally");
 			HANProject.WorldWasUnpublished(worldID, worldTitle);
+			deleteArchivedWorld(callback);
 		}
 		else {
 			Debug.Log("We'll have to download the world and archive it");
@@ -256,11 +257,16 @@ public partial class WorldRecord : JSONNode
 					return;
 				}	
 				HANProject.WorldWasUnpublished(worldID, worldTitle);
+				deleteArchivedWorld(callback);
 			});
 		}
 		
-		// The delete request starts in both branches, and its result is what the callback
-		// receives.
+	}
+
+	// The delete request starts once the world is unpublished, and its result is what the
+	// callback receives.
+	private void deleteArchivedWorld(Action<bool> callback)
+	{
 		stub.StartCoroutine<bool>(ArcadeWorld.DeleteWorld(worldID, (deleted) =>
 		{
 			callback(deleted);
@@ -382,7 +388,7 @@ public partial class WorldRecord : JSONNode
 			}
 		} else {
 			if (callback != null) {
-				callback(true);
+				callback(false);
 			}
 			Debug.Log("The Level was not saved, cannot play");
 			yield break;
