@@ -164,6 +164,7 @@ public class WormReactToDamage : MonoBehaviour, ReactToDamage {
                 {
                     if (isAlive)
                     {
+                        StopCoroutine("StunTime");
                         psm.Play("DeathParticle", transform);
                         DeathSquish();
                         applyForce = false;
@@ -176,6 +177,7 @@ public class WormReactToDamage : MonoBehaviour, ReactToDamage {
 				
 			}
 			if(health.CurrentHitPoints == 0 && args.DamageType != DamageEventArgs.DamageTypes.BounceDamage && args.DamageType != DamageEventArgs.DamageTypes.Crush && isAlive) {
+				StopCoroutine("StunTime");
 				applyForce = false;
 				psm.Play("DeathParticle", transform);
                 DeathSpiral();
@@ -371,6 +373,7 @@ public class WormReactToDamage : MonoBehaviour, ReactToDamage {
 	
 	private IEnumerator FinishSplat() {
 		// Polls layer 0 every frame and calls Die once the animator has left the Worm_Splat state.
+		yield return null;
 		while(splatAnim.GetCurrentAnimatorStateInfo(0).IsName("Worm_Splat")) {
 			yield return null;
 		}
