@@ -223,6 +223,13 @@ public class ArcadeTests : GameTest
 	}
 
 	[Fact]
+	public void LoginWithAWrongPasswordFindsNoPlayer()
+	{
+		UserRecord me = SignIn();
+		Assert.Equal(0, Call<UserRecord>(cb => ArcadeUser.userLogin(me.userEmail, "wrong", cb)).Count);
+	}
+
+	[Fact]
 	public void PublishedWorldIsFoundByBrowsingOnlyOnceActive()
 	{
 		UserRecord maker = SignIn();
