@@ -413,6 +413,31 @@ public class ArcadeTests : GameTest
 		Assert.Equal(me._id, Call<UserRecord>(cb => ArcadeUser.userVerify(me._id, "better", cb))._id);
 	}
 
+	[Fact]
+	public void ChangePasswordRefusesAnEmptyNewOne()
+	{
+		UserRecord me = SignIn();
+		PPUserMenu menu = Inactive<PPUserMenu>("UserMenu");
+		menu.currentMenuVisible = new GameObject("ChangePasswordFrame");
+		PPRegisterError error = Inactive<PPRegisterError>("ErrorFrame");
+		menu.errorFrame = error.gameObject;
+		error.title = Label("");
+		error.message = Label("");
+		ChangePassword form = Inactive<ChangePassword>("ChangePassword");
+		Wire(form);
+		form.menu = menu;
+		form.currentPassword = Field("secret");
+		form.newPassword = Field("");
+		form.newPasswordConfirm = Field("");
+		form.gameObject.SetActive(true);
+		menu.menuMode = PPUserMenu.Mode.ResetPasswordDetails;
+		UICamera.Click(form.submitButton);
+		Until(() => menu.menuMode != PPUserMenu.Mode.ResetPasswordDetails);
+		Assert.Equal(PPUserMenu.Mode.Error, menu.menuMode);
+		Assert.Equal(Messages.ChangePassword.blank, error.message.text);
+		Assert.Equal(me._id, Call<UserRecord>(cb => ArcadeUser.userVerify(me._id, "secret", cb))._id);
+	}
+
 	// A fresh start of the player, in its own process as on a device, so that the request classes
 	// take their address when the game first touches them.
 	[Fact]
