@@ -17,9 +17,9 @@ public static partial class ATBuilder {
     /// returns with body empty.
     /// </summary>
     private static void CreateUpwardExpandingPlatform(Theme theme, Variant variant, int width, int height, GameObject componentTrigger, BoxCollider2D ctBx2D, MoveWithTrigger moveWithTrigger, GameObject body, MovingPlatform movingPlatform) {
-        // Counts the interior columns between the two caps, never fewer than 1. Width 5 gives 3
-        // columns, at x = 1, 2 and 3 tiles. Width 2, 1 or 0 all give 1, because the lower bound
-        // wins.
+        // Sizes the arrays for the interior columns between the two caps, never fewer than 1.
+        // Width 5 gives 3 columns, at x = 1, 2 and 3 tiles. Width 2, 1 or 0 all give 1, because
+        // the lower bound wins; the loops run width − 2 times, so width 2 gets no interior column.
         int index1 = Mathf.Clamp(width - 2, 1, width);
         // Counts the rows below the top row, again at least 1. Height 4 gives rows at y = −1, −2
         // and −3 tiles, and height 1 still gives 1. Only the single-column branch checks height
@@ -58,7 +58,7 @@ public static partial class ATBuilder {
             // Template for the interior ground tiles. It is never parented to body and is
             // destroyed right after the loop, so only its clones remain under body.
             gameObject1 = ATBuilder.CreateTerrainTile(theme, TileClassification.terrain_ground, variant);
-            for (int index3 = 0; index3 < index1; ++index3) {
+            for (int index3 = 0; index3 < width - 2; ++index3) {
                 gameObjectArray1[index3] = Object.Instantiate(gameObject1) as GameObject;
                 // Column k sits one tile to the right of the left cap: x = TILE_SIZE·(k + 1).
                 float x = TILE_SIZE + (float) index3 * TILE_SIZE;
@@ -109,7 +109,7 @@ public static partial class ATBuilder {
                 float y = -TILE_SIZE - (float) index3 * TILE_SIZE;
                 // The column x uses the same formula as the ground row, so each wall tile lines up
                 // under a ground tile.
-                for (int index4 = 0; index4 < index1; ++index4) {
+                for (int index4 = 0; index4 < width - 2; ++index4) {
                     float x = TILE_SIZE + (float) index4 * TILE_SIZE;
                     gameObjectArray3[index3, index4] = Object.Instantiate(gameObject4) as GameObject;
                     gameObjectArray3[index3, index4].transform.parent = body.transform;
