@@ -244,6 +244,43 @@ public class GameplayTests : GameTest
 		Assert.NotNull(holder.GetComponentInChildren<SkeletonAIActor>());
 	}
 
+	[Fact]
+	public void ACoinOnAMovingLandIsCarriedByItsPlatform()
+	{
+		foreach (string piece in new[] { "background", "topper", "leftSmallCap", "rightSmallCap" })
+			Prefab<tk2dSprite>("Prefabs/Environments/DesignMode/Segments/" + piece);
+		HANProject project = new HANProject(true);
+		int id = project.CreateSheetFromGrid(new GlyphGrid(10, 6), SheetMode.Default).sheetID();
+		project.PositionGlyphSheet(id, 0, 0);
+		project.ModifySheetWithID(id, delegate(ref Sheet sheet)
+		{
+			for (int c = 0; c < 10; c++)
+				sheet.stillFeatures.SetTileAtColumnRow(c, 5, HAN.Tile.Ground_Middle);
+			LandMass land = new LandMass(2, 1);
+			land.SetTileAtColumnRow(0, 0, HAN.Tile.Ground_Middle);
+			land.SetTileAtColumnRow(1, 0, HAN.Tile.Ground_Middle);
+			land.coins.Add(new GridLocation(1, 0));
+			sheet.movingLandMasses.Add(new MovingLandMass(3, 2, land, Direction.Right, 2));
+		});
+		project.SetStartingLocation(new WorldLocation(id, new GridLocation(1, 4)));
+		new GameObject("AppStateManager").AddComponent<AppStateManager>().currentProject = project;
+		GameObject builderObject = new GameObject("LevelBuilder");
+		GameObject controllerObject = new GameObject("ArcadeGameplayController");
+		builderObject.SetActive(false);
+		controllerObject.SetActive(false);
+		builderObject.AddComponent<LevelBuilder>();
+		controllerObject.AddComponent<ArcadeGameplayController>().levelBuilderObject = builderObject;
+		builderObject.SetActive(true);
+		controllerObject.SetActive(true);
+		Engine.Run(1);
+
+		MovingPlatform platform = null;
+		foreach (GameObject root in LevelBuilder.instance.tileMaps[id])
+			platform = platform ?? root.GetComponentInChildren<MovingPlatform>();
+		GUID coin = Assert.Single(platform.GetComponentsInChildren<GUID>());
+		Assert.Equal(id + "-1-0", coin.ID);
+	}
+
 	static Health Hero(float hitPoints, float invincibility)
 	{
 		GameObject hero = new GameObject("Finn");
