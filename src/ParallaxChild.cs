@@ -83,14 +83,14 @@ public class ParallaxChild
 
         if (g.transform.localPosition.x < leftExtent)
         {
-            newPosition.x = rightExtent;
+            newPosition.x = rightExtent - (leftExtent - g.transform.localPosition.x);
             newPosition.y = g.transform.localPosition.y;
             newPosition.z = g.transform.localPosition.z;
             g.transform.localPosition = newPosition;
         }
         else if (g.transform.localPosition.x > rightExtent)
         {
-            newPosition.x = leftExtent;
+            newPosition.x = leftExtent + (g.transform.localPosition.x - rightExtent);
             newPosition.y = g.transform.localPosition.y;
             newPosition.z = g.transform.localPosition.z;
             g.transform.localPosition = newPosition;

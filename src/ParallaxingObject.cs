@@ -584,7 +584,7 @@ public class ParallaxingObject
             if (scrollForever)
             {
                 // A copy whose local x is past minEdge or maxEdge jumps to the other end of the
-                // range.
+                // range, less its overshoot.
                 child.CorrectPosition(minEdge, maxEdge);
             }
         }
