@@ -1,8 +1,8 @@
 /*
  * Story mode: the title screen's tutorial intro starting a first session (StoryMode, the GameIntro
  * sheet and its neighbour, the tutorial's opening conversation, the hero placed), the sheets
- * streaming in as the hero crosses them, a checkpoint saved and a later run starting there, and the
- * end portal bringing back the title screen with the ending. The tests build what the scenes and
+ * streaming in as the hero crosses them, a checkpoint saved and a later run starting there, the
+ * end portal bringing back the title screen with the ending, and a camera trigger's cut. The tests build what the scenes and
  * prefabs would hold: the HUD's wiring, the camera, the heroes, the intro's hand rigs, each sheet's
  * parallax portal and the objects a test places on a sheet.
  */
@@ -385,5 +385,26 @@ public class StoryTests : GameTest
 		jake.GetComponent<HotSwapPortrait>().Select();
 		RunUntil(() => Hero().GetComponent<CharacterActor>().characterName == CharacterName.Jake && !Pause.isPaused);
 		Assert.False(BadServiceLocator.GetPlayerInfo().GetCharacterList()[CharacterName.Finn].activeSelf);
+	}
+
+	// A camera trigger with no glide time set cuts the camera to its target at once.
+	[Fact]
+	public void ACameraTriggerWithNoGlideTimeCutsTheCameraToItsTarget()
+	{
+		sheetContent["Grasslands_02"] = sheet =>
+		{
+			GameObject zone = Child(sheet, "CameraTrigger");
+			zone.AddComponent<BoxCollider2D>();
+			CameraTrigger trigger = zone.AddComponent<CameraTrigger>();
+			trigger.moveCamera = true;
+			trigger.manualTargetPosition = new Vector2(240f, -30f);
+		};
+		StartStory();
+		Touch(GameObject.Find("CameraTrigger"));
+		Frame();
+		Frame();
+		Vector3 camera = CameraController.manager.transform.position;
+		Assert.Equal(240f, camera.x);
+		Assert.Equal(-30f, camera.y);
 	}
 }
