@@ -2,7 +2,7 @@
  * The menus and scene flow: the loading screen's scene change (through EmptyScene and
  * TransitionScene to the target), AppStateManager's scene bookkeeping, the language picker and
  * PPLanguage's word lookups, the title screen's Create button, the settings buttons for the
- * control scheme, the pause flag, and the home page's Play and Create buttons.
+ * control scheme, the pause flag, the home page's Play and Create buttons, and a drop-down.
  */
 using System.Reflection;
 using Prime31.Localization;
@@ -278,5 +278,37 @@ public class MenuTests : GameTest
 		Engine.RunFrame();
 		Assert.Equal("MyProjects", Application.loadedLevelName);
 		Assert.NotNull(Object.FindObjectOfType<MyProjectsController>());
+	}
+
+	// A drop-down (the project settings' theme choice): its list starts closed, the trigger opens
+	// it, and picking a row shows that row on the trigger and closes the list.
+	[Fact]
+	public void ADropDownStartsClosedAndPickingARowShowsItAndClosesTheList()
+	{
+		GameObject rowPrefab = (GameObject)Resources.Load("PP/Prefabs/UI/UISelectItem");
+		if (rowPrefab.GetComponent<UISelectItem>() == null)
+		{
+			rowPrefab.AddComponent<UILabel>();
+			rowPrefab.AddComponent<UISelectItem>();
+		}
+		GameObject go = new GameObject("ThemeSelect");
+		go.SetActive(false);
+		UISelect select = go.AddComponent<UISelect>();
+		select.trigger = Child(go, "Trigger");
+		Child(select.trigger, "ScrollView").AddComponent<UIScrollView>();
+		select.triggerLabel = Child(select.trigger, "Label").AddComponent<UILabel>();
+		select.popup = Child(go, "Popup");
+		select.mode = UISelect.selectMode.Theme;
+		select.items.Add("Grasslands");
+		select.items.Add("Dungeon");
+		go.SetActive(true);
+		Engine.RunFrame();
+		Assert.False(select.popup.activeSelf);
+
+		UICamera.Click(select.trigger);
+		Assert.True(select.popup.activeSelf);
+		UICamera.Click(select.trigger.GetComponentsInChildren<UISelectItem>()[1].gameObject);
+		Assert.Equal(Language.Get("DUNGEON", "CREATE, ACCOUNTS, ARCADE"), select.current);
+		Assert.False(select.popup.activeSelf);
 	}
 }
