@@ -142,10 +142,13 @@ public class FlamePrincessProjectile : MonoBehaviour
 
       ReactToDamage reactToDamage = (ReactToDamage)hit.gameObject.GetComponent(typeof(ReactToDamage));
       if(reactToDamage == null) throw new MissingComponentException("The " + hit.gameObject.name + " is missing the ReactToDamage component. Attackables MUST have this component");
-      reactToDamage.React(attackInfo);
-      // React runs before this check, so a fire-proof barrier still receives the hit. Within half
-      // a tile of the barrier the shot is destroyed, and farther away it bounces once; the return
-      // skips the remaining hits and the charge gain.
+      if (!(deflected && hit.gameObject.GetComponent<BreakableBarrier>() != null))
+      {
+        reactToDamage.React(attackInfo);
+      }
+      // React runs before this check, so a fire-proof barrier still receives the first hit, but
+      // not again from the bounced shot. Within half a tile of the barrier the shot is destroyed,
+      // and farther away it bounces once; the return skips the remaining hits and the charge gain.
       if (hit.gameObject.GetComponent<BreakableBarrier>() != null && !hit.gameObject.GetComponent<BarrierReactToDamage>().damagedByFireProjectiles)
       {
         if (Vector3.Distance(hit.transform.position, this.transform.position) < Game.TILE_SIZE / 2)
