@@ -171,6 +171,26 @@ public class HeroTests : GameTest
 		}
 	}
 
+	// A combo that has ended starts over: the next press of B opens with the first swing again.
+	[Fact]
+	public void FinnsNextComboOpensWithItsFirstSwing()
+	{
+		CharacterActor finn = Hero(CharacterName.Finn);
+		FinnMeleeComboAttackProperties combo = finn.GetComponent<FinnMeleeComboAttackProperties>();
+		combo.Add();
+		combo.animationName[1] = "Attack2";
+		combo.canBePerformedInAir[1] = true;
+		AEAnimationControllerTk2dNew animation = Animation(finn.gameObject);
+
+		Tap(controls.OnBButtonDown, controls.OnBButtonUp);
+		Assert.Equal("Attack", animation.currentClip.name);
+		Engine.Run(5);
+		Assert.False(finn.StateCollection.Contains(ActorStateType.MeleeComboAttack));
+
+		Tap(controls.OnBButtonDown, controls.OnBButtonUp);
+		Assert.Equal("Attack", animation.currentClip.name);
+	}
+
 	[Fact]
 	public void JakePunchesOutAndBackAndGrapplesToTheWallHisFistHolds()
 	{
