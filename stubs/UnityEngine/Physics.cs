@@ -1,7 +1,7 @@
 /*
  * Stand-in for Unity's physics: Rigidbody2D keeps its velocity, which the frame loop applies to the
  * transform each fixed step through FixedStep (no gravity, no collisions). Physics and Physics2D
- * queries hit nothing; ignored collider pairs are kept. Collision2D and ForceMode2D go with them.
+ * queries hit nothing; ignored collider and layer pairs are kept. Collision2D and ForceMode2D go with them.
  * Only the members the game calls.
  */
 using System.Collections.Generic;
@@ -81,6 +81,7 @@ namespace UnityEngine
 		public static Vector2 gravity = new Vector2(0f, -9.81f);
 
 		static HashSet<(Collider2D, Collider2D)> ignored = new HashSet<(Collider2D, Collider2D)>();
+		static HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
 
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
@@ -150,6 +151,18 @@ namespace UnityEngine
 
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
 		{
+			if (ignore)
+				ignoredLayers.Add((layer1, layer2));
+			else
+			{
+				ignoredLayers.Remove((layer1, layer2));
+				ignoredLayers.Remove((layer2, layer1));
+			}
+		}
+
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+		{
+			return ignoredLayers.Contains((layer1, layer2)) || ignoredLayers.Contains((layer2, layer1));
 		}
 	}
 }

@@ -223,6 +223,28 @@ public class HeroTests : GameTest
 		Assert.False(punch.jakeArm.activeSelf);
 	}
 
+	// Rage makes every Player-layer object pass through enemies; hiding her mid-rage (as a swap
+	// does) ends it, so the next hero is not left passing through them.
+	[Fact]
+	public void HidingTheFlamePrincessMidRageEndsIt()
+	{
+		CharacterActor princess = Hero(CharacterName.FlamePrincess);
+		princess.GetComponent<JumpProperties>().AddJump();
+		princess.gameObject.AddComponent<CandyArmor>();
+		FlamePrincessActor rage = (FlamePrincessActor)princess;
+		rage.enrageDuration = 5f;
+		int player = LayerMask.NameToLayer("Player"), enemy = LayerMask.NameToLayer("Enemy");
+
+		rage.IncreaseCharge(1f);
+		Engine.Run(2);
+		Assert.True(rage.enraged);
+		Assert.True(Physics2D.GetIgnoreLayerCollision(player, enemy));
+
+		princess.gameObject.SetActive(false);
+		Assert.False(Physics2D.GetIgnoreLayerCollision(player, enemy));
+		Assert.False(princess.GetComponent<Health>().IsInvincible);
+	}
+
 	[Fact]
 	public void TheIceKingJumpsAndThrowsAnIceShotInMidAir()
 	{
