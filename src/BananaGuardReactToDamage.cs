@@ -82,6 +82,7 @@ public class BananaGuardReactToDamage : MonoBehaviour, ReactToDamage
 			return;
 		}
 
+		bool stunRunning = IsHurt;
 		IsHurt = true;
 
         if(isAlive)
@@ -151,16 +152,16 @@ public class BananaGuardReactToDamage : MonoBehaviour, ReactToDamage
 					applyForce = true;
 				}
 
-                if(stunTime != 0)
+                if(stunTime != 0 || !stunRunning)
                 {
                     // StopCoroutine with a string only stops coroutines started by that name, so
                     // both calls use the string form; a new stun restarts the timer rather than
-                    // adding a second one.
+                    // adding a second one. A zero stun leaves a running stun alone.
                     StopCoroutine("StunTime");
                     StartCoroutine("StunTime");
                 }
             }
-            else if(args.StunDuration != 0)
+            else if(args.StunDuration != 0 || !stunRunning)
             {
                 stunTime = args.StunDuration;
                 StopCoroutine("StunTime");
