@@ -89,6 +89,7 @@ public class NightoDemonFlyReactToDamage : MonoBehaviour, ReactToDamage
     public void React(DamageEventArgs args)
     {
         // IsHurt is set even when the demon is already dead; only the block below is skipped.
+        bool stunRunning = IsHurt;
         IsHurt = true;
 
         if (isAlive)
@@ -147,8 +148,8 @@ public class NightoDemonFlyReactToDamage : MonoBehaviour, ReactToDamage
             }
 
             // Stopping by name before starting means a new hit restarts the stun from now rather
-            // than running a second timer.
-            if (args.StunDuration != 0)
+            // than running a second timer. A zero stun leaves a running stun alone.
+            if (args.StunDuration != 0 || !stunRunning)
             {
                 stunTime = args.StunDuration;
                 StopCoroutine("StunTime");
