@@ -76,9 +76,10 @@ public class CandyBatReactToDamage : MonoBehaviour, ReactToDamage
 	  public void React(DamageEventArgs args)
 	  {
 		if(isAlive) {
+		    bool stunRunning = IsHurt;
 		    IsHurt = true;
 			// Contact damage goes off on every hit. Only StunTime turns it back on, and that
-			// coroutine runs only when the hit carries a non-zero stun.
+			// coroutine runs only when the hit carries an attack direction.
 			contactDamage.isActive = false;
 		    health.TakeDamage(args);
 		    directionAttackedFrom = args.AttackDirection;
@@ -94,8 +95,9 @@ public class CandyBatReactToDamage : MonoBehaviour, ReactToDamage
 
 		      if(force.x != 0  || force.y != 0)
 		      	applyForce = true;	
-		      if(stunTime != 0) {
-		        // Stopping by name first restarts the timer on repeated hits.
+		      if(stunTime != 0 || !stunRunning) {
+		        // Stopping by name first restarts the timer on repeated hits. A zero stun leaves a
+		        // running stun alone.
 		        StopCoroutine("StunTime");
 		        StartCoroutine("StunTime");
 		      }
