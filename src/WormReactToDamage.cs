@@ -108,10 +108,11 @@ public class WormReactToDamage : MonoBehaviour, ReactToDamage {
 		
 	public void React(DamageEventArgs args) {
 		if (isAlive) {
+			bool stunRunning = IsHurt;
 			IsHurt = true;
 			health.TakeDamage(args);
 			// Contact damage goes off on every hit. Only the end of StunTime turns it back on, so
-			// a hit with zero stun leaves it off.
+			// a hit with no attack direction leaves it off.
 			contactDamage.isActive = false;
 			directionAttackedFrom = (float)args.AttackDirection;
 			string[] damageSounds = {"sfx_npc_worm_hit1", "sfx_npc_worm_hit2", "sfx_npc_worm_hit3", "sfx_npc_worm_hit4", "sfx_npc_worm_hit5", "sfx_npc_worm_hit6"};
@@ -135,9 +136,10 @@ public class WormReactToDamage : MonoBehaviour, ReactToDamage {
 
 
 
-				if (stunTime != 0) {
+				if (stunTime != 0 || !stunRunning) {
 					// Stopping by name before starting restarts the timer, so a second hit during
-					// a stun resets the wait instead of running two coroutines.
+					// a stun resets the wait instead of running two coroutines. A zero stun leaves
+					// a running stun alone.
 					StopCoroutine("StunTime");
 					StartCoroutine("StunTime");
 				}
