@@ -100,6 +100,7 @@ public class CupcakeReactToDamage : MonoBehaviour, ReactToDamage
                 cupcakeDeath();
                 contactDamage.isActive = false;
                 IsHurt = false;
+                isAlive = false;
                 Die();
             }
 
