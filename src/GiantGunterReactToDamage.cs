@@ -68,6 +68,7 @@ public class GiantGunterReactToDamage : MonoBehaviour, ReactToDamage {
         {
             deathTriggered = true;
 			this.IsHurt = false;
+			base.StopCoroutine("HurtTimer");
 			contactDamage.isActive = false;
             GGActor.StateCollection.Clear();
             GGActor.AnimationController.Play("Death", true, false, true);
