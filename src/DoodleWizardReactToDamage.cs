@@ -83,6 +83,7 @@ public class DoodleWizardReactToDamage : MonoBehaviour, ReactToDamage
 		if (health.CurrentHitPoints <= 0 && !deathTriggered) {
 			deathTriggered = true;
 			IsHurt = false;
+			StopCoroutine ("HurtTimer");
 			contactDamage.isActive = false;
 			DWActor.StateCollection.Clear ();
 			DWActor.AnimationController.Play ("Disappear", true, false, true);
