@@ -2,8 +2,9 @@
  * Story mode and gameplay: the saved game (GameSaveData through BinaryFormatter and its binder,
  * the reset), buying with coins in the create shop (CreateShopButton, MessagePopUp, Unlocks), the
  * real-money featured window (IAP) staying unpaid, a level built from a HANProject sheet through
- * ArcadeGameplayController and LevelBuilder, the hero's health with its invincibility window, and
- * collecting a coin (Collectable, SendMessageCollectable, Inventory).
+ * ArcadeGameplayController and LevelBuilder, the hero's health with its invincibility window, an
+ * enemy's recovery from a hit (SkeletonReactToDamage), and collecting a coin (Collectable,
+ * SendMessageCollectable, Inventory).
  */
 using System;
 using System.Collections;
@@ -315,6 +316,46 @@ public class GameplayTests : GameTest
 		Assert.Equal(0, health.CurrentHitPoints);
 		Assert.False(health.IsAlive);
 		Assert.Same(health.gameObject, killed);
+	}
+
+	// A skeleton as its prefab holds it: body, animation, movement, health and a child that hurts on
+	// touch.
+	static SkeletonReactToDamage Skeleton()
+	{
+		new GameObject("ObjectLookup").AddComponent<ObjectLookup>();
+		GameObject skeleton = new GameObject("Skeleton");
+		skeleton.SetActive(false);
+		skeleton.AddComponent<Rigidbody2D>();
+		skeleton.AddComponent<BoxCollider2D>();
+		Child<AEAnimationControllerTk2dNew>(skeleton, "Animation");
+		SkeletonAIActor actor = skeleton.AddComponent<SkeletonAIActor>();
+		skeleton.AddComponent<MoveProperties>();
+		Health health = skeleton.AddComponent<Health>();
+		SetField(health, "healthVariables", new HealthVariables[0]);
+		SetField(health, "maximumHitPoints", 3f);
+		SetField(health, "currentHitPoints", 3f);
+		Child<ContactDamage>(skeleton, "ContactDamage");
+		SkeletonReactToDamage react = skeleton.AddComponent<SkeletonReactToDamage>();
+		skeleton.SetActive(true);
+		actor.ActivateSelf();
+		Engine.Run(1);
+		return react;
+	}
+
+	[Fact]
+	public void AnEnemyHitWithoutStunRecoversAndHurtsOnTouchAgain()
+	{
+		SkeletonReactToDamage skeleton = Skeleton();
+		ContactDamage touch = skeleton.GetComponentInChildren<ContactDamage>();
+
+		skeleton.React(new DamageEventArgs { DamageAmount = 1, AttackDirection = 1, DamageType = DamageEventArgs.DamageTypes.Melee });
+		Assert.True(skeleton.IsHurt);
+		Assert.False(touch.isActive);
+
+		Engine.Run(90);
+		Assert.Equal(2, skeleton.GetComponent<Health>().CurrentHitPoints);
+		Assert.False(skeleton.IsHurt);
+		Assert.True(touch.isActive);
 	}
 
 	// A coin as its prefab holds it: the parent carries the GUID, the child the pickup.
