@@ -3,8 +3,9 @@
  * the reset), buying with coins in the create shop (CreateShopButton, MessagePopUp, Unlocks), the
  * real-money featured window (IAP) staying unpaid, a level built from a HANProject sheet through
  * ArcadeGameplayController and LevelBuilder, the hero's health with its invincibility window, an
- * enemy's recovery from a hit (SkeletonReactToDamage), and collecting a coin (Collectable,
- * SendMessageCollectable, Inventory).
+ * enemy's recovery from a hit (SkeletonReactToDamage), collecting a coin (Collectable,
+ * SendMessageCollectable, Inventory), and enemies' attacks: a boomerang axe (SkeletonAxe), a candy
+ * bomb (CandyBomb) and a cupcake's death bomb (CupcakeAIActor).
  */
 using System;
 using System.Collections;
@@ -394,5 +395,86 @@ public class GameplayTests : GameTest
 		Assert.False(coin.GetComponent<CircleCollider2D>().enabled);
 		Engine.Run(2);
 		Assert.True(coin == null);
+	}
+
+	// A boomerang axe as AxeThrow throws it: the prefab's body, collider and script, then
+	// InitializeAxe with the thrower's properties (here a thrower that stays asleep).
+	[Fact]
+	public void ABoomerangAxeTurnsBackOnceAtItsRange()
+	{
+		GameObject thrower = new GameObject("BigSkeleton");
+		thrower.SetActive(false);
+		AxeThrowProperties properties = thrower.AddComponent<AxeThrowProperties>();
+		properties.projectileSpeed = 20f;
+		properties.allowBoomerang = true;
+		properties.boomerangRange = 5f;
+		properties.boomerangFlipDelay = 1f;
+		GameObject axe = new GameObject("BigSkeletonAxe");
+		axe.AddComponent<Rigidbody2D>();
+		axe.AddComponent<BoxCollider2D>();
+		SkeletonAxe script = axe.AddComponent<SkeletonAxe>();
+		script.InitializeAxe(properties, 1, null);
+
+		List<int> directions = new List<int> { script.MoveDirection };
+		for (int frame = 0; frame < 200 && script != null; frame++)
+		{
+			Engine.Run(1);
+			if (script != null && script.MoveDirection != directions[directions.Count - 1])
+				directions.Add(script.MoveDirection);
+		}
+		Assert.Equal(new List<int> { 1, -1 }, directions);
+	}
+
+	// A candy bomb as CandyBombAttack throws it: a clone of the prefab, awake at once, that lights
+	// its fuse and blows up; the fuse sound goes with the blast.
+	[Fact]
+	public void AThrownCandyBombBlowsUpAndTakesItsFuseSoundWithIt()
+	{
+		Prefab<AEAnimationTk2d>("Prefabs/FX/Items/CandyBomb_Blast");
+		GameObject prefab = (GameObject)Resources.Load("Prefabs/Interactables/CandyBomb");
+		prefab.AddComponent<Rigidbody2D>();
+		prefab.AddComponent<CircleCollider2D>();
+		CandyBomb bomb = prefab.AddComponent<CandyBomb>();
+		bomb.fuseDelay = 0.5f;
+		bomb.detonationDelay = 1f;
+
+		Object.Instantiate(prefab);
+		Engine.Run(100);
+
+		Assert.Empty(Object.FindObjectsOfType<CandyBomb>());
+		Assert.Null(GameObject.Find("sound_candybomb_fuse"));
+	}
+
+	// A cupcake as an arcade level holds it: registered with ObjectLookup, activated at the start,
+	// deactivated and activated again when the level restarts, then killed.
+	[Fact]
+	public void ACupcakeKilledAfterALevelRestartDropsOneCherryBomb()
+	{
+		new GameObject("ObjectLookup").AddComponent<ObjectLookup>();
+		CherryBomb bomb = Prefab<CherryBomb>("Prefabs/Hazards/CherryBomb");
+		bomb.gameObject.AddComponent<Rigidbody2D>();
+		bomb.gameObject.AddComponent<CircleCollider2D>();
+		GameObject cupcake = new GameObject("Cupcake");
+		cupcake.SetActive(false);
+		cupcake.AddComponent<Rigidbody2D>();
+		cupcake.AddComponent<BoxCollider2D>();
+		Health health = cupcake.AddComponent<Health>();
+		SetField(health, "healthVariables", new HealthVariables[0]);
+		SetField(health, "maximumHitPoints", 1f);
+		SetField(health, "currentHitPoints", 1f);
+		cupcake.AddComponent<CupcakeCherryBombProperties>();
+		Child<AEAnimationControllerTk2dNew>(cupcake, "Model");
+		Child<ContactDamage>(cupcake, "ContactDamage");
+		CupcakeAIActor actor = cupcake.AddComponent<CupcakeAIActor>();
+		CupcakeReactToDamage react = cupcake.AddComponent<CupcakeReactToDamage>();
+		cupcake.SetActive(true);
+		Engine.Run(1);
+
+		actor.ActivateSelf();
+		actor.DeactivateSelf();
+		actor.ActivateSelf();
+		react.React(new DamageEventArgs { DamageAmount = 1 });
+
+		Assert.Single(Object.FindObjectsOfType<CherryBomb>());
 	}
 }
