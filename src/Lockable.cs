@@ -426,7 +426,9 @@ public class Lockable : MonoBehaviour
 			overheadUIItem.OnDown -= UseKey;
 		}
 		if (overheadObj != null)
-		overheadObj.transform.parent = transform;
+		{
+			overheadObj.transform.parent = transform;
+		}
 	}
 	
 	public void DisableKeyUse_ForceResetButton()

@@ -183,7 +183,14 @@ public partial class UserMenu : MonoBehaviour
         foreach (UIInput input in inputFields)
         {
             // Each field is validated directly, so each isValid read is current.
-            if (input == loginUsername) PPValidate.validateEmail(input); else PPValidate.validateLoginPassword(input);
+            if (input == loginUsername)
+            {
+                PPValidate.validateEmail(input);
+            }
+            else
+            {
+                PPValidate.validateLoginPassword(input);
+            }
             if (!input.GetComponent<PPUIFormField>().isValid)
             {
                 Debug.Log("Returning false from loginFieldsValid");
@@ -198,8 +205,14 @@ public partial class UserMenu : MonoBehaviour
 	{
 		foreach (UIInput input in registerFields) 
 		{
-			if (input == registerEmail) PPValidate.validateEmail(input);
-			else PPValidate.validatePassword(input, (input == registerPassword) ? registerPasswordConfirm : registerPassword);
+			if (input == registerEmail)
+			{
+				PPValidate.validateEmail(input);
+			}
+			else
+			{
+				PPValidate.validatePassword(input, (input == registerPassword) ? registerPasswordConfirm : registerPassword);
+			}
 			if (!input.GetComponent<PPUIFormField>().isValid) 
 			{
 				return false;
