@@ -20,133 +20,133 @@ public static partial class ATBuilder {
         // Sizes the arrays for the interior columns between the two caps, never fewer than 1.
         // Width 5 gives 3 columns, at x = 1, 2 and 3 tiles. Width 2, 1 or 0 all give 1, because
         // the lower bound wins; the loops run width − 2 times, so width 2 gets no interior column.
-        int index1 = Mathf.Clamp(width - 2, 1, width);
+        int squeezeWidth = Mathf.Clamp(width - 2, 1, width);
         // Counts the rows below the top row, again at least 1. Height 4 gives rows at y = −1, −2
         // and −3 tiles, and height 1 still gives 1. Only the single-column branch checks height
         // before building rows.
-        int index2 = Mathf.Clamp(height - 1, 1, height);
-        GameObject ob1 = (GameObject) null;
-        GameObject gameObject1 = (GameObject) null;
-        GameObject gameObject2 = (GameObject) null;
-        GameObject gameObject3 = (GameObject) null;
-        GameObject gameObject4 = (GameObject) null;
-        GameObject gameObject5 = (GameObject) null;
-        GameObject[] gameObjectArray1 = new GameObject[index1];
-        GameObject[] gameObjectArray2 = new GameObject[index2];
+        int squeezeHeight = Mathf.Clamp(height - 1, 1, height);
+        GameObject leftCap = null;
+        GameObject middle = null;
+        GameObject rightCap = null;
+        GameObject leftEdge = null;
+        GameObject middleTile = null;
+        GameObject rightEdge = null;
+        GameObject[] topRowSqueeze = new GameObject[squeezeWidth];
+        GameObject[] leftEdgeSqueeze = new GameObject[squeezeHeight];
         // Indexed [row, column]. The tower branch fills only column 0.
-        GameObject[,] gameObjectArray3 = new GameObject[index2, index1];
-        GameObject[] gameObjectArray4 = new GameObject[index2];
+        GameObject[,] middleSqueeze = new GameObject[squeezeHeight, squeezeWidth];
+        GameObject[] rightEdgeSqueeze = new GameObject[squeezeHeight];
         // The platform moves along +Y, while the rows below the top row are laid out at negative
         // local Y from the body origin.
         movingPlatform.MoveDirection = Vector2.up;
-        MethodExtentions.SetScaleX(moveWithTrigger.transform, TILE_SIZE * (float) width);
+        moveWithTrigger.transform.SetScaleX(TILE_SIZE * width);
         // A strip 0.1 high that spans the whole row, as wide as width × TILE_SIZE, to match the
         // mover's X scale set just above.
-        ctBx2D.size = new Vector2((float) width * TILE_SIZE, 0.1f);
+        ctBx2D.size = new Vector2(width * TILE_SIZE, 0.1f);
         // Tile positions run from 0 to (width − 1)·TILE_SIZE, so width·TILE_SIZE/2 −
         // TILE_SIZE_HALF is their midpoint when TILE_SIZE_HALF is half a tile. For width 5 that
         // puts the trigger over the tile at x = 2 tiles.
-        MethodExtentions.SetLocalX(componentTrigger.transform, (float) width * TILE_SIZE * 0.5f - TILE_SIZE_HALF);
-        MethodExtentions.SetLocalY(componentTrigger.transform, 1.36f);
+        componentTrigger.transform.SetLocalX(width * TILE_SIZE * 0.5f - TILE_SIZE_HALF);
+        componentTrigger.transform.SetLocalY(1.36f);
         if (width > 1) {
-            ctBx2D.size = new Vector2((float) width * TILE_SIZE, 0.1f);
+            ctBx2D.size = new Vector2(width * TILE_SIZE, 0.1f);
             // The caps are used as created, not cloned, and sit directly in body. Only interior
             // and wall tiles come from templates.
-            ob1 = ATBuilder.CreateTerrainTile(theme, TileClassification.terrain_ground_leftCap, variant);
-            ob1.transform.parent = body.transform;
-            MethodExtentions.SetLocalPosition(ob1.transform, 0.0f, 0.0f, 0.0f);
+            leftCap = ATBuilder.CreateTerrainTile(theme, TileClassification.terrain_ground_leftCap, variant);
+            leftCap.transform.parent = body.transform;
+            leftCap.transform.SetLocalPosition(0.0f, 0.0f, 0.0f);
             // Template for the interior ground tiles. It is never parented to body and is
             // destroyed right after the loop, so only its clones remain under body.
-            gameObject1 = ATBuilder.CreateTerrainTile(theme, TileClassification.terrain_ground, variant);
-            for (int index3 = 0; index3 < width - 2; ++index3) {
-                gameObjectArray1[index3] = Object.Instantiate(gameObject1) as GameObject;
+            middle = ATBuilder.CreateTerrainTile(theme, TileClassification.terrain_ground, variant);
+            for (int i = 0; i < width - 2; ++i) {
+                topRowSqueeze[i] = Object.Instantiate(middle) as GameObject;
                 // Column k sits one tile to the right of the left cap: x = TILE_SIZE·(k + 1).
-                float x = TILE_SIZE + (float) index3 * TILE_SIZE;
-                gameObjectArray1[index3].transform.parent = body.transform;
-                MethodExtentions.SetLocalPosition(gameObjectArray1[index3].transform, x, 0.0f, 0.0f);
+                float x = TILE_SIZE + i * TILE_SIZE;
+                topRowSqueeze[i].transform.parent = body.transform;
+                topRowSqueeze[i].transform.SetLocalPosition(x, 0.0f, 0.0f);
             }
             // DestroyImmediate removes the template within this call rather than at the end of the
             // frame, so it is gone even when the build runs outside play mode.
-            Object.DestroyImmediate((Object) gameObject1);
-            gameObject2 = ATBuilder.CreateTerrainTile(theme, TileClassification.terrain_ground_rightCap, variant);
-            gameObject2.transform.parent = body.transform;
+            Object.DestroyImmediate(middle);
+            rightCap = ATBuilder.CreateTerrainTile(theme, TileClassification.terrain_ground_rightCap, variant);
+            rightCap.transform.parent = body.transform;
             // The right cap goes at the last column, (width − 1) tiles from the origin.
-            MethodExtentions.SetLocalPosition(gameObject2.transform, (float) (width - 1) * TILE_SIZE, 0.0f, 0.0f);
+            rightCap.transform.SetLocalPosition((width - 1) * TILE_SIZE, 0.0f, 0.0f);
             // The left wall column runs under the left cap, one tile per row.
-            gameObject3 = ATBuilder.CreateTerrainTile(theme, TileClassification.terrain_wall_leftEdge, variant);
-            for (int index3 = 0; index3 < index2; ++index3) {
+            leftEdge = ATBuilder.CreateTerrainTile(theme, TileClassification.terrain_wall_leftEdge, variant);
+            for (int i = 0; i < squeezeHeight; ++i) {
                 // Row r sits r + 1 tiles below the top row: y = −TILE_SIZE·(r + 1).
-                float y = -TILE_SIZE - (float) index3 * TILE_SIZE;
-                gameObjectArray2[index3] = Object.Instantiate(gameObject3) as GameObject;
-                gameObjectArray2[index3].transform.parent = body.transform;
-                MethodExtentions.SetLocalPosition(gameObjectArray2[index3].transform, 0.0f, y, 0.0f);
+                float y = -TILE_SIZE - i * TILE_SIZE;
+                leftEdgeSqueeze[i] = Object.Instantiate(leftEdge) as GameObject;
+                leftEdgeSqueeze[i].transform.parent = body.transform;
+                leftEdgeSqueeze[i].transform.SetLocalPosition(0.0f, y, 0.0f);
                 // Each trigger object is a sibling of its tile under body, not a child of it, and
                 // sits 1.34 above that tile's y. The top row has none of these; it relies on the
                 // wide strip sized above.
-                GameObject gameObject6 = new GameObject("Visual & Collider Trigger");
+                GameObject trigger = new GameObject("Visual & Collider Trigger");
                 // The layer must be defined in the project settings. NameToLayer returns −1 for an
                 // unknown name, and −1 is not a valid layer.
-                gameObject6.layer = LayerMask.NameToLayer("ExpandingPlatform");
-                gameObject6.transform.parent = body.transform;
-                MethodExtentions.SetRotZ(gameObject6.transform, 0.0f);
-                MethodExtentions.SetLocalPosition(gameObject6.transform, 0.0f, y + 1.34f, 0.0f);
+                trigger.layer = LayerMask.NameToLayer("ExpandingPlatform");
+                trigger.transform.parent = body.transform;
+                trigger.transform.SetRotZ(0.0f);
+                trigger.transform.SetLocalPosition(0.0f, y + 1.34f, 0.0f);
                 // The edge collider keeps its default points and is only switched into trigger
                 // mode.
-                EdgeCollider2D edgeCollider2D = gameObject6.AddComponent<EdgeCollider2D>();
-                ToggleScriptsOnTrigger scriptsOnTrigger = gameObject6.AddComponent<ToggleScriptsOnTrigger>();
+                EdgeCollider2D edgeCollider2D = trigger.AddComponent<EdgeCollider2D>();
+                ToggleScriptsOnTrigger scriptsOnTrigger = trigger.AddComponent<ToggleScriptsOnTrigger>();
                 edgeCollider2D.isTrigger = true;
                 // obj is set before Init runs, so Init already sees the tile this trigger belongs
                 // to.
-                scriptsOnTrigger.obj = gameObjectArray2[index3];
+                scriptsOnTrigger.obj = leftEdgeSqueeze[i];
                 scriptsOnTrigger.Init();
             }
-            Object.DestroyImmediate((Object) gameObject3);
-            gameObject4 = ATBuilder.CreateTerrainTile(theme, TileClassification.terrain_wall, variant);
+            Object.DestroyImmediate(leftEdge);
+            middleTile = ATBuilder.CreateTerrainTile(theme, TileClassification.terrain_wall, variant);
             // Interior wall block: every row repeats all interior columns, each tile with its own
             // trigger. For width 5 and height 4 this gives 3 × 3 = 9 tiles, and with the two edge
             // columns 15 triggers in all.
-            for (int index3 = 0; index3 < index2; ++index3) {
-                float y = -TILE_SIZE - (float) index3 * TILE_SIZE;
+            for (int i = 0; i < squeezeHeight; ++i) {
+                float y = -TILE_SIZE - i * TILE_SIZE;
                 // The column x uses the same formula as the ground row, so each wall tile lines up
                 // under a ground tile.
-                for (int index4 = 0; index4 < width - 2; ++index4) {
-                    float x = TILE_SIZE + (float) index4 * TILE_SIZE;
-                    gameObjectArray3[index3, index4] = Object.Instantiate(gameObject4) as GameObject;
-                    gameObjectArray3[index3, index4].transform.parent = body.transform;
-                    MethodExtentions.SetLocalPosition(gameObjectArray3[index3, index4].transform, x, y, 0.0f);
-                    GameObject gameObject6 = new GameObject("Visual & Collider Trigger");
-                    gameObject6.layer = LayerMask.NameToLayer("ExpandingPlatform");
-                    gameObject6.transform.parent = body.transform;
-                    MethodExtentions.SetRotZ(gameObject6.transform, 0.0f);
-                    MethodExtentions.SetLocalPosition(gameObject6.transform, x, y + 1.34f, 0.0f);
-                    EdgeCollider2D edgeCollider2D = gameObject6.AddComponent<EdgeCollider2D>();
-                    ToggleScriptsOnTrigger scriptsOnTrigger = gameObject6.AddComponent<ToggleScriptsOnTrigger>();
+                for (int j = 0; j < width - 2; ++j) {
+                    float x = TILE_SIZE + j * TILE_SIZE;
+                    middleSqueeze[i, j] = Object.Instantiate(middleTile) as GameObject;
+                    middleSqueeze[i, j].transform.parent = body.transform;
+                    middleSqueeze[i, j].transform.SetLocalPosition(x, y, 0.0f);
+                    GameObject trigger = new GameObject("Visual & Collider Trigger");
+                    trigger.layer = LayerMask.NameToLayer("ExpandingPlatform");
+                    trigger.transform.parent = body.transform;
+                    trigger.transform.SetRotZ(0.0f);
+                    trigger.transform.SetLocalPosition(x, y + 1.34f, 0.0f);
+                    EdgeCollider2D edgeCollider2D = trigger.AddComponent<EdgeCollider2D>();
+                    ToggleScriptsOnTrigger scriptsOnTrigger = trigger.AddComponent<ToggleScriptsOnTrigger>();
                     edgeCollider2D.isTrigger = true;
-                    scriptsOnTrigger.obj = gameObjectArray3[index3, index4];
+                    scriptsOnTrigger.obj = middleSqueeze[i, j];
                     scriptsOnTrigger.Init();
                 }
             }
-            Object.DestroyImmediate((Object) gameObject4);
+            Object.DestroyImmediate(middleTile);
             // The right wall column runs under the right cap, at the same x, (width − 1) tiles.
-            gameObject5 = ATBuilder.CreateTerrainTile(theme, TileClassification.terrain_wall_rightEdge, variant);
-            for (int index3 = 0; index3 < index2; ++index3) {
-                float y = -TILE_SIZE - (float) index3 * TILE_SIZE;
-                gameObjectArray4[index3] = Object.Instantiate(gameObject5) as GameObject;
-                gameObjectArray4[index3].transform.parent = body.transform;
-                MethodExtentions.SetLocalPosition(gameObjectArray4[index3].transform, (float) (width - 1) * TILE_SIZE, y, 0.0f);
-                GameObject gameObject6 = new GameObject("Visual & Collider Trigger");
-                gameObject6.layer = LayerMask.NameToLayer("ExpandingPlatform");
-                gameObject6.transform.parent = body.transform;
-                MethodExtentions.SetRotZ(gameObject6.transform, 0.0f);
+            rightEdge = ATBuilder.CreateTerrainTile(theme, TileClassification.terrain_wall_rightEdge, variant);
+            for (int i = 0; i < squeezeHeight; ++i) {
+                float y = -TILE_SIZE - i * TILE_SIZE;
+                rightEdgeSqueeze[i] = Object.Instantiate(rightEdge) as GameObject;
+                rightEdgeSqueeze[i].transform.parent = body.transform;
+                rightEdgeSqueeze[i].transform.SetLocalPosition((width - 1) * TILE_SIZE, y, 0.0f);
+                GameObject trigger = new GameObject("Visual & Collider Trigger");
+                trigger.layer = LayerMask.NameToLayer("ExpandingPlatform");
+                trigger.transform.parent = body.transform;
+                trigger.transform.SetRotZ(0.0f);
                 // The trigger sits 1.34 above the tile, matching the left column and the interior.
-                MethodExtentions.SetLocalPosition(gameObject6.transform, (float) (width - 1) * TILE_SIZE, y + 1.34f, 0.0f);
-                EdgeCollider2D edgeCollider2D = gameObject6.AddComponent<EdgeCollider2D>();
-                ToggleScriptsOnTrigger scriptsOnTrigger = gameObject6.AddComponent<ToggleScriptsOnTrigger>();
+                trigger.transform.SetLocalPosition((width - 1) * TILE_SIZE, y + 1.34f, 0.0f);
+                EdgeCollider2D edgeCollider2D = trigger.AddComponent<EdgeCollider2D>();
+                ToggleScriptsOnTrigger scriptsOnTrigger = trigger.AddComponent<ToggleScriptsOnTrigger>();
                 edgeCollider2D.isTrigger = true;
-                scriptsOnTrigger.obj = gameObjectArray4[index3];
+                scriptsOnTrigger.obj = rightEdgeSqueeze[i];
                 scriptsOnTrigger.Init();
             }
-            Object.DestroyImmediate((Object) gameObject5);
+            Object.DestroyImmediate(rightEdge);
         }
         else {
             // Reached for width 1 or lower. Anything other than exactly 1 returns here with no
@@ -157,34 +157,34 @@ public static partial class ATBuilder {
             ctBx2D.size = new Vector2(TILE_SIZE, 0.1f);
             // Tower tiles always use Variant.Color0; the variant argument is not used in this
             // branch.
-            gameObject1 = ATBuilder.CreateTerrainTile(theme, TileClassification.terrain_tower_cap, Variant.Color0);
-            gameObject1.transform.parent = body.transform;
-            MethodExtentions.SetLocalPosition(gameObject1.transform, 0.0f, 0.0f, 0.0f);
+            middle = ATBuilder.CreateTerrainTile(theme, TileClassification.terrain_tower_cap, Variant.Color0);
+            middle.transform.parent = body.transform;
+            middle.transform.SetLocalPosition(0.0f, 0.0f, 0.0f);
             // A tower one tile high is just the cap, with no per-tile triggers at all. Taller
             // towers add height − 1 middle tiles below it.
             if (height <= 1)
                 return;
-            gameObject4 = ATBuilder.CreateTerrainTile(theme, TileClassification.terrain_tower_middle, Variant.Color0);
-            for (int index3 = 0; index3 < index2; ++index3) {
-                float y = -TILE_SIZE - (float) index3 * TILE_SIZE;
+            middleTile = ATBuilder.CreateTerrainTile(theme, TileClassification.terrain_tower_middle, Variant.Color0);
+            for (int i = 0; i < squeezeHeight; ++i) {
+                float y = -TILE_SIZE - i * TILE_SIZE;
                 // Only column 0 of the 2D array is used, one middle tile per row.
-                gameObjectArray3[index3, 0] = Object.Instantiate(gameObject4) as GameObject;
-                gameObjectArray3[index3, 0].transform.parent = body.transform;
-                MethodExtentions.SetLocalPosition(gameObjectArray3[index3, 0].transform, 0.0f, y, 0.0f);
-                GameObject gameObject6 = new GameObject("Visual & Collider Trigger");
-                gameObject6.layer = LayerMask.NameToLayer("ExpandingPlatform");
-                gameObject6.transform.parent = body.transform;
-                MethodExtentions.SetRotZ(gameObject6.transform, 0.0f);
-                MethodExtentions.SetLocalPosition(gameObject6.transform, 0.0f, y + 1.34f, 0.0f);
-                EdgeCollider2D edgeCollider2D = gameObject6.AddComponent<EdgeCollider2D>();
-                ToggleScriptsOnTrigger scriptsOnTrigger = gameObject6.AddComponent<ToggleScriptsOnTrigger>();
+                middleSqueeze[i, 0] = Object.Instantiate(middleTile) as GameObject;
+                middleSqueeze[i, 0].transform.parent = body.transform;
+                middleSqueeze[i, 0].transform.SetLocalPosition(0.0f, y, 0.0f);
+                GameObject trigger = new GameObject("Visual & Collider Trigger");
+                trigger.layer = LayerMask.NameToLayer("ExpandingPlatform");
+                trigger.transform.parent = body.transform;
+                trigger.transform.SetRotZ(0.0f);
+                trigger.transform.SetLocalPosition(0.0f, y + 1.34f, 0.0f);
+                EdgeCollider2D edgeCollider2D = trigger.AddComponent<EdgeCollider2D>();
+                ToggleScriptsOnTrigger scriptsOnTrigger = trigger.AddComponent<ToggleScriptsOnTrigger>();
                 edgeCollider2D.isTrigger = true;
-                scriptsOnTrigger.obj = gameObjectArray3[index3, 0];
+                scriptsOnTrigger.obj = middleSqueeze[i, 0];
                 scriptsOnTrigger.Init();
             }
             // The middle-tile template is destroyed after cloning, like the templates in the wider
             // branch.
-            Object.DestroyImmediate((Object) gameObject4);
+            Object.DestroyImmediate(middleTile);
         }
     }
     /// <summary>
@@ -202,9 +202,9 @@ public static partial class ATBuilder {
         else {
             ++num;
         }
-        Debug.Log((object) ("Emitter Length: " + (object) num));
+        Debug.Log("Emitter Length: " + num);
         GameObject body = new GameObject("Expanding Platform Root");
-        MethodExtentions.SetPosition(body.transform, 0.0f, 0.0f, 0.0f);
+        body.transform.SetPosition(0.0f, 0.0f, 0.0f);
         return body;
     }
     /// <summary>
@@ -224,25 +224,25 @@ public static partial class ATBuilder {
             if (theme != Theme.IceKingdom)
                 theme = Theme.IceKingdom;
             root.name = theme.ToString() + "_HazardPit_TwoSided_Single";
-            GameObject empty;
+            GameObject pieceObject;
             // In every model here, each edge piece (left, right, bottom) is paired with a border
             // prefab for the same side, added further down.
-            empty = PieceCreator.Create(variant, theme, false, new TilePiece[8] {
-        (new GL_HazardPit_Background_Half()),
-        (new GL_HazardPit_RightEdge_Half()),
-        (new GL_HazardPit_LeftEdge_Half()),
-        (new GL_HazardPit_BottomEdge()),
-        (new GL_HazardPit_Topper_Half()),
-        (new GL_HazardPit_DripOne_Half()),
-        (new GL_HazardPit_DropTwo_Half()),
-        (new GL_HazardPit_Goos_Half()),
+            pieceObject = PieceCreator.Create(variant, theme, false, new TilePiece[] {
+        new GL_HazardPit_Background_Half(),
+        new GL_HazardPit_RightEdge_Half(),
+        new GL_HazardPit_LeftEdge_Half(),
+        new GL_HazardPit_BottomEdge(),
+        new GL_HazardPit_Topper_Half(),
+        new GL_HazardPit_DripOne_Half(),
+        new GL_HazardPit_DropTwo_Half(),
+        new GL_HazardPit_Goos_Half(),
       });
-            if ((Object) empty == (Object) null)
-                return (GameObject) null;
-            empty.transform.parent = root.transform;
+            if (pieceObject == null)
+                return null;
+            pieceObject.transform.parent = root.transform;
             // Scale is set after parenting, because assigning transform.parent keeps the world
             // transform by rewriting the local values.
-            MethodExtentions.SetScale(empty.transform, 1f, 1f, 1f);
+            pieceObject.transform.SetScale(1f, 1f, 1f);
             // A closed rectangle of five points, the last repeating the first. It spans x from
             // −1.33333 to 1.33333 and y from −0.6 down to −1.33333. All four models that use the
             // half pieces pass these same points.
@@ -256,15 +256,15 @@ public static partial class ATBuilder {
             // The kill trigger and borders are loaded by path from Resources on every build.
             // Resources.Load returns null for a missing path, and Instantiate then throws, leaving
             // root with the art and edge collider already attached.
-            GameObject gameObject1 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_KillTrigger")) as GameObject;
-            gameObject1.transform.parent = root.transform;
-            GameObject gameObject2 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_LeftEdge_Half")) as GameObject;
-            gameObject2.transform.parent = root.transform;
-            GameObject gameObject3 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_RightEdge_Half")) as GameObject;
-            gameObject3.transform.parent = root.transform;
-            GameObject gameObject4 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_Bottom")) as GameObject;
-            gameObject4.transform.parent = root.transform;
-            return empty;
+            GameObject killTrigger = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_KillTrigger")) as GameObject;
+            killTrigger.transform.parent = root.transform;
+            GameObject leftEdgePhysics = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_LeftEdge_Half")) as GameObject;
+            leftEdgePhysics.transform.parent = root.transform;
+            GameObject rightEdgePhysics = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_RightEdge_Half")) as GameObject;
+            rightEdgePhysics.transform.parent = root.transform;
+            GameObject bottomPhysics = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_Bottom")) as GameObject;
+            bottomPhysics.transform.parent = root.transform;
+            return pieceObject;
         }
     }
     /// <summary>
@@ -281,20 +281,20 @@ public static partial class ATBuilder {
             if (theme != Theme.IceKingdom)
                 theme = Theme.IceKingdom;
             root.name = theme.ToString() + "_HazardPit_TwoSided_TopRight";
-            GameObject empty;
-            empty = PieceCreator.Create(variant, theme, false, new TilePiece[7] {
-        (new GL_HazardPit_Background_Half()),
-        (new GL_HazardPit_RightEdge_Half()),
-        (new GL_HazardPit_BottomEdge()),
-        (new GL_HazardPit_Topper_Half()),
-        (new GL_HazardPit_DripOne_Half()),
-        (new GL_HazardPit_DropTwo_Half()),
-        (new GL_HazardPit_Goos_Half()),
+            GameObject pieceObject;
+            pieceObject = PieceCreator.Create(variant, theme, false, new TilePiece[] {
+        new GL_HazardPit_Background_Half(),
+        new GL_HazardPit_RightEdge_Half(),
+        new GL_HazardPit_BottomEdge(),
+        new GL_HazardPit_Topper_Half(),
+        new GL_HazardPit_DripOne_Half(),
+        new GL_HazardPit_DropTwo_Half(),
+        new GL_HazardPit_Goos_Half(),
       });
-            if ((Object) empty == (Object) null)
-                return (GameObject) null;
-            empty.transform.parent = root.transform;
-            MethodExtentions.SetScale(empty.transform, 1f, 1f, 1f);
+            if (pieceObject == null)
+                return null;
+            pieceObject.transform.parent = root.transform;
+            pieceObject.transform.SetScale(1f, 1f, 1f);
             ColliderBuilder.AttachEdgeColliderGenerator(root, false, "Terrain", new Vector2[5] {
         new Vector2(-1.33333f, -0.6f),
         new Vector2(1.33333f, -0.6f),
@@ -302,13 +302,13 @@ public static partial class ATBuilder {
         new Vector2(-1.33333f, -1.33333f),
         new Vector2(-1.33333f, -0.6f)
       });
-            GameObject gameObject1 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_KillTrigger")) as GameObject;
-            gameObject1.transform.parent = root.transform;
-            GameObject gameObject2 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_RightEdge_Half")) as GameObject;
-            gameObject2.transform.parent = root.transform;
-            GameObject gameObject3 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_Bottom")) as GameObject;
-            gameObject3.transform.parent = root.transform;
-            return empty;
+            GameObject killTrigger = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_KillTrigger")) as GameObject;
+            killTrigger.transform.parent = root.transform;
+            GameObject rightEdgePhysics = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_RightEdge_Half")) as GameObject;
+            rightEdgePhysics.transform.parent = root.transform;
+            GameObject bottomPhysics = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_Bottom")) as GameObject;
+            bottomPhysics.transform.parent = root.transform;
+            return pieceObject;
         }
     }
     /// <summary>
@@ -322,19 +322,19 @@ public static partial class ATBuilder {
             if (theme != Theme.IceKingdom)
                 theme = Theme.IceKingdom;
             root.name = theme.ToString() + "_HazardPit_TwoSided_TopCenter";
-            GameObject empty;
-            empty = PieceCreator.Create(variant, theme, false, new TilePiece[6] {
-        (new GL_HazardPit_Background_Half()),
-        (new GL_HazardPit_BottomEdge()),
-        (new GL_HazardPit_Topper_Half()),
-        (new GL_HazardPit_DripOne_Half()),
-        (new GL_HazardPit_DropTwo_Half()),
-        (new GL_HazardPit_Goos_Half()),
+            GameObject pieceObject;
+            pieceObject = PieceCreator.Create(variant, theme, false, new TilePiece[] {
+        new GL_HazardPit_Background_Half(),
+        new GL_HazardPit_BottomEdge(),
+        new GL_HazardPit_Topper_Half(),
+        new GL_HazardPit_DripOne_Half(),
+        new GL_HazardPit_DropTwo_Half(),
+        new GL_HazardPit_Goos_Half(),
       });
-            if ((Object) empty == (Object) null)
-                return (GameObject) null;
-            empty.transform.parent = root.transform;
-            MethodExtentions.SetScale(empty.transform, 1f, 1f, 1f);
+            if (pieceObject == null)
+                return null;
+            pieceObject.transform.parent = root.transform;
+            pieceObject.transform.SetScale(1f, 1f, 1f);
             ColliderBuilder.AttachEdgeColliderGenerator(root, false, "Terrain", new Vector2[5] {
         new Vector2(-1.33333f, -0.6f),
         new Vector2(1.33333f, -0.6f),
@@ -342,11 +342,11 @@ public static partial class ATBuilder {
         new Vector2(-1.33333f, -1.33333f),
         new Vector2(-1.33333f, -0.6f)
       });
-            GameObject gameObject1 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_KillTrigger")) as GameObject;
-            gameObject1.transform.parent = root.transform;
-            GameObject gameObject2 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_Bottom")) as GameObject;
-            gameObject2.transform.parent = root.transform;
-            return empty;
+            GameObject killTrigger = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_KillTrigger")) as GameObject;
+            killTrigger.transform.parent = root.transform;
+            GameObject bottomPhysics = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_Bottom")) as GameObject;
+            bottomPhysics.transform.parent = root.transform;
+            return pieceObject;
         }
     }
     /// <summary>
@@ -360,20 +360,20 @@ public static partial class ATBuilder {
             if (theme != Theme.IceKingdom)
                 theme = Theme.IceKingdom;
             root.name = theme.ToString() + "_HazardPit_TwoSided_TopLeft";
-            GameObject empty;
-            empty = PieceCreator.Create(variant, theme, false, new TilePiece[7] {
-        (new GL_HazardPit_Background_Half()),
-        (new GL_HazardPit_LeftEdge_Half()),
-        (new GL_HazardPit_BottomEdge()),
-        (new GL_HazardPit_Topper_Half()),
-        (new GL_HazardPit_DripOne_Half()),
-        (new GL_HazardPit_DropTwo_Half()),
-        (new GL_HazardPit_Goos_Half()),
+            GameObject pieceObject;
+            pieceObject = PieceCreator.Create(variant, theme, false, new TilePiece[] {
+        new GL_HazardPit_Background_Half(),
+        new GL_HazardPit_LeftEdge_Half(),
+        new GL_HazardPit_BottomEdge(),
+        new GL_HazardPit_Topper_Half(),
+        new GL_HazardPit_DripOne_Half(),
+        new GL_HazardPit_DropTwo_Half(),
+        new GL_HazardPit_Goos_Half(),
       });
-            if ((Object) empty == (Object) null)
-                return (GameObject) null;
-            empty.transform.parent = root.transform;
-            MethodExtentions.SetScale(empty.transform, 1f, 1f, 1f);
+            if (pieceObject == null)
+                return null;
+            pieceObject.transform.parent = root.transform;
+            pieceObject.transform.SetScale(1f, 1f, 1f);
             ColliderBuilder.AttachEdgeColliderGenerator(root, false, "Terrain", new Vector2[5] {
         new Vector2(-1.33333f, -0.6f),
         new Vector2(1.33333f, -0.6f),
@@ -381,13 +381,13 @@ public static partial class ATBuilder {
         new Vector2(-1.33333f, -1.33333f),
         new Vector2(-1.33333f, -0.6f)
       });
-            GameObject gameObject1 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_KillTrigger")) as GameObject;
-            gameObject1.transform.parent = root.transform;
-            GameObject gameObject2 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_LeftEdge_Half")) as GameObject;
-            gameObject2.transform.parent = root.transform;
-            GameObject gameObject3 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_Bottom")) as GameObject;
-            gameObject3.transform.parent = root.transform;
-            return empty;
+            GameObject killTrigger = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_KillTrigger")) as GameObject;
+            killTrigger.transform.parent = root.transform;
+            GameObject leftEdgePhysics = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_LeftEdge_Half")) as GameObject;
+            leftEdgePhysics.transform.parent = root.transform;
+            GameObject bottomPhysics = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_Bottom")) as GameObject;
+            bottomPhysics.transform.parent = root.transform;
+            return pieceObject;
         }
     }
     /// <summary>
@@ -401,20 +401,20 @@ public static partial class ATBuilder {
             if (theme != Theme.IceKingdom)
                 theme = Theme.IceKingdom;
             root.name = theme.ToString() + "_HazardPit_TowerCap";
-            GameObject empty;
-            empty = PieceCreator.Create(variant, theme, false, new TilePiece[7] {
-        (new GL_HazardPit_Background_Half()),
-        (new GL_HazardPit_RightEdge_Half()),
-        (new GL_HazardPit_LeftEdge_Half()),
-        (new GL_HazardPit_Topper_Half()),
-        (new GL_HazardPit_DripOne_Half()),
-        (new GL_HazardPit_DropTwo_Half()),
-        (new GL_HazardPit_Goos_Half()),
+            GameObject pieceObject;
+            pieceObject = PieceCreator.Create(variant, theme, false, new TilePiece[] {
+        new GL_HazardPit_Background_Half(),
+        new GL_HazardPit_RightEdge_Half(),
+        new GL_HazardPit_LeftEdge_Half(),
+        new GL_HazardPit_Topper_Half(),
+        new GL_HazardPit_DripOne_Half(),
+        new GL_HazardPit_DropTwo_Half(),
+        new GL_HazardPit_Goos_Half(),
       });
-            if ((Object) empty == (Object) null)
-                return (GameObject) null;
-            empty.transform.parent = root.transform;
-            MethodExtentions.SetScale(empty.transform, 1f, 1f, 1f);
+            if (pieceObject == null)
+                return null;
+            pieceObject.transform.parent = root.transform;
+            pieceObject.transform.SetScale(1f, 1f, 1f);
             ColliderBuilder.AttachEdgeColliderGenerator(root, false, "Terrain", new Vector2[5] {
         new Vector2(-1.33333f, -0.6f),
         new Vector2(1.33333f, -0.6f),
@@ -422,13 +422,13 @@ public static partial class ATBuilder {
         new Vector2(-1.33333f, -1.33333f),
         new Vector2(-1.33333f, -0.6f)
       });
-            GameObject gameObject1 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_KillTrigger")) as GameObject;
-            gameObject1.transform.parent = root.transform;
-            GameObject gameObject2 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_RightEdge_Half")) as GameObject;
-            gameObject2.transform.parent = root.transform;
-            GameObject gameObject3 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_LeftEdge_Half")) as GameObject;
-            gameObject3.transform.parent = root.transform;
-            return empty;
+            GameObject killTrigger = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_KillTrigger")) as GameObject;
+            killTrigger.transform.parent = root.transform;
+            GameObject rightEdgePhysics = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_RightEdge_Half")) as GameObject;
+            rightEdgePhysics.transform.parent = root.transform;
+            GameObject leftEdgePhysics = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_LeftEdge_Half")) as GameObject;
+            leftEdgePhysics.transform.parent = root.transform;
+            return pieceObject;
         }
     }
     /// <summary>
@@ -443,27 +443,27 @@ public static partial class ATBuilder {
             if (theme != Theme.IceKingdom)
                 theme = Theme.IceKingdom;
             root.name = theme.ToString() + "_HazardPit_TowerCenter";
-            GameObject empty;
-            empty = PieceCreator.Create(variant, theme, false, new TilePiece[7] {
-        (new GL_HazardPit_Background()),
-        (new GL_HazardPit_RightEdge()),
-        (new GL_HazardPit_LeftEdge()),
-        (new GL_HazardPit_DripOne()),
-        (new GL_HazardPit_DripTwo()),
-        (new GL_HazardPit_DripThree()),
-        (new GL_HazardPit_Goos()),
+            GameObject pieceObject;
+            pieceObject = PieceCreator.Create(variant, theme, false, new TilePiece[] {
+        new GL_HazardPit_Background(),
+        new GL_HazardPit_RightEdge(),
+        new GL_HazardPit_LeftEdge(),
+        new GL_HazardPit_DripOne(),
+        new GL_HazardPit_DripTwo(),
+        new GL_HazardPit_DripThree(),
+        new GL_HazardPit_Goos(),
       });
-            if ((Object) empty == (Object) null)
-                return (GameObject) null;
-            empty.transform.parent = root.transform;
-            MethodExtentions.SetScale(empty.transform, 1f, 1f, 1f);
-            GameObject gameObject1 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_KillTrigger")) as GameObject;
-            gameObject1.transform.parent = root.transform;
-            GameObject gameObject2 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_RightEdge")) as GameObject;
-            gameObject2.transform.parent = root.transform;
-            GameObject gameObject3 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_LeftEdge")) as GameObject;
-            gameObject3.transform.parent = root.transform;
-            return empty;
+            if (pieceObject == null)
+                return null;
+            pieceObject.transform.parent = root.transform;
+            pieceObject.transform.SetScale(1f, 1f, 1f);
+            GameObject killTrigger = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_KillTrigger")) as GameObject;
+            killTrigger.transform.parent = root.transform;
+            GameObject rightEdgePhysics = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_RightEdge")) as GameObject;
+            rightEdgePhysics.transform.parent = root.transform;
+            GameObject leftEdgePhysics = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_LeftEdge")) as GameObject;
+            leftEdgePhysics.transform.parent = root.transform;
+            return pieceObject;
         }
     }
     /// <summary>
@@ -476,30 +476,30 @@ public static partial class ATBuilder {
             if (theme != Theme.IceKingdom)
                 theme = Theme.IceKingdom;
             root.name = theme.ToString() + "_HazardPit_TowerBottom";
-            GameObject empty;
-            empty = PieceCreator.Create(variant, theme, false, new TilePiece[8] {
-        (new GL_HazardPit_Background()),
-        (new GL_HazardPit_RightEdge()),
-        (new GL_HazardPit_LeftEdge()),
-        (new GL_HazardPit_BottomEdge()),
-        (new GL_HazardPit_DripOne()),
-        (new GL_HazardPit_DripTwo()),
-        (new GL_HazardPit_DripThree()),
-        (new GL_HazardPit_Goos()),
+            GameObject pieceObject;
+            pieceObject = PieceCreator.Create(variant, theme, false, new TilePiece[] {
+        new GL_HazardPit_Background(),
+        new GL_HazardPit_RightEdge(),
+        new GL_HazardPit_LeftEdge(),
+        new GL_HazardPit_BottomEdge(),
+        new GL_HazardPit_DripOne(),
+        new GL_HazardPit_DripTwo(),
+        new GL_HazardPit_DripThree(),
+        new GL_HazardPit_Goos(),
       });
-            if ((Object) empty == (Object) null)
-                return (GameObject) null;
-            empty.transform.parent = root.transform;
-            MethodExtentions.SetScale(empty.transform, 1f, 1f, 1f);
-            GameObject gameObject1 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_KillTrigger")) as GameObject;
-            gameObject1.transform.parent = root.transform;
-            GameObject gameObject2 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_RightEdge")) as GameObject;
-            gameObject2.transform.parent = root.transform;
-            GameObject gameObject3 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_LeftEdge")) as GameObject;
-            gameObject3.transform.parent = root.transform;
-            GameObject gameObject4 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_Bottom")) as GameObject;
-            gameObject4.transform.parent = root.transform;
-            return empty;
+            if (pieceObject == null)
+                return null;
+            pieceObject.transform.parent = root.transform;
+            pieceObject.transform.SetScale(1f, 1f, 1f);
+            GameObject killTrigger = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_KillTrigger")) as GameObject;
+            killTrigger.transform.parent = root.transform;
+            GameObject rightEdgePhysics = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_RightEdge")) as GameObject;
+            rightEdgePhysics.transform.parent = root.transform;
+            GameObject leftEdgePhysics = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_LeftEdge")) as GameObject;
+            leftEdgePhysics.transform.parent = root.transform;
+            GameObject bottomPhysics = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_Bottom")) as GameObject;
+            bottomPhysics.transform.parent = root.transform;
+            return pieceObject;
         }
     }
     /// <summary>
@@ -513,27 +513,27 @@ public static partial class ATBuilder {
             if (theme != Theme.IceKingdom)
                 theme = Theme.IceKingdom;
             root.name = theme.ToString() + "_HazardPit_BottomRight";
-            GameObject empty;
-            empty = PieceCreator.Create(variant, theme, false, new TilePiece[7] {
-        (new GL_HazardPit_Background()),
-        (new GL_HazardPit_RightEdge()),
-        (new GL_HazardPit_BottomEdge()),
-        (new GL_HazardPit_DripOne()),
-        (new GL_HazardPit_DripTwo()),
-        (new GL_HazardPit_DripThree()),
-        (new GL_HazardPit_Goos()),
+            GameObject pieceObject;
+            pieceObject = PieceCreator.Create(variant, theme, false, new TilePiece[] {
+        new GL_HazardPit_Background(),
+        new GL_HazardPit_RightEdge(),
+        new GL_HazardPit_BottomEdge(),
+        new GL_HazardPit_DripOne(),
+        new GL_HazardPit_DripTwo(),
+        new GL_HazardPit_DripThree(),
+        new GL_HazardPit_Goos(),
       });
-            if ((Object) empty == (Object) null)
-                return (GameObject) null;
-            empty.transform.parent = root.transform;
-            MethodExtentions.SetScale(empty.transform, 1f, 1f, 1f);
-            GameObject gameObject1 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_KillTrigger")) as GameObject;
-            gameObject1.transform.parent = root.transform;
-            GameObject gameObject2 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_RightEdge")) as GameObject;
-            gameObject2.transform.parent = root.transform;
-            GameObject gameObject3 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_Bottom")) as GameObject;
-            gameObject3.transform.parent = root.transform;
-            return empty;
+            if (pieceObject == null)
+                return null;
+            pieceObject.transform.parent = root.transform;
+            pieceObject.transform.SetScale(1f, 1f, 1f);
+            GameObject killTrigger = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_KillTrigger")) as GameObject;
+            killTrigger.transform.parent = root.transform;
+            GameObject rightEdgePhysics = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_RightEdge")) as GameObject;
+            rightEdgePhysics.transform.parent = root.transform;
+            GameObject bottomPhysics = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_Bottom")) as GameObject;
+            bottomPhysics.transform.parent = root.transform;
+            return pieceObject;
         }
     }
     /// <summary>
@@ -546,24 +546,24 @@ public static partial class ATBuilder {
             if (theme != Theme.IceKingdom)
                 theme = Theme.IceKingdom;
             root.name = theme.ToString() + "_HazardPit_BottomCenter";
-            GameObject empty;
-            empty = PieceCreator.Create(variant, theme, false, new TilePiece[6] {
-        (new GL_HazardPit_Background()),
-        (new GL_HazardPit_BottomEdge()),
-        (new GL_HazardPit_DripOne()),
-        (new GL_HazardPit_DripTwo()),
-        (new GL_HazardPit_DripThree()),
-        (new GL_HazardPit_Goos()),
+            GameObject pieceObject;
+            pieceObject = PieceCreator.Create(variant, theme, false, new TilePiece[] {
+        new GL_HazardPit_Background(),
+        new GL_HazardPit_BottomEdge(),
+        new GL_HazardPit_DripOne(),
+        new GL_HazardPit_DripTwo(),
+        new GL_HazardPit_DripThree(),
+        new GL_HazardPit_Goos(),
       });
-            if ((Object) empty == (Object) null)
-                return (GameObject) null;
-            empty.transform.parent = root.transform;
-            MethodExtentions.SetScale(empty.transform, 1f, 1f, 1f);
-            GameObject gameObject1 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_KillTrigger")) as GameObject;
-            gameObject1.transform.parent = root.transform;
-            GameObject gameObject2 = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_Bottom")) as GameObject;
-            gameObject2.transform.parent = root.transform;
-            return empty;
+            if (pieceObject == null)
+                return null;
+            pieceObject.transform.parent = root.transform;
+            pieceObject.transform.SetScale(1f, 1f, 1f);
+            GameObject killTrigger = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_KillTrigger")) as GameObject;
+            killTrigger.transform.parent = root.transform;
+            GameObject bottomPhysics = Object.Instantiate(Resources.Load("Prefabs/Hazards/HazardPit_PhysicsBorder_Bottom")) as GameObject;
+            bottomPhysics.transform.parent = root.transform;
+            return pieceObject;
         }
     }
     private partial class HazardPit_BottomLeft : TileModel {
