@@ -22,43 +22,43 @@ public static partial class ATBuilder
 			// The root goes on the Proximity layer, while the box collider created below goes on
 			// the HiddenTile layer.
 			root.layer = LayerMask.NameToLayer("Proximity");
-			// gameObject holds the main piece, which later becomes the decoy; gameObject2 holds
+			// tilePiece holds the main piece, which later becomes the decoy; tileDecorations holds
 			// the cave piece and stays null on the design-mode path.
-			GameObject gameObject = null;
-			GameObject gameObject2 = null;
+			GameObject tilePiece = null;
+			GameObject tileDecorations = null;
 			// Only the zero theme value takes the design-mode branch; every other theme builds
 			// pieces through PieceCreator with the caller's variant.
-			if (theme != 0)
+			if (theme != Theme.DesignMode)
 			{
 				// The main group stacks background, large right cap and upper and lower right
 				// edges; the cave group pairs a cave background with a cave right edge.
-				gameObject = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_RightLargeCap(), new GL_RightEdgeUpper(), new GL_RightEdgeLower());
-				gameObject2 = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveRightEdge());
+				tilePiece = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_RightLargeCap(), new GL_RightEdgeUpper(), new GL_RightEdgeLower());
+				tileDecorations = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveRightEdge());
 			}
 			else
 			{
 				// Resources.Load returns null when no asset exists at that path, which leaves
-				// gameObject null so the parenting step below is skipped.
+				// tilePiece null so the parenting step below is skipped.
 				UnityEngine.Object prefab = Resources.Load("Prefabs/DesignModeVersion/HiddenTiles/terrain_groundWall_leftCap_rightEdge_hidden");
 				if (prefab != null)
 				{
 					// The as cast also gives null when the loaded asset is not a GameObject, which
 					// again leaves the tile without a visible piece.
-					gameObject = (UnityEngine.Object.Instantiate(prefab) as GameObject);
+					tilePiece = (UnityEngine.Object.Instantiate(prefab) as GameObject);
 				}
 			}
 			// Setting transform.parent keeps the child's world transform and changes its local
 			// values, so the scale is written explicitly afterwards.
-			if (gameObject != null)
+			if (tilePiece != null)
 			{
-				gameObject.transform.parent = root.transform;
-				gameObject.transform.SetScale(1f, 1f, 1f);
+				tilePiece.transform.parent = root.transform;
+				tilePiece.transform.SetScale(1f, 1f, 1f);
 			}
-			// Only the themed branch fills gameObject2, so this block runs on that path alone.
-			if (gameObject2 != null)
+			// Only the themed branch fills tileDecorations, so this block runs on that path alone.
+			if (tileDecorations != null)
 			{
-				gameObject2.transform.parent = root.transform;
-				gameObject2.transform.SetScale(1f, 1f, 1f);
+				tileDecorations.transform.parent = root.transform;
+				tileDecorations.transform.SetScale(1f, 1f, 1f);
 			}
 			// AddComponent always adds a new component, so calling Build twice on one root would
 			// leave two HiddenTile components on it.
@@ -68,7 +68,7 @@ public static partial class ATBuilder
 			hiddenTile.fadeSpeed = 0.25f;
 			// Only the main piece is handed over as the decoy; the cave piece is never given to
 			// HiddenTile.
-			hiddenTile.decoy = gameObject;
+			hiddenTile.decoy = tilePiece;
 			// With corners at ±1.3, the two points (1.3, 1.3) and (1.3, -1.3) form one vertical
 			// segment on the right side, which matches the right-edge pieces.
 			ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(1.3f, 1.3f), new Vector2(1.3f, -1.3f));
@@ -85,12 +85,12 @@ public static partial class ATBuilder
 		{
 			root.name = theme + "_Terrain_GroundWall_LeftCapCorner_Hidden";
 			root.layer = LayerMask.NameToLayer("Proximity");
-			GameObject gameObject = null;
-			GameObject gameObject2 = null;
-			if (theme != 0)
+			GameObject tilePiece = null;
+			GameObject tileDecorations = null;
+			if (theme != Theme.DesignMode)
 			{
-				gameObject = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_LeftLargeCap(), new GL_LeftEdgeUpper(), new GL_LeftEdgeLower(), new GL_BottomEdge());
-				gameObject2 = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveBottomEdge(), new GL_CaveLeftEdge());
+				tilePiece = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_LeftLargeCap(), new GL_LeftEdgeUpper(), new GL_LeftEdgeLower(), new GL_BottomEdge());
+				tileDecorations = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveBottomEdge(), new GL_CaveLeftEdge());
 			}
 			else
 			{
@@ -98,22 +98,22 @@ public static partial class ATBuilder
 				// this call and lowered straight after, so tiles built later are not affected by
 				// it.
 				ATBuilder.forceDoNotBatch = true;
-				gameObject = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_ground_leftCap, Variant.Color0);
+				tilePiece = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_ground_leftCap, Variant.Color0);
 				ATBuilder.forceDoNotBatch = false;
 			}
-			if (gameObject != null)
+			if (tilePiece != null)
 			{
-				gameObject.transform.parent = root.transform;
-				gameObject.transform.SetScale(1f, 1f, 1f);
+				tilePiece.transform.parent = root.transform;
+				tilePiece.transform.SetScale(1f, 1f, 1f);
 			}
-			if (gameObject2 != null)
+			if (tileDecorations != null)
 			{
-				gameObject2.transform.parent = root.transform;
-				gameObject2.transform.SetScale(1f, 1f, 1f);
+				tileDecorations.transform.parent = root.transform;
+				tileDecorations.transform.SetScale(1f, 1f, 1f);
 			}
 			HiddenTile hiddenTile = root.AddComponent<HiddenTile>();
 			hiddenTile.fadeSpeed = 0.25f;
-			hiddenTile.decoy = gameObject;
+			hiddenTile.decoy = tilePiece;
 			// The three points make two segments: down the left side from (-1.3, 1.3) to (-1.3,
 			// -1.3), then along the bottom to (1.3, -1.3).
 			ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(-1.3f, 1.3f), new Vector2(-1.3f, -1.3f), new Vector2(1.3f, -1.3f));
@@ -128,34 +128,34 @@ public static partial class ATBuilder
 		{
 			root.name = theme + "_Terrain_GroundWall_LeftCap_LeftEdge_Hidden";
 			root.layer = LayerMask.NameToLayer("Proximity");
-			GameObject gameObject = null;
-			GameObject gameObject2 = null;
-			if (theme != 0)
+			GameObject tilePiece = null;
+			GameObject tileDecorations = null;
+			if (theme != Theme.DesignMode)
 			{
-				gameObject = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_LeftLargeCap(), new GL_LeftEdgeUpper(), new GL_LeftEdgeLower());
+				tilePiece = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_LeftLargeCap(), new GL_LeftEdgeUpper(), new GL_LeftEdgeLower());
 				// The cave group holds only the background and the cave left edge, which matches
 				// the single collider side below.
-				gameObject2 = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveLeftEdge());
+				tileDecorations = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveLeftEdge());
 			}
 			else
 			{
 				ATBuilder.forceDoNotBatch = true;
-				gameObject = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_groundWall_leftCap_leftEdge, Variant.Color0);
+				tilePiece = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_groundWall_leftCap_leftEdge, Variant.Color0);
 				ATBuilder.forceDoNotBatch = false;
 			}
-			if (gameObject != null)
+			if (tilePiece != null)
 			{
-				gameObject.transform.parent = root.transform;
-				gameObject.transform.SetScale(1f, 1f, 1f);
+				tilePiece.transform.parent = root.transform;
+				tilePiece.transform.SetScale(1f, 1f, 1f);
 			}
-			if (gameObject2 != null)
+			if (tileDecorations != null)
 			{
-				gameObject2.transform.parent = root.transform;
-				gameObject2.transform.SetScale(1f, 1f, 1f);
+				tileDecorations.transform.parent = root.transform;
+				tileDecorations.transform.SetScale(1f, 1f, 1f);
 			}
 			HiddenTile hiddenTile = root.AddComponent<HiddenTile>();
 			hiddenTile.fadeSpeed = 0.25f;
-			hiddenTile.decoy = gameObject;
+			hiddenTile.decoy = tilePiece;
 			// The two points give one segment on the left side, from (-1.3, 1.3) down to (-1.3,
 			// -1.3).
 			ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(-1.3f, 1.3f), new Vector2(-1.3f, -1.3f));
@@ -174,32 +174,32 @@ public static partial class ATBuilder
 		{
 			root.name = theme + "_Terrain_GroundWall_RightCapCorner_Hidden";
 			root.layer = LayerMask.NameToLayer("Proximity");
-			GameObject gameObject = null;
-			GameObject gameObject2 = null;
-			if (theme != 0)
+			GameObject tilePiece = null;
+			GameObject tileDecorations = null;
+			if (theme != Theme.DesignMode)
 			{
-				gameObject = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_RightLargeCap(), new GL_RightEdgeUpper(), new GL_RightEdgeLower(), new GL_BottomEdge());
-				gameObject2 = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveRightEdge(), new GL_CaveBottomEdge());
+				tilePiece = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_RightLargeCap(), new GL_RightEdgeUpper(), new GL_RightEdgeLower(), new GL_BottomEdge());
+				tileDecorations = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveRightEdge(), new GL_CaveBottomEdge());
 			}
 			else
 			{
 				ATBuilder.forceDoNotBatch = true;
-				gameObject = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_groundWall_rightCapCorner, Variant.Color0);
+				tilePiece = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_groundWall_rightCapCorner, Variant.Color0);
 				ATBuilder.forceDoNotBatch = false;
 			}
-			if (gameObject != null)
+			if (tilePiece != null)
 			{
-				gameObject.transform.parent = root.transform;
-				gameObject.transform.SetScale(1f, 1f, 1f);
+				tilePiece.transform.parent = root.transform;
+				tilePiece.transform.SetScale(1f, 1f, 1f);
 			}
-			if (gameObject2 != null)
+			if (tileDecorations != null)
 			{
-				gameObject2.transform.parent = root.transform;
-				gameObject2.transform.SetScale(1f, 1f, 1f);
+				tileDecorations.transform.parent = root.transform;
+				tileDecorations.transform.SetScale(1f, 1f, 1f);
 			}
 			HiddenTile hiddenTile = root.AddComponent<HiddenTile>();
 			hiddenTile.fadeSpeed = 0.25f;
-			hiddenTile.decoy = gameObject;
+			hiddenTile.decoy = tilePiece;
 			// The path runs down the right side from (1.3, 1.3) to (1.3, -1.3), then left along
 			// the bottom to (-1.3, -1.3), the mirror of the left-cap corner.
 			ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(1.3f, 1.3f), new Vector2(1.3f, -1.3f), new Vector2(-1.3f, -1.3f));
@@ -218,32 +218,32 @@ public static partial class ATBuilder
 		{
 			root.name = theme + "_Terrain_GroundWall_LeftCap_BottomEdge_Hidden";
 			root.layer = LayerMask.NameToLayer("Proximity");
-			GameObject gameObject = null;
-			GameObject gameObject2 = null;
-			if (theme != 0)
+			GameObject tilePiece = null;
+			GameObject tileDecorations = null;
+			if (theme != Theme.DesignMode)
 			{
-				gameObject = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_LeftLargeCap(), new GL_BottomEdge());
-				gameObject2 = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveBottomEdge());
+				tilePiece = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_LeftLargeCap(), new GL_BottomEdge());
+				tileDecorations = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveBottomEdge());
 			}
 			else
 			{
 				ATBuilder.forceDoNotBatch = true;
-				gameObject = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_groundWall_leftCapBottomEdge, Variant.Color0);
+				tilePiece = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_groundWall_leftCapBottomEdge, Variant.Color0);
 				ATBuilder.forceDoNotBatch = false;
 			}
-			if (gameObject != null)
+			if (tilePiece != null)
 			{
-				gameObject.transform.parent = root.transform;
-				gameObject.transform.SetScale(1f, 1f, 1f);
+				tilePiece.transform.parent = root.transform;
+				tilePiece.transform.SetScale(1f, 1f, 1f);
 			}
-			if (gameObject2 != null)
+			if (tileDecorations != null)
 			{
-				gameObject2.transform.parent = root.transform;
-				gameObject2.transform.SetScale(1f, 1f, 1f);
+				tileDecorations.transform.parent = root.transform;
+				tileDecorations.transform.SetScale(1f, 1f, 1f);
 			}
 			HiddenTile hiddenTile = root.AddComponent<HiddenTile>();
 			hiddenTile.fadeSpeed = 0.25f;
-			hiddenTile.decoy = gameObject;
+			hiddenTile.decoy = tilePiece;
 			// A single bottom segment from (-1.3, -1.3) to (1.3, -1.3); the top and both sides get
 			// no edge collider.
 			ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(-1.3f, -1.3f), new Vector2(1.3f, -1.3f));
@@ -262,32 +262,32 @@ public static partial class ATBuilder
 		{
 			root.name = theme + "_Terrain_GroundWall_RightCap_BottomEdge_Hidden";
 			root.layer = LayerMask.NameToLayer("Proximity");
-			GameObject gameObject = null;
-			GameObject gameObject2 = null;
-			if (theme != 0)
+			GameObject tilePiece = null;
+			GameObject tileDecorations = null;
+			if (theme != Theme.DesignMode)
 			{
-				gameObject = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_RightLargeCap(), new GL_BottomEdge());
-				gameObject2 = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveBottomEdge());
+				tilePiece = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_RightLargeCap(), new GL_BottomEdge());
+				tileDecorations = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveBottomEdge());
 			}
 			else
 			{
 				ATBuilder.forceDoNotBatch = true;
-				gameObject = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_groundWall_rightCapBottomEdge, Variant.Color0);
+				tilePiece = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_groundWall_rightCapBottomEdge, Variant.Color0);
 				ATBuilder.forceDoNotBatch = false;
 			}
-			if (gameObject != null)
+			if (tilePiece != null)
 			{
-				gameObject.transform.parent = root.transform;
-				gameObject.transform.SetScale(1f, 1f, 1f);
+				tilePiece.transform.parent = root.transform;
+				tilePiece.transform.SetScale(1f, 1f, 1f);
 			}
-			if (gameObject2 != null)
+			if (tileDecorations != null)
 			{
-				gameObject2.transform.parent = root.transform;
-				gameObject2.transform.SetScale(1f, 1f, 1f);
+				tileDecorations.transform.parent = root.transform;
+				tileDecorations.transform.SetScale(1f, 1f, 1f);
 			}
 			HiddenTile hiddenTile = root.AddComponent<HiddenTile>();
 			hiddenTile.fadeSpeed = 0.25f;
-			hiddenTile.decoy = gameObject;
+			hiddenTile.decoy = tilePiece;
 			// This is the same bottom-only segment as the left-cap version, from (-1.3, -1.3) to
 			// (1.3, -1.3).
 			ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(-1.3f, -1.3f), new Vector2(1.3f, -1.3f));
@@ -307,32 +307,32 @@ public static partial class ATBuilder
 		{
 			root.name = theme + "_Terrain_Ground_TwoSided_LeftCap_Hidden";
 			root.layer = LayerMask.NameToLayer("Proximity");
-			GameObject gameObject = null;
-			GameObject gameObject2 = null;
-			if (theme != 0)
+			GameObject tilePiece = null;
+			GameObject tileDecorations = null;
+			if (theme != Theme.DesignMode)
 			{
-				gameObject = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_Topper(), new GL_LeftSmallCap(), new GL_LeftEdgeUpper(), new GL_LeftEdgeLower(), new GL_LeftCrossHatch(), new GL_BottomEdge());
-				gameObject2 = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveTopEdge(), new GL_CaveBottomEdge(), new GL_CaveLeftEdge());
+				tilePiece = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_Topper(), new GL_LeftSmallCap(), new GL_LeftEdgeUpper(), new GL_LeftEdgeLower(), new GL_LeftCrossHatch(), new GL_BottomEdge());
+				tileDecorations = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveTopEdge(), new GL_CaveBottomEdge(), new GL_CaveLeftEdge());
 			}
 			else
 			{
 				ATBuilder.forceDoNotBatch = true;
-				gameObject = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_ground_twoSided_leftCap, Variant.Color0);
+				tilePiece = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_ground_twoSided_leftCap, Variant.Color0);
 				ATBuilder.forceDoNotBatch = false;
 			}
-			if (gameObject != null)
+			if (tilePiece != null)
 			{
-				gameObject.transform.parent = root.transform;
-				gameObject.transform.SetScale(1f, 1f, 1f);
+				tilePiece.transform.parent = root.transform;
+				tilePiece.transform.SetScale(1f, 1f, 1f);
 			}
-			if (gameObject2 != null)
+			if (tileDecorations != null)
 			{
-				gameObject2.transform.parent = root.transform;
-				gameObject2.transform.SetScale(1f, 1f, 1f);
+				tileDecorations.transform.parent = root.transform;
+				tileDecorations.transform.SetScale(1f, 1f, 1f);
 			}
 			HiddenTile hiddenTile = root.AddComponent<HiddenTile>();
 			hiddenTile.fadeSpeed = 0.25f;
-			hiddenTile.decoy = gameObject;
+			hiddenTile.decoy = tilePiece;
 			// The four points trace three sides without closing: the bottom from right to left, up
 			// the left side, then across the top to (1.3, 1.3). The right side gets no edge
 			// collider.
@@ -352,32 +352,32 @@ public static partial class ATBuilder
 		{
 			root.name = theme + "_Terrain_Ground_TwoSided_Middle";
 			root.layer = LayerMask.NameToLayer("Proximity");
-			GameObject gameObject = null;
-			GameObject gameObject2 = null;
-			if (theme != 0)
+			GameObject tilePiece = null;
+			GameObject tileDecorations = null;
+			if (theme != Theme.DesignMode)
 			{
-				gameObject = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_Topper(), new GL_BottomEdge());
-				gameObject2 = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveTopEdge(), new GL_CaveBottomEdge());
+				tilePiece = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_Topper(), new GL_BottomEdge());
+				tileDecorations = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveTopEdge(), new GL_CaveBottomEdge());
 			}
 			else
 			{
 				ATBuilder.forceDoNotBatch = true;
-				gameObject = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_ground_twoSided_middle, Variant.Color0);
+				tilePiece = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_ground_twoSided_middle, Variant.Color0);
 				ATBuilder.forceDoNotBatch = false;
 			}
-			if (gameObject != null)
+			if (tilePiece != null)
 			{
-				gameObject.transform.parent = root.transform;
-				gameObject.transform.SetScale(1f, 1f, 1f);
+				tilePiece.transform.parent = root.transform;
+				tilePiece.transform.SetScale(1f, 1f, 1f);
 			}
-			if (gameObject2 != null)
+			if (tileDecorations != null)
 			{
-				gameObject2.transform.parent = root.transform;
-				gameObject2.transform.SetScale(1f, 1f, 1f);
+				tileDecorations.transform.parent = root.transform;
+				tileDecorations.transform.SetScale(1f, 1f, 1f);
 			}
 			HiddenTile hiddenTile = root.AddComponent<HiddenTile>();
 			hiddenTile.fadeSpeed = 0.25f;
-			hiddenTile.decoy = gameObject;
+			hiddenTile.decoy = tilePiece;
 			// The five points end where they start, so the path closes: up the left side, across
 			// the top, down the right side and back along the bottom to (-1.3, -1.3). All four
 			// sides get edges.
@@ -397,32 +397,32 @@ public static partial class ATBuilder
 		{
 			root.name = theme + "_Terrain_Ground_TwoSided_RightCap_Hidden";
 			root.layer = LayerMask.NameToLayer("Proximity");
-			GameObject gameObject = null;
-			GameObject gameObject2 = null;
-			if (theme != 0)
+			GameObject tilePiece = null;
+			GameObject tileDecorations = null;
+			if (theme != Theme.DesignMode)
 			{
-				gameObject = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_Topper(), new GL_RightSmallCap(), new GL_RightEdgeUpper(), new GL_RightEdgeLower(), new GL_RightCrossHatch(), new GL_BottomEdge());
-				gameObject2 = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveTopEdge(), new GL_CaveRightEdge(), new GL_CaveBottomEdge());
+				tilePiece = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_Topper(), new GL_RightSmallCap(), new GL_RightEdgeUpper(), new GL_RightEdgeLower(), new GL_RightCrossHatch(), new GL_BottomEdge());
+				tileDecorations = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveTopEdge(), new GL_CaveRightEdge(), new GL_CaveBottomEdge());
 			}
 			else
 			{
 				ATBuilder.forceDoNotBatch = true;
-				gameObject = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_ground_twoSided_rightCap, Variant.Color0);
+				tilePiece = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_ground_twoSided_rightCap, Variant.Color0);
 				ATBuilder.forceDoNotBatch = false;
 			}
-			if (gameObject != null)
+			if (tilePiece != null)
 			{
-				gameObject.transform.parent = root.transform;
-				gameObject.transform.SetScale(1f, 1f, 1f);
+				tilePiece.transform.parent = root.transform;
+				tilePiece.transform.SetScale(1f, 1f, 1f);
 			}
-			if (gameObject2 != null)
+			if (tileDecorations != null)
 			{
-				gameObject2.transform.parent = root.transform;
-				gameObject2.transform.SetScale(1f, 1f, 1f);
+				tileDecorations.transform.parent = root.transform;
+				tileDecorations.transform.SetScale(1f, 1f, 1f);
 			}
 			HiddenTile hiddenTile = root.AddComponent<HiddenTile>();
 			hiddenTile.fadeSpeed = 0.25f;
-			hiddenTile.decoy = gameObject;
+			hiddenTile.decoy = tilePiece;
 			// From this class on, the box collider is created before the edge-collider generator;
 			// the tiles above call the two in the opposite order.
 			ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, LayerMask.NameToLayer("HiddenTile"));
@@ -443,32 +443,32 @@ public static partial class ATBuilder
 		{
 			root.name = theme + "_Terrain_Ground_Middle_LeftCap_Hidden";
 			root.layer = LayerMask.NameToLayer("Proximity");
-			GameObject gameObject = null;
-			GameObject gameObject2 = null;
-			if (theme != 0)
+			GameObject tilePiece = null;
+			GameObject tileDecorations = null;
+			if (theme != Theme.DesignMode)
 			{
-				gameObject = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_Topper(), new GL_LeftSmallCap());
-				gameObject2 = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveTopEdge());
+				tilePiece = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_Topper(), new GL_LeftSmallCap());
+				tileDecorations = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveTopEdge());
 			}
 			else
 			{
 				ATBuilder.forceDoNotBatch = true;
-				gameObject = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_ground_middle_leftCap, Variant.Color0);
+				tilePiece = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_ground_middle_leftCap, Variant.Color0);
 				ATBuilder.forceDoNotBatch = false;
 			}
-			if (gameObject != null)
+			if (tilePiece != null)
 			{
-				gameObject.transform.parent = root.transform;
-				gameObject.transform.SetScale(1f, 1f, 1f);
+				tilePiece.transform.parent = root.transform;
+				tilePiece.transform.SetScale(1f, 1f, 1f);
 			}
-			if (gameObject2 != null)
+			if (tileDecorations != null)
 			{
-				gameObject2.transform.parent = root.transform;
-				gameObject2.transform.SetScale(1f, 1f, 1f);
+				tileDecorations.transform.parent = root.transform;
+				tileDecorations.transform.SetScale(1f, 1f, 1f);
 			}
 			HiddenTile hiddenTile = root.AddComponent<HiddenTile>();
 			hiddenTile.fadeSpeed = 0.25f;
-			hiddenTile.decoy = gameObject;
+			hiddenTile.decoy = tilePiece;
 			ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, LayerMask.NameToLayer("HiddenTile"));
 			// Same three-sided path as the two-sided right cap: top, then the right side, then the
 			// bottom, ending at (-1.3, -1.3).
@@ -487,32 +487,32 @@ public static partial class ATBuilder
 		{
 			root.name = theme + "_Terrain_Ground_Middle_RightCap_Hidden";
 			root.layer = LayerMask.NameToLayer("Proximity");
-			GameObject gameObject = null;
-			GameObject gameObject2 = null;
-			if (theme != 0)
+			GameObject tilePiece = null;
+			GameObject tileDecorations = null;
+			if (theme != Theme.DesignMode)
 			{
-				gameObject = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_Topper(), new GL_RightSmallCap());
-				gameObject2 = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveTopEdge());
+				tilePiece = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_Topper(), new GL_RightSmallCap());
+				tileDecorations = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveTopEdge());
 			}
 			else
 			{
 				ATBuilder.forceDoNotBatch = true;
-				gameObject = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_ground_middle_rightCap, Variant.Color0);
+				tilePiece = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_ground_middle_rightCap, Variant.Color0);
 				ATBuilder.forceDoNotBatch = false;
 			}
-			if (gameObject != null)
+			if (tilePiece != null)
 			{
-				gameObject.transform.parent = root.transform;
-				gameObject.transform.SetScale(1f, 1f, 1f);
+				tilePiece.transform.parent = root.transform;
+				tilePiece.transform.SetScale(1f, 1f, 1f);
 			}
-			if (gameObject2 != null)
+			if (tileDecorations != null)
 			{
-				gameObject2.transform.parent = root.transform;
-				gameObject2.transform.SetScale(1f, 1f, 1f);
+				tileDecorations.transform.parent = root.transform;
+				tileDecorations.transform.SetScale(1f, 1f, 1f);
 			}
 			HiddenTile hiddenTile = root.AddComponent<HiddenTile>();
 			hiddenTile.fadeSpeed = 0.25f;
-			hiddenTile.decoy = gameObject;
+			hiddenTile.decoy = tilePiece;
 			ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, LayerMask.NameToLayer("HiddenTile"));
 			// The path is identical to the one the middle left-cap tile uses: top, right side,
 			// then bottom.
@@ -531,32 +531,32 @@ public static partial class ATBuilder
 		{
 			root.name = theme + "_Terrain_Ground_Middle_Hidden";
 			root.layer = LayerMask.NameToLayer("Proximity");
-			GameObject gameObject = null;
-			GameObject gameObject2 = null;
-			if (theme != 0)
+			GameObject tilePiece = null;
+			GameObject tileDecorations = null;
+			if (theme != Theme.DesignMode)
 			{
-				gameObject = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_Topper(), new GL_LeftSmallCap(), new GL_RightSmallCap());
-				gameObject2 = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveTopEdge());
+				tilePiece = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_Topper(), new GL_LeftSmallCap(), new GL_RightSmallCap());
+				tileDecorations = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveTopEdge());
 			}
 			else
 			{
 				ATBuilder.forceDoNotBatch = true;
-				gameObject = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_ground_middle, Variant.Color0);
+				tilePiece = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_ground_middle, Variant.Color0);
 				ATBuilder.forceDoNotBatch = false;
 			}
-			if (gameObject != null)
+			if (tilePiece != null)
 			{
-				gameObject.transform.parent = root.transform;
-				gameObject.transform.SetScale(1f, 1f, 1f);
+				tilePiece.transform.parent = root.transform;
+				tilePiece.transform.SetScale(1f, 1f, 1f);
 			}
-			if (gameObject2 != null)
+			if (tileDecorations != null)
 			{
-				gameObject2.transform.parent = root.transform;
-				gameObject2.transform.SetScale(1f, 1f, 1f);
+				tileDecorations.transform.parent = root.transform;
+				tileDecorations.transform.SetScale(1f, 1f, 1f);
 			}
 			HiddenTile hiddenTile = root.AddComponent<HiddenTile>();
 			hiddenTile.fadeSpeed = 0.25f;
-			hiddenTile.decoy = gameObject;
+			hiddenTile.decoy = tilePiece;
 			ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, LayerMask.NameToLayer("HiddenTile"));
 			// The same open-left three-sided path again, from (-1.3, 1.3) around to (-1.3, -1.3).
 			ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(-1.3f, 1.3f), new Vector2(1.3f, 1.3f), new Vector2(1.3f, -1.3f), new Vector2(-1.3f, -1.3f));
@@ -574,32 +574,32 @@ public static partial class ATBuilder
 		{
 			root.name = theme + "_Terrain_TwoSided_RightCap_Hidden";
 			root.layer = LayerMask.NameToLayer("Proximity");
-			GameObject gameObject = null;
-			GameObject gameObject2 = null;
-			if (theme != 0)
+			GameObject tilePiece = null;
+			GameObject tileDecorations = null;
+			if (theme != Theme.DesignMode)
 			{
-				gameObject = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_Topper(), new GL_LeftEdgeUpper(), new GL_LeftEdgeLower(), new GL_BottomEdge(), new GL_RightSmallCap(), new GL_LeftSmallCap());
-				gameObject2 = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveTopEdge(), new GL_CaveLeftEdge(), new GL_CaveBottomEdge());
+				tilePiece = PieceCreator.Create(variant, theme, false, new GL_Background(), new GL_Topper(), new GL_LeftEdgeUpper(), new GL_LeftEdgeLower(), new GL_BottomEdge(), new GL_RightSmallCap(), new GL_LeftSmallCap());
+				tileDecorations = PieceCreator.Create(variant, theme, false, new GL_CaveBackground(), new GL_CaveTopEdge(), new GL_CaveLeftEdge(), new GL_CaveBottomEdge());
 			}
 			else
 			{
 				ATBuilder.forceDoNotBatch = true;
-				gameObject = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_twoSided_rightCap, Variant.Color0);
+				tilePiece = ATBuilder.CreateTerrainTile(Theme.DesignMode, TileClassification.terrain_twoSided_rightCap, Variant.Color0);
 				ATBuilder.forceDoNotBatch = false;
 			}
-			if (gameObject != null)
+			if (tilePiece != null)
 			{
-				gameObject.transform.parent = root.transform;
-				gameObject.transform.SetScale(1f, 1f, 1f);
+				tilePiece.transform.parent = root.transform;
+				tilePiece.transform.SetScale(1f, 1f, 1f);
 			}
-			if (gameObject2 != null)
+			if (tileDecorations != null)
 			{
-				gameObject2.transform.parent = root.transform;
-				gameObject2.transform.SetScale(1f, 1f, 1f);
+				tileDecorations.transform.parent = root.transform;
+				tileDecorations.transform.SetScale(1f, 1f, 1f);
 			}
 			HiddenTile hiddenTile = root.AddComponent<HiddenTile>();
 			hiddenTile.fadeSpeed = 0.25f;
-			hiddenTile.decoy = gameObject;
+			hiddenTile.decoy = tilePiece;
 			ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, LayerMask.NameToLayer("HiddenTile"));
 			// The path runs top, right side, bottom, starting at (-1.3, 1.3) and ending at (-1.3,
 			// -1.3).
