@@ -21,13 +21,13 @@ public class MoveProperties : MonoBehaviour
 
   public virtual void Awake()
   {
-    AIActor component1 = GetComponent<AIActor>();
-    if (component1 == null)
+    AIActor aiActor = GetComponent<AIActor>();
+    if (aiActor == null)
     {
-      Actor component2 = GetComponent<Actor>();
-      component2.AddState(new PlayerMove(component2, this));
+      Actor actor = GetComponent<Actor>();
+      actor.AddState(new PlayerMove(actor, this));
     }
     else
-      component1.AddState(new Move(component1, this));
+      aiActor.AddState(new Move(aiActor, this));
   }
 }
