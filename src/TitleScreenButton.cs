@@ -133,7 +133,7 @@ public class TitleScreenButton : MonoBehaviour
 		// until 30% past the length of the state that FlipStartPages started with gameStart.
 		if (loadScene && cameraAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime > 1.3f)
 		{
-			if ((bool)TitleScreenBook.manager.loadingAnim)
+			if (TitleScreenBook.manager.loadingAnim)
 			{
 				TitleScreenBook.manager.loadingAnim.SetActive(true);
 			}
@@ -296,14 +296,14 @@ public class TitleScreenButton : MonoBehaviour
 		}
 		if (type == Type.FeaturedIAP)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/GUI/IAP_Featured_Window")) as GameObject;
-			GameObject gameObject2 = GameObject.FindGameObjectWithTag("UICamera");
-			gameObject.transform.parent = gameObject2.transform;
-			tk2dCameraAnchor tk2dCameraAnchor = gameObject.AddComponent<tk2dCameraAnchor>();
-			tk2dCameraAnchor.AnchorCamera = gameObject2.GetComponent<Camera>();
+			GameObject featuredWindow = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/GUI/IAP_Featured_Window")) as GameObject;
+			GameObject uiCamera = GameObject.FindGameObjectWithTag("UICamera");
+			featuredWindow.transform.parent = uiCamera.transform;
+			tk2dCameraAnchor tk2dCameraAnchor = featuredWindow.AddComponent<tk2dCameraAnchor>();
+			tk2dCameraAnchor.AnchorCamera = uiCamera.GetComponent<Camera>();
 			tk2dCameraAnchor.AnchorPoint = tk2dBaseSprite.Anchor.MiddleCenter;
 			// Keeps the anchored x and y and sets only the depth.
-			gameObject.transform.localPosition = new Vector3(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, 4f);
+			featuredWindow.transform.localPosition = new Vector3(featuredWindow.transform.localPosition.x, featuredWindow.transform.localPosition.y, 4f);
 		}
 	}
 
