@@ -1008,13 +1008,13 @@ public class MessagePopUp : MonoBehaviour
 			// to that camera's middle centre, then set to local z = 4.
 			if(Application.loadedLevelName == "TitleScreen" || TitleScreenBook.manager != null)
 			{
-				GameObject camera = GameObject.FindGameObjectWithTag("UICamera");
+				GameObject uiCamera = GameObject.FindGameObjectWithTag("UICamera");
 				
-				tempPack.transform.parent = camera.transform;
+				tempPack.transform.parent = uiCamera.transform;
 				
 				tk2dCameraAnchor anchorScript = tempPack.AddComponent<tk2dCameraAnchor>();
 				
-				anchorScript.AnchorCamera = camera.GetComponent<Camera>();
+				anchorScript.AnchorCamera = uiCamera.GetComponent<Camera>();
 				anchorScript.AnchorPoint = tk2dBaseSprite.Anchor.MiddleCenter;
 				
 				tempPack.transform.localPosition = new Vector3(tempPack.transform.localPosition.x, tempPack.transform.localPosition.y, 4f);
