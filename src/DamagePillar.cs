@@ -273,10 +273,10 @@ public class DamagePillar : MonoBehaviour
 		if(deltaXY2 == new Vector2())
 			deltaXY2 = Vector2.right;
 		
-		float pi = 3.1415927f * 2f;
+		float fullTurn = 2f * Mathf.PI;
 		float angle = Mathf.Atan2(deltaXY.y, deltaXY.x) - Mathf.Atan2(deltaXY2.y, deltaXY2.x);
-		if (angle < 0) { angle += pi; }
-		angle *= 57.29578f; // convert from radians to degrees
+		if (angle < 0) { angle += fullTurn; }
+		angle *= Mathf.Rad2Deg; // convert from radians to degrees
 		return angle;
 	}
 
