@@ -181,15 +181,15 @@ public class DoodleWizardGlyphErase : AIActorBehavior
 		{
 			deltaXY2 = Vector2.right;
 		}
-		float num = 6.28318548f;
-		float num2 = Mathf.Atan2(deltaXY.y, deltaXY.x) - Mathf.Atan2(deltaXY2.y, deltaXY2.x);
+		float fullTurn = 2f * Mathf.PI;
+		float angle = Mathf.Atan2(deltaXY.y, deltaXY.x) - Mathf.Atan2(deltaXY2.y, deltaXY2.x);
 		// A negative difference gets a full turn added before converting to degrees, so a target
 		// straight below gives 270, not -90.
-		if (num2 < 0f)
+		if (angle < 0f)
 		{
-			num2 += num;
+			angle += fullTurn;
 		}
-		num2 *= 57.29578f;
-		return num2;
+		angle *= Mathf.Rad2Deg;
+		return angle;
 	}
 }
