@@ -37,9 +37,9 @@ public class AndroidBackListener : MonoBehaviour {
 					bool enabled = false;
 					// When both collider types are present, the 2D collider decides. An object
 					// with neither counts as disabled and is never clicked.
-					if((bool)listener.gameObject.GetComponent<BoxCollider>())
+					if(listener.gameObject.GetComponent<BoxCollider>())
 						enabled = listener.gameObject.GetComponent<BoxCollider>().enabled;
-					if((bool)listener.gameObject.GetComponent<BoxCollider2D>())
+					if(listener.gameObject.GetComponent<BoxCollider2D>())
 						enabled = listener.gameObject.GetComponent<BoxCollider2D>().enabled;
 
 					if(listener.gameObject.activeInHierarchy && enabled)
@@ -54,9 +54,9 @@ public class AndroidBackListener : MonoBehaviour {
 			{
 
 				bool enabled = false;
-				if((bool)listener.gameObject.GetComponent<BoxCollider>())
+				if(listener.gameObject.GetComponent<BoxCollider>())
 					enabled = listener.gameObject.GetComponent<BoxCollider>().enabled;
-				if((bool)listener.gameObject.GetComponent<BoxCollider2D>())
+				if(listener.gameObject.GetComponent<BoxCollider2D>())
 					enabled = listener.gameObject.GetComponent<BoxCollider2D>().enabled;
 
 				// Only the first eligible listener is clicked, because inputDirty is cleared right
