@@ -119,8 +119,8 @@ public class BMOIdle : ActorState {
     }
 
     public override void Enter() {
-        Messenger.AddListener("LumpyPotion", new Callback(LumpyPotionActivate));
-        Messenger.AddListener("ClimbDelay", new Callback(BadOverVinesTimer));
+        Messenger.AddListener("LumpyPotion", LumpyPotionActivate);
+        Messenger.AddListener("ClimbDelay", BadOverVinesTimer);
 
         if (Actor.IsGrounded()) {
             Actor.AnimationController.AddToQueue("Idle", false, true);
