@@ -140,7 +140,7 @@ public class SettingsButton : MonoBehaviour
 		{
 			// 1 selects the dpad scheme and 2 the slider; each listener is updated only if it
 			// currently exists, and then the choice is stored.
-			Controls.dpadControlType = 1;
+			Controls.dpadControlType = Controls.DPAD;
 			
 			if(PauseScreen.manager)
 			{
@@ -164,7 +164,7 @@ public class SettingsButton : MonoBehaviour
 		//Slider
 		if(type == Type.Slider)
 		{
-			Controls.dpadControlType = 2;
+			Controls.dpadControlType = Controls.SLIDER;
 
 			if(PauseScreen.manager)
 			{
