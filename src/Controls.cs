@@ -20,8 +20,8 @@ public class Controls : MonoBehaviour {
 	public static Controls manager;
 
 	//Control configs
-	public static int dpadControlType = 1;
-	public static int buttonControlType = 1;
+	public static int dpadControlType = DPAD;
+	public static int buttonControlType = ACTION_JUMP;
 
 	// Values of dpadControlType and buttonControlType, as saved in the Settings_*_Option prefs.
 	public const int DPAD = 1;
