@@ -11,7 +11,6 @@ public class UICharacterHead : MonoBehaviour {
     public HAN.HeroType hero;
 
     UISprite spriteHead;
-    private static Dictionary<string, int> bnn;
 
     void Awake() {
         spriteHead = gameObject.GetComponent<UISprite>();
