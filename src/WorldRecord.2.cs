@@ -25,8 +25,7 @@ public partial class WorldRecord
 			return;
 		}
 
-		string userID = AppStateManager.loggedInUserID;
-		j_data["favorites"] = UserRecord.ListWith(j_data["favorites"], userID, !favedIt);
+		j_data["favorites"] = UserRecord.ListWith(j_data["favorites"], AppStateManager.loggedInUserID, !favedIt);
 
 		this.Save((saveStatus) =>
 		{
@@ -42,10 +41,7 @@ public partial class WorldRecord
 				callback(true);
 				return;
 			}
-			AppStateManager.loggedInUserRecord.Favorite(this.worldID, (userStatus) =>
-			{
-				callback(userStatus);
-			});
+			AppStateManager.loggedInUserRecord.Favorite(this.worldID, callback);
 		});
 	}
 }
