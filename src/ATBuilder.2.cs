@@ -49,207 +49,165 @@ public static partial class ATBuilder {
             // The single ladder tile is handled here, apart from the top, middle and bottom ladder
             // pieces further down. Case order has no effect because a C# switch matches by value.
             case TileClassification.ladder_single:
-                Terrain_Ladder_Single ldrsngl = new Terrain_Ladder_Single();
-                ldrsngl.Build(terrainObj, theme, variant);
+                new Terrain_Ladder_Single().Build(terrainObj, theme, variant);
                 break;
             // These are the plain ground pieces: the centre run first, then the left and right
             // caps that close its ends.
             case TileClassification.terrain_ground:
-                Terrain_Ground trngrnd = new Terrain_Ground();
-                trngrnd.Build(terrainObj, theme, variant);
+                new Terrain_Ground().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_ground_leftCap:
-                Terrain_Ground_LeftCap trngrndlftcp = new Terrain_Ground_LeftCap();
-                trngrndlftcp.Build(terrainObj, theme, variant);
+                new Terrain_Ground_LeftCap().Build(terrainObj, theme, variant);
                 break;
 
             case TileClassification.terrain_ground_rightCap:
-                Terrain_Ground_RightCap trgrndrtcp = new Terrain_Ground_RightCap();
-                trgrndrtcp.Build(terrainObj, theme, variant);
+                new Terrain_Ground_RightCap().Build(terrainObj, theme, variant);
                 break;
             // The wall group covers the plain wall, its left, right and bottom edges, and the two
             // corners. Each one maps one-to-one onto a builder of the matching name.
             case TileClassification.terrain_wall:
-                Terrain_Wall trwll = new Terrain_Wall();
-                trwll.Build(terrainObj, theme, variant);
+                new Terrain_Wall().Build(terrainObj, theme, variant);
                 break;
 
             case TileClassification.terrain_wall_rightEdge:
-                Terrain_Wall_RightEdge trwllre = new Terrain_Wall_RightEdge();
-                trwllre.Build(terrainObj, theme, variant);
+                new Terrain_Wall_RightEdge().Build(terrainObj, theme, variant);
                 break;
 
             case TileClassification.terrain_wall_leftEdge:
-                Terrain_Wall_LeftEdge trwllle = new Terrain_Wall_LeftEdge();
-                trwllle.Build(terrainObj, theme, variant);
+                new Terrain_Wall_LeftEdge().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_wall_bottomEdge:
-                Terrain_Wall_BottomEdge trwllbe = new Terrain_Wall_BottomEdge();
-                trwllbe.Build(terrainObj, theme, variant);
+                new Terrain_Wall_BottomEdge().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_wall_leftCorner:
-                Terrain_Wall_LeftCorner trwalllc = new Terrain_Wall_LeftCorner();
-                trwalllc.Build(terrainObj, theme, variant);
+                new Terrain_Wall_LeftCorner().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_wall_rightCorner:
-                Terrain_Wall_RightCorner trwallrc = new Terrain_Wall_RightCorner();
-                trwallrc.Build(terrainObj, theme, variant);
+                new Terrain_Wall_RightCorner().Build(terrainObj, theme, variant);
                 break;
             // Tower pieces stack vertically as base, middle and cap, each with its own builder.
             case TileClassification.terrain_tower_base:
-                Terrain_Tower_Base trtowbs = new Terrain_Tower_Base();
-                trtowbs.Build(terrainObj, theme, variant);
+                new Terrain_Tower_Base().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_tower_cap:
-                Terrain_Tower_Cap trtowercp = new Terrain_Tower_Cap();
-                trtowercp.Build(terrainObj, theme, variant);
+                new Terrain_Tower_Cap().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_tower_middle:
-                Terrain_Tower_Middle trtowmdl = new Terrain_Tower_Middle();
-                trtowmdl.Build(terrainObj, theme, variant);
+                new Terrain_Tower_Middle().Build(terrainObj, theme, variant);
                 break;
             // GroundWall caps are separate classifications from the ground caps above and use
             // their own builders.
             case TileClassification.terrain_groundWall_leftCap:
-                Terrain_GroundWall_LeftCap trgndwllle = new Terrain_GroundWall_LeftCap();
-                trgndwllle.Build(terrainObj, theme, variant);
+                new Terrain_GroundWall_LeftCap().Build(terrainObj, theme, variant);
                 break;
 
             case TileClassification.terrain_groundWall_rightCap:
-                Terrain_GroundWall_RightCap trgndwllre = new Terrain_GroundWall_RightCap();
-                trgndwllre.Build(terrainObj, theme, variant);
+                new Terrain_GroundWall_RightCap().Build(terrainObj, theme, variant);
                 break;
 
             // The two-sided ground set has left cap, middle, right cap and single, and the
             // one-sided set below follows the same four-part pattern.
             case TileClassification.terrain_ground_twoSided_leftCap:
-                Terrain_Ground_TwoSided_LeftCap trgndtwsdlc = new Terrain_Ground_TwoSided_LeftCap();
-                trgndtwsdlc.Build(terrainObj, theme, variant);
+                new Terrain_Ground_TwoSided_LeftCap().Build(terrainObj, theme, variant);
                 break;
 
             case TileClassification.terrain_ground_twoSided_middle:
-                Terrain_Ground_TwoSided_Middle trgndtwsdmd = new Terrain_Ground_TwoSided_Middle();
-                trgndtwsdmd.Build(terrainObj, theme, variant);
+                new Terrain_Ground_TwoSided_Middle().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_ground_twoSided_rightCap:
-                Terrain_Ground_TwoSided_RightCap trgndtwsdrtcp = new Terrain_Ground_TwoSided_RightCap();
-                trgndtwsdrtcp.Build(terrainObj, theme, variant);
+                new Terrain_Ground_TwoSided_RightCap().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_ground_twoSided_single:
-                Terrain_Ground_TwoSided_Single trgndtwsdglesngl = new Terrain_Ground_TwoSided_Single();
-                trgndtwsdglesngl.Build(terrainObj, theme, variant);
+                new Terrain_Ground_TwoSided_Single().Build(terrainObj, theme, variant);
                 break;
             // The one-sided ground cases match the two-sided ones case for case, with One in place
             // of Two in both the enum and the class name.
             case TileClassification.terrain_ground_oneSided_leftCap:
-                Terrain_Ground_OneSided_LeftCap trgndonesdltcp = new Terrain_Ground_OneSided_LeftCap();
-                trgndonesdltcp.Build(terrainObj, theme, variant);
+                new Terrain_Ground_OneSided_LeftCap().Build(terrainObj, theme, variant);
                 break;
 
             case TileClassification.terrain_ground_oneSided_middle:
-                Terrain_Ground_OneSided_Middle trgndnesdmd = new Terrain_Ground_OneSided_Middle();
-                trgndnesdmd.Build(terrainObj, theme, variant);
+                new Terrain_Ground_OneSided_Middle().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_ground_oneSided_rightCap:
-                Terrain_Ground_OneSided_RightCap trgndnesdrt = new Terrain_Ground_OneSided_RightCap();
-                trgndnesdrt.Build(terrainObj, theme, variant);
+                new Terrain_Ground_OneSided_RightCap().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_ground_oneSided_single:
-                Terrain_Ground_OneSided_Single trgndnesdsngl = new Terrain_Ground_OneSided_Single();
-                trgndnesdsngl.Build(terrainObj, theme, variant);
+                new Terrain_Ground_OneSided_Single().Build(terrainObj, theme, variant);
                 break;
             // The stacked ladder pieces are top, middle and bottom. A ladder of one tile uses
             // ladder_single instead.
             case TileClassification.ladder_top:
-                Terrain_Ladder_Top ldrtop = new Terrain_Ladder_Top();
-                ldrtop.Build(terrainObj, theme, variant);
+                new Terrain_Ladder_Top().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.ladder_middle:
-                Terrain_Ladder_Middle ldrmd = new Terrain_Ladder_Middle();
-                ldrmd.Build(terrainObj, theme, variant);
+                new Terrain_Ladder_Middle().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.ladder_bottom:
-                Terrain_Ladder_Bottom ldrbt = new Terrain_Ladder_Bottom();
-                ldrbt.Build(terrainObj, theme, variant);
+                new Terrain_Ladder_Bottom().Build(terrainObj, theme, variant);
                 break;
             // In the vine group the enum names describe open edges, while several builder classes
             // are named by shape instead. The cases below pair them up, so read the mapping here
             // rather than assuming matching names.
             case TileClassification.vines_bottom:
-                Vines_Bottom vnbt = new Vines_Bottom();
-                vnbt.Build(terrainObj, theme, variant);
+                new Vines_Bottom().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.vines_bottomLeft:
-                Vines_Bottom_Left vnbtlt = new Vines_Bottom_Left();
-                vnbtlt.Build(terrainObj, theme, variant);
+                new Vines_Bottom_Left().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.vines_bottomRight:
-                Vines_Bottom_Right ldrbtrt = new Vines_Bottom_Right();
-                ldrbtrt.Build(terrainObj, theme, variant);
+                new Vines_Bottom_Right().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.vines_center:
-                Vines_Center vncn = new Vines_Center();
-                vncn.Build(terrainObj, theme, variant);
+                new Vines_Center().Build(terrainObj, theme, variant);
                 break;
             // vines_leftBottomRightEdge is built by Vines_Tower_Base, the bottom piece of a
             // one-tile-wide vertical run.
             case TileClassification.vines_leftBottomRightEdge:
-                Vines_Tower_Base vntbs = new Vines_Tower_Base();
-                vntbs.Build(terrainObj, theme, variant);
+                new Vines_Tower_Base().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.vines_leftEdge:
-                Vines_Left_Edge vnlte = new Vines_Left_Edge();
-                vnlte.Build(terrainObj, theme, variant);
+                new Vines_Left_Edge().Build(terrainObj, theme, variant);
                 break;
             // vines_leftRightEdge is built by Vines_Tower_Middle, the repeated body of a vertical
             // run.
             case TileClassification.vines_leftRightEdge:
-                Vines_Tower_Middle vntmd = new Vines_Tower_Middle();
-                vntmd.Build(terrainObj, theme, variant);
+                new Vines_Tower_Middle().Build(terrainObj, theme, variant);
                 break;
             // vines_leftTopRightEdge is built by Vines_Tower_Cap, the top of a vertical run.
             case TileClassification.vines_leftTopRightEdge:
-                Vines_Tower_Cap vntcp = new Vines_Tower_Cap();
-                vntcp.Build(terrainObj, theme, variant);
+                new Vines_Tower_Cap().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.vines_rightEdge:
-                Vines_Right_Edge vnrte = new Vines_Right_Edge();
-                vnrte.Build(terrainObj, theme, variant);
+                new Vines_Right_Edge().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.vines_single:
-                Vines_Single vnsn = new Vines_Single();
-                vnsn.Build(terrainObj, theme, variant);
+                new Vines_Single().Build(terrainObj, theme, variant);
                 break;
             // vines_topBottomEdge is built by Vines_Horizontal, the body of a one-tile-tall
             // horizontal run. The cases at vines_topLeftBottomEdge and vines_topRightBottomEdge
             // supply its left and right caps.
             case TileClassification.vines_topBottomEdge:
-                Vines_Horizontal vnhzn = new Vines_Horizontal();
-                vnhzn.Build(terrainObj, theme, variant);
+                new Vines_Horizontal().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.vines_topCenter:
-                Vines_Top vntp = new Vines_Top();
-                vntp.Build(terrainObj, theme, variant);
+                new Vines_Top().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.vines_topLeft:
-                Vines_Top_Left vnhztpltcp = new Vines_Top_Left();
-                vnhztpltcp.Build(terrainObj, theme, variant);
+                new Vines_Top_Left().Build(terrainObj, theme, variant);
                 break;
             // vines_topLeftBottomEdge is built by Vines_HorizontalLeftCap, even though its enum
             // name lists edges rather than a cap.
             case TileClassification.vines_topLeftBottomEdge:
-                Vines_HorizontalLeftCap vnhzltcp = new Vines_HorizontalLeftCap();
-                vnhzltcp.Build(terrainObj, theme, variant);
+                new Vines_HorizontalLeftCap().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.vines_topRight:
-                Vines_Top_Right vtnprtcp = new Vines_Top_Right();
-                vtnprtcp.Build(terrainObj, theme, variant);
+                new Vines_Top_Right().Build(terrainObj, theme, variant);
                 break;
             // vines_topRightBottomEdge is built by Vines_HorizontalRightCap, the mirror of the
             // left-cap case above.
             case TileClassification.vines_topRightBottomEdge:
-                Vines_HorizontalRightCap vnbtrtcp = new Vines_HorizontalRightCap();
-                vnbtrtcp.Build(terrainObj, theme, variant);
+                new Vines_HorizontalRightCap().Build(terrainObj, theme, variant);
                 break;
 
             // Hazardpits
@@ -259,73 +217,57 @@ public static partial class ATBuilder {
                 // The hazard pit cases cover a three-by-three grid of corners, edges and centre.
                 // Two-sided top pieces and a vertical tower set follow, and every case passes the
                 // same three arguments as the terrain cases.
-                HazardPit_BottomCenter hzrdbtctr = new HazardPit_BottomCenter();
-                hzrdbtctr.Build(terrainObj, theme, variant);
+                new HazardPit_BottomCenter().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.hazardPit_bottomLeft:
-                HazardPit_BottomLeft hzrbtrghtr = new HazardPit_BottomLeft();
-                hzrbtrghtr.Build(terrainObj, theme, variant);
+                new HazardPit_BottomLeft().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.hazardPit_bottomRight:
-                HazardPit_BottomRight hzrbtrtr = new HazardPit_BottomRight();
-                hzrbtrtr.Build(terrainObj, theme, variant);
+                new HazardPit_BottomRight().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.hazardPit_center:
-                HazardPit_Center hzrctr = new HazardPit_Center();
-                hzrctr.Build(terrainObj, theme, variant);
+                new HazardPit_Center().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.hazardPit_leftEdge:
-                HazardPit_LeftEdge hzrlre = new HazardPit_LeftEdge();
-                hzrlre.Build(terrainObj, theme, variant);
+                new HazardPit_LeftEdge().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.hazardPit_rightEdge:
-                HazardPit_RightEdge hzrrte = new HazardPit_RightEdge();
-                hzrrte.Build(terrainObj, theme, variant);
+                new HazardPit_RightEdge().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.hazardPit_topCenter:
-                HazardPit_TopCenter hzrtpctr = new HazardPit_TopCenter();
-                hzrtpctr.Build(terrainObj, theme, variant);
+                new HazardPit_TopCenter().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.hazardPit_topLeft:
-                HazardPit_TopLeft hzrtpl = new HazardPit_TopLeft();
-                hzrtpl.Build(terrainObj, theme, variant);
+                new HazardPit_TopLeft().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.hazardPit_topRight:
-                HazardPit_TopRight hzrtpr = new HazardPit_TopRight();
-                hzrtpr.Build(terrainObj, theme, variant);
+                new HazardPit_TopRight().Build(terrainObj, theme, variant);
                 break;
             // Two-sided pit pieces have their own single, top-centre, top-left and top-right
             // builders, separate from the one-sided grid above.
             case TileClassification.hazardPit_twoSided_single:
-                HazardPit_TwoSided_Single hztwsdsnlg = new HazardPit_TwoSided_Single();
-                hztwsdsnlg.Build(terrainObj, theme, variant);
+                new HazardPit_TwoSided_Single().Build(terrainObj, theme, variant);
                 break;
 
             case TileClassification.hazardPit_twoSided_topCenter:
-                HazardPit_TwoSided_TopCenter hztwctrtp = new HazardPit_TwoSided_TopCenter();
-                hztwctrtp.Build(terrainObj, theme, variant);
+                new HazardPit_TwoSided_TopCenter().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.hazardPit_twoSided_topLeft:
-                HazardPit_TwoSided_TopLeft hztwsdltp = new HazardPit_TwoSided_TopLeft();
-                hztwsdltp.Build(terrainObj, theme, variant);
+                new HazardPit_TwoSided_TopLeft().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.hazardPit_twoSided_topRight:
-                HazardPit_TwoSided_TopRight hztwrtp = new HazardPit_TwoSided_TopRight();
-                hztwrtp.Build(terrainObj, theme, variant);
+                new HazardPit_TwoSided_TopRight().Build(terrainObj, theme, variant);
                 break;
             // The pit tower cases follow the cap, centre and bottom order and map one-to-one onto
             // their builders.
             case TileClassification.hazardPit_towerCap:
-                HazardPit_TowerCap hztwcp = new HazardPit_TowerCap();
-                hztwcp.Build(terrainObj, theme, variant);
+                new HazardPit_TowerCap().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.hazardPit_towerCenter:
-                HazardPit_TowerCenter hztwercn = new HazardPit_TowerCenter();
-                hztwercn.Build(terrainObj, theme, variant);
+                new HazardPit_TowerCenter().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.hazardPit_towerBottom:
-                HazardPit_TowerBottom hztws = new HazardPit_TowerBottom();
-                hztws.Build(terrainObj, theme, variant);
+                new HazardPit_TowerBottom().Build(terrainObj, theme, variant);
                 break;
 
             // terrain_tunnels 
@@ -334,21 +276,17 @@ public static partial class ATBuilder {
             case TileClassification.terrain_tunnel_single:
                 // Tunnel tiles come as single, left edge, centre and right edge, so a run of any
                 // length is left edge, then centres, then right edge.
-                Terrain_Tunnel_Single trttnsnlgl = new Terrain_Tunnel_Single();
-                trttnsnlgl.Build(terrainObj, theme, variant);
+                new Terrain_Tunnel_Single().Build(terrainObj, theme, variant);
                 break;
 
             case TileClassification.terrain_tunnel_leftEdge:
-                Terrain_Tunnel_LeftEdge trntlte = new Terrain_Tunnel_LeftEdge();
-                trntlte.Build(terrainObj, theme, variant);
+                new Terrain_Tunnel_LeftEdge().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_tunnel_center:
-                Terrain_Tunnel_Center trntcn = new Terrain_Tunnel_Center();
-                trntcn.Build(terrainObj, theme, variant);
+                new Terrain_Tunnel_Center().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_tunnel_rightEdge:
-                Terrain_Tunnel_RightEdge trntrt = new Terrain_Tunnel_RightEdge();
-                trntrt.Build(terrainObj, theme, variant);
+                new Terrain_Tunnel_RightEdge().Build(terrainObj, theme, variant);
                 break;
 
             // The Hiddens
@@ -358,268 +296,210 @@ public static partial class ATBuilder {
                 // Each hidden case pairs with a visible classification of the same name plus a
                 // _hidden suffix and uses its own builder class, so visible and hidden versions
                 // can differ in how they are built.
-                Terrain_Ground_TwoSided_Single_Hidden trgnd2sdsnlsnglhdn = new Terrain_Ground_TwoSided_Single_Hidden();
-                trgnd2sdsnlsnglhdn.Build(terrainObj, theme, variant);
+                new Terrain_Ground_TwoSided_Single_Hidden().Build(terrainObj, theme, variant);
                 break;
             // The enum value says groundWall, but the builder is
             // Terrain_Ground_TwoSided_LeftCap_RightCap_Hidden, with the Ground prefix and no Wall.
             case TileClassification.terrain_groundWall_twoSided_leftCap_rightCap_hidden:
-                Terrain_Ground_TwoSided_LeftCap_RightCap_Hidden trgndwll2sdlftrgtcphdn = new Terrain_Ground_TwoSided_LeftCap_RightCap_Hidden();
-                trgndwll2sdlftrgtcphdn.Build(terrainObj, theme, variant);
+                new Terrain_Ground_TwoSided_LeftCap_RightCap_Hidden().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_ground_twoSided_leftCap_hidden:
-                Terrain_Ground_TwoSided_LeftCap_Hidden trgnd2sdlcphdn = new Terrain_Ground_TwoSided_LeftCap_Hidden();
-                trgnd2sdlcphdn.Build(terrainObj, theme, variant);
+                new Terrain_Ground_TwoSided_LeftCap_Hidden().Build(terrainObj, theme, variant);
                 break;
 
             case TileClassification.terrain_ground_twoSided_middle_hidden:
-                Terrain_Ground_TwoSided_Middle_Hidden trgnd2sdmdldhdn = new Terrain_Ground_TwoSided_Middle_Hidden();
-                trgnd2sdmdldhdn.Build(terrainObj, theme, variant);
+                new Terrain_Ground_TwoSided_Middle_Hidden().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_ground_twoSided_rightCap_hidden:
-                Terrain_Ground_TwoSided_RightCap_Hidden trgnd2sdRtCphdn = new Terrain_Ground_TwoSided_RightCap_Hidden();
-                trgnd2sdRtCphdn.Build(terrainObj, theme, variant);
+                new Terrain_Ground_TwoSided_RightCap_Hidden().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_ground_hidden:
-                Terrain_Ground_Hidden trgndhdn = new Terrain_Ground_Hidden();
-                trgndhdn.Build(terrainObj, theme, variant);
+                new Terrain_Ground_Hidden().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_ground_leftCap_hidden:
-                Terrain_Ground_LeftCap_Hidden trndlftcphdn = new Terrain_Ground_LeftCap_Hidden();
-                trndlftcphdn.Build(terrainObj, theme, variant);
+                new Terrain_Ground_LeftCap_Hidden().Build(terrainObj, theme, variant);
                 break;
 
             case TileClassification.terrain_ground_rightCap_hidden:
-                Terrain_Ground_RightCap_Hidden trgndrtcphdn = new Terrain_Ground_RightCap_Hidden();
-                trgndrtcphdn.Build(terrainObj, theme, variant);
+                new Terrain_Ground_RightCap_Hidden().Build(terrainObj, theme, variant);
                 break;
             // The hidden wall cases repeat the visible wall set (plain, right, left and bottom
             // edges, both corners) one-to-one.
             case TileClassification.terrain_wall_hidden:
-                Terrain_Wall_Hidden trwallchn = new Terrain_Wall_Hidden();
-                trwallchn.Build(terrainObj, theme, variant);
+                new Terrain_Wall_Hidden().Build(terrainObj, theme, variant);
                 break;
 
             case TileClassification.terrain_wall_rightEdge_hidden:
-                Terrain_Wall_RightEdge_Hidden trwallrghthdn = new Terrain_Wall_RightEdge_Hidden();
-                trwallrghthdn.Build(terrainObj, theme, variant);
+                new Terrain_Wall_RightEdge_Hidden().Build(terrainObj, theme, variant);
                 break;
 
             case TileClassification.terrain_wall_leftEdge_hidden:
-                Terrain_Wall_LeftEdge_Hidden trwalllfthdn = new Terrain_Wall_LeftEdge_Hidden();
-                trwalllfthdn.Build(terrainObj, theme, variant);
+                new Terrain_Wall_LeftEdge_Hidden().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_wall_bottomEdge_hidden:
-                Terrain_Wall_BottomEdge_Hidden trwallbtmhn = new Terrain_Wall_BottomEdge_Hidden();
-                trwallbtmhn.Build(terrainObj, theme, variant);
+                new Terrain_Wall_BottomEdge_Hidden().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_wall_leftCorner_hidden:
-                Terrain_Wall_LeftCorner_Hidden trwallltcrhdn = new Terrain_Wall_LeftCorner_Hidden();
-                trwallltcrhdn.Build(terrainObj, theme, variant);
+                new Terrain_Wall_LeftCorner_Hidden().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_wall_rightCorner_hidden:
-                Terrain_Wall_RightCorner_Hidden trwallrgtcrhdn = new Terrain_Wall_RightCorner_Hidden();
-                trwallrgtcrhdn.Build(terrainObj, theme, variant);
+                new Terrain_Wall_RightCorner_Hidden().Build(terrainObj, theme, variant);
                 break;
             // The hidden tower cases mirror the visible base, cap and middle tower builders.
             case TileClassification.terrain_tower_base_hidden:
-                Terrain_Tower_Base_Hidden trtwrbsehdn = new Terrain_Tower_Base_Hidden();
-                trtwrbsehdn.Build(terrainObj, theme, variant);
+                new Terrain_Tower_Base_Hidden().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_tower_cap_hidden:
-                Terrain_Tower_Cap_Hidden trtwrcaphdn = new Terrain_Tower_Cap_Hidden();
-                trtwrcaphdn.Build(terrainObj, theme, variant);
+                new Terrain_Tower_Cap_Hidden().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_tower_middle_hidden:
-                Terrain_Tower_Middle_Hidden trtwrmdlhdn = new Terrain_Tower_Middle_Hidden();
-                trtwrmdlhdn.Build(terrainObj, theme, variant);
+                new Terrain_Tower_Middle_Hidden().Build(terrainObj, theme, variant);
                 break;
             // Hidden groundWall pieces come in more combinations than the visible ones, such as
             // caps joined with edges or corners, and each has its own builder.
             case TileClassification.terrain_groundWall_leftCap_hidden:
-                Terrain_GroundWall_LeftCap_Hidden trgndwllleftedghdn = new Terrain_GroundWall_LeftCap_Hidden();
-                trgndwllleftedghdn.Build(terrainObj, theme, variant);
+                new Terrain_GroundWall_LeftCap_Hidden().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_groundWall_leftCap_rightCap_hidden:
-                Terrain_GroundWall_LeftCap_RightCap_Hidden trgndwllleftrgtcphdn = new Terrain_GroundWall_LeftCap_RightCap_Hidden();
-                trgndwllleftrgtcphdn.Build(terrainObj, theme, variant);
+                new Terrain_GroundWall_LeftCap_RightCap_Hidden().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_groundWall_rightCap_rightEdge_hidden:
-                Terrain_GroundWall_RightCap_RightEdge_Hidden trgndwllrtcaprtedghdn = new Terrain_GroundWall_RightCap_RightEdge_Hidden();
-                trgndwllrtcaprtedghdn.Build(terrainObj, theme, variant);
+                new Terrain_GroundWall_RightCap_RightEdge_Hidden().Build(terrainObj, theme, variant);
                 break;
 
             case TileClassification.terrain_groundWall_leftCapCorner_hidden:
 
                 // The blank lines around this case body do not change how it runs; it creates and
                 // builds one object like every other case.
-                Terrain_GroundWall_LeftCapCorner_Hidden trgndwllleftcphiden = new Terrain_GroundWall_LeftCapCorner_Hidden();
-                trgndwllleftcphiden.Build(terrainObj, theme, variant);
+                new Terrain_GroundWall_LeftCapCorner_Hidden().Build(terrainObj, theme, variant);
 
                 break;
 
             case TileClassification.terrain_groundWall_rightCap_hidden:
-                Terrain_GroundWall_RightCap_Hidden trgndwllrgtcphdn = new Terrain_GroundWall_RightCap_Hidden();
-                trgndwllrgtcphdn.Build(terrainObj, theme, variant);
+                new Terrain_GroundWall_RightCap_Hidden().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_groundWall_leftCap_leftEdge_hidden:
-                Terrain_GroundWall_LeftCap_LeftEdge_Hidden trgndwllleftcphdn = new Terrain_GroundWall_LeftCap_LeftEdge_Hidden();
-                trgndwllleftcphdn.Build(terrainObj, theme, variant);
+                new Terrain_GroundWall_LeftCap_LeftEdge_Hidden().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_groundWall_rightCapCorner_hidden:
-                Terrain_GroundWall_RightCapCorner_Hidden trgndwllrtcrhdn = new Terrain_GroundWall_RightCapCorner_Hidden();
-                trgndwllrtcrhdn.Build(terrainObj, theme, variant);
+                new Terrain_GroundWall_RightCapCorner_Hidden().Build(terrainObj, theme, variant);
                 break;
 
             // The enum spells the value leftCapBottomEdge, while the class separates the parts as
             // LeftCap_BottomEdge. The right-cap case below follows the same pattern.
             case TileClassification.terrain_groundWall_leftCapBottomEdge_hidden:
-                Terrain_GroundWall_LeftCap_BottomEdge_Hidden trgndwannleftcphdn = new Terrain_GroundWall_LeftCap_BottomEdge_Hidden();
-                trgndwannleftcphdn.Build(terrainObj, theme, variant);
+                new Terrain_GroundWall_LeftCap_BottomEdge_Hidden().Build(terrainObj, theme, variant);
                 break;
 
             case TileClassification.terrain_groundWall_rightCapBottomEdge_hidden:
-                Terrain_GroundWall_RightCap_BottomEdge_Hidden trgndwllrrgtcphdn = new Terrain_GroundWall_RightCap_BottomEdge_Hidden();
-                trgndwllrrgtcphdn.Build(terrainObj, theme, variant);
+                new Terrain_GroundWall_RightCap_BottomEdge_Hidden().Build(terrainObj, theme, variant);
                 break;
 
             // The hidden two-sided middle pieces, and the ground middle pieces after them, each
             // get a left-cap, right-cap or plain variant.
             case TileClassification.terrain_twoSided_middle_leftCap_hidden:
-                Terrain_TwoSided_Middle_LeftCap_Hidden trtwosdmdllcphdn = new Terrain_TwoSided_Middle_LeftCap_Hidden();
-                trtwosdmdllcphdn.Build(terrainObj, theme, variant);
+                new Terrain_TwoSided_Middle_LeftCap_Hidden().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_twoSided_middle_rightCap_hidden:
-                Terrain_TwoSided_Middle_RightCap_Hidden trtwosrtcphdn = new Terrain_TwoSided_Middle_RightCap_Hidden();
-                trtwosrtcphdn.Build(terrainObj, theme, variant);
+                new Terrain_TwoSided_Middle_RightCap_Hidden().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_twoSided_middle_hidden:
-                Terrain_TwoSided_Middle_Hidden trwosdmldgdhdn = new Terrain_TwoSided_Middle_Hidden();
-                trwosdmldgdhdn.Build(terrainObj, theme, variant);
+                new Terrain_TwoSided_Middle_Hidden().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_ground_middle_rightCap_hidden:
-                Terrain_Ground_Middle_RightCap_Hidden trgndmldrtcphdn = new Terrain_Ground_Middle_RightCap_Hidden();
-                trgndmldrtcphdn.Build(terrainObj, theme, variant);
+                new Terrain_Ground_Middle_RightCap_Hidden().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_ground_middle_leftCap_hidden:
-                Terrain_Ground_Middle_LeftCap_Hidden trgndmldlftcphdn = new Terrain_Ground_Middle_LeftCap_Hidden();
-                trgndmldlftcphdn.Build(terrainObj, theme, variant);
+                new Terrain_Ground_Middle_LeftCap_Hidden().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_twoSided_rightCap_hidden:
-                Terrain_TwoSided_RightCap_Hidden ttrwotssdrtcphlhdn = new Terrain_TwoSided_RightCap_Hidden();
-                ttrwotssdrtcphlhdn.Build(terrainObj, theme, variant);
+                new Terrain_TwoSided_RightCap_Hidden().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_twoSided_leftCap_hidden:
-                Terrain_TwoSided_LeftCap_Hidden trtwlfcphdn = new Terrain_TwoSided_LeftCap_Hidden();
-                trtwlfcphdn.Build(terrainObj, theme, variant);
+                new Terrain_TwoSided_LeftCap_Hidden().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_ground_middle_hidden:
-                Terrain_Ground_Middle_Hidden trgndmldlhdn = new Terrain_Ground_Middle_Hidden();
-                trgndmldlhdn.Build(terrainObj, theme, variant);
+                new Terrain_Ground_Middle_Hidden().Build(terrainObj, theme, variant);
                 break;
             // These visible twoSided and ground middle cases appear after the hidden group.
             // Because the switch matches on value, where a case sits in the list does not matter.
             case TileClassification.terrain_twoSided_rightCap:
-                Terrain_TwoSided_RightCap trtwsdltcap = new Terrain_TwoSided_RightCap();
-                trtwsdltcap.Build(terrainObj, theme, variant);
+                new Terrain_TwoSided_RightCap().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_twoSided_leftCap:
-                Terrain_TwoSided_LeftCap trtwsdlftcp = new Terrain_TwoSided_LeftCap();
-                trtwsdlftcp.Build(terrainObj, theme, variant);
+                new Terrain_TwoSided_LeftCap().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_twoSided_middle:
-                Terrain_TwoSided_Middle trtwsdmld = new Terrain_TwoSided_Middle();
-                trtwsdmld.Build(terrainObj, theme, variant);
+                new Terrain_TwoSided_Middle().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_ground_middle:
-                Terrain_Ground_Middle trgndmdl =new Terrain_Ground_Middle();
-                trgndmdl.Build(terrainObj, theme, variant);
+                new Terrain_Ground_Middle().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_twoSided_middle_rightCap:
-                Terrain_TwoSided_Middle_RightCap trtnmdlrt = new Terrain_TwoSided_Middle_RightCap();
-                trtnmdlrt.Build(terrainObj, theme, variant);
+                new Terrain_TwoSided_Middle_RightCap().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_twoSided_middle_leftCap:
-                Terrain_TwoSided_Middle_LeftCap trtnmddltcp = new Terrain_TwoSided_Middle_LeftCap();
-                trtnmddltcp.Build(terrainObj, theme, variant);
+                new Terrain_TwoSided_Middle_LeftCap().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_ground_middle_rightCap:
-                Terrain_Ground_Middle_RightCap trgnmdlrt = new Terrain_Ground_Middle_RightCap();
-                trgnmdlrt.Build(terrainObj, theme, variant);
+                new Terrain_Ground_Middle_RightCap().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_ground_middle_leftCap:
-                Terrain_Ground_Middle_LeftCap trgnmdlltcp = new Terrain_Ground_Middle_LeftCap();
-                trgnmdlltcp.Build(terrainObj, theme, variant);
+                new Terrain_Ground_Middle_LeftCap().Build(terrainObj, theme, variant);
                 break;
 
             // The cave-backing set has sixteen cases: four corners, four edges, a centre, and the
             // caps, horizontal and vertical strips and single tile used for runs one tile thick.
             case TileClassification.terrain_caveBacking_topLeft:
-                Terrain_CaveBacking_TopLeft tbkngtopLxyzn = new Terrain_CaveBacking_TopLeft();
-                tbkngtopLxyzn.Build(terrainObj, theme, variant);
+                new Terrain_CaveBacking_TopLeft().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_caveBacking_topEdge:
-                Terrain_CaveBacking_TopEdge tbkngtpedge = new Terrain_CaveBacking_TopEdge();
-                tbkngtpedge.Build(terrainObj, theme, variant);
+                new Terrain_CaveBacking_TopEdge().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_caveBacking_topRight:
-                Terrain_CaveBacking_TopRight tbkngtprxyz = new Terrain_CaveBacking_TopRight();
-                tbkngtprxyz.Build(terrainObj, theme, variant);
+                new Terrain_CaveBacking_TopRight().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_caveBacking_leftEdge:
-                Terrain_CaveBacking_LeftEdge tbkngledge = new Terrain_CaveBacking_LeftEdge();
-                tbkngledge.Build(terrainObj, theme, variant);
+                new Terrain_CaveBacking_LeftEdge().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_caveBacking_center:
-                Terrain_CaveBacking_Center tbkngcntrtwsdlfcap = new Terrain_CaveBacking_Center();
-                tbkngcntrtwsdlfcap.Build(terrainObj, theme, variant);
+                new Terrain_CaveBacking_Center().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_caveBacking_rightEdge:
-                Terrain_CaveBacking_RightEdge tbkngredgen = new Terrain_CaveBacking_RightEdge();
-                tbkngredgen.Build(terrainObj, theme, variant);
+                new Terrain_CaveBacking_RightEdge().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_caveBacking_bottomLeft:
-                Terrain_CaveBacking_BottomLeft tbkngbtml = new Terrain_CaveBacking_BottomLeft();
-                tbkngbtml.Build(terrainObj, theme, variant);
+                new Terrain_CaveBacking_BottomLeft().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_caveBacking_bottomEdge:
-                Terrain_CaveBacking_BottomEdge tbkngbtee = new Terrain_CaveBacking_BottomEdge();
-                tbkngbtee.Build(terrainObj, theme, variant);
+                new Terrain_CaveBacking_BottomEdge().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_caveBacking_bottomRight:
-                Terrain_CaveBacking_BottomRight tbknbtmr = new Terrain_CaveBacking_BottomRight();
-                tbknbtmr.Build(terrainObj, theme, variant);
+                new Terrain_CaveBacking_BottomRight().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_caveBacking_leftCap:
-                Terrain_CaveBacking_LeftCap tbkns1edge = new Terrain_CaveBacking_LeftCap();
-                tbkns1edge.Build(terrainObj, theme, variant);
+                new Terrain_CaveBacking_LeftCap().Build(terrainObj, theme, variant);
                 break;
             // Horizontal and vertical are the bodies of one-tile-thick backing strips. leftCap and
             // rightCap close the horizontal strip, and topCap and bottomCap close the vertical
             // one.
             case TileClassification.terrain_caveBacking_horizontal:
-                Terrain_CaveBacking_Horizontal hznt = new Terrain_CaveBacking_Horizontal();
-                hznt.Build(terrainObj, theme, variant);
+                new Terrain_CaveBacking_Horizontal().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_caveBacking_rightCap:
-                Terrain_CaveBacking_RightCap bcksrtg = new Terrain_CaveBacking_RightCap();
-                bcksrtg.Build(terrainObj, theme, variant);
+                new Terrain_CaveBacking_RightCap().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_caveBacking_topCap:
-                Terrain_CaveBacking_TopCap bcknstcp = new Terrain_CaveBacking_TopCap();
-                bcknstcp.Build(terrainObj, theme, variant);
+                new Terrain_CaveBacking_TopCap().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_caveBacking_vertical:
-                Terrain_CaveBacking_Vertical bckvrt = new Terrain_CaveBacking_Vertical();
-                bckvrt.Build(terrainObj, theme, variant);
+                new Terrain_CaveBacking_Vertical().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_caveBacking_bottomCap:
-                Terrain_CaveBacking_BottomCap bckns1bcp = new Terrain_CaveBacking_BottomCap();
-                bckns1bcp.Build(terrainObj, theme, variant);
+                new Terrain_CaveBacking_BottomCap().Build(terrainObj, theme, variant);
                 break;
             case TileClassification.terrain_caveBacking_single:
-                Terrain_CaveBacking_Single bcknsgl = new Terrain_CaveBacking_Single();
-                bcknsgl.Build(terrainObj, theme, variant);
+                new Terrain_CaveBacking_Single().Build(terrainObj, theme, variant);
                 break;
             // The spiked one-sided platform cases do not create builder objects. They call static
             // ATBuilder methods with the same object, theme and variant arguments.
@@ -771,23 +651,23 @@ public static partial class ATBuilder {
     public static GameObject CreateCheckpoint(Theme theme = Theme.DesignMode) {
         // theme defaults to DesignMode, so calling this with no argument gives the design-mode
         // checkpoint.
-        GameObject goj = null;
+        GameObject checkpoint = null;
         if (theme == Theme.DesignMode) {
             // The two branches load from different folders, and the asset names differ in
             // capitalisation ("checkpoint" and "CheckPoint").
-            goj = Object.Instantiate(Resources.Load("Prefabs/DesignModeVersion/checkpoint")) as GameObject;
+            checkpoint = Object.Instantiate(Resources.Load("Prefabs/DesignModeVersion/checkpoint")) as GameObject;
 
 
         }
         else {
-            goj = Object.Instantiate(Resources.Load("Prefabs/Interactables/CheckPoint")) as GameObject;
+            checkpoint = Object.Instantiate(Resources.Load("Prefabs/Interactables/CheckPoint")) as GameObject;
         }
 
         // Both theme branches reach this step, so every checkpoint gets the same "Interactable"
         // trigger tagged "delete".
-        GameObject collider = ColliderBuilder.CreateStandardBoxColliderAsTrigger(goj.transform, LayerMask.NameToLayer("Interactable"));
+        GameObject collider = ColliderBuilder.CreateStandardBoxColliderAsTrigger(checkpoint.transform, LayerMask.NameToLayer("Interactable"));
         collider.tag = "delete";
-        return goj;
+        return checkpoint;
     }
 
     /// <summary>
@@ -858,8 +738,8 @@ public static partial class ATBuilder {
         }
         // The prefab path uses the theme name, giving
         // "Prefabs/Environments/X/Hazard/hazard_treadmill" for a theme value X.
-        GameObject goj = Object.Instantiate(Resources.Load("Prefabs/Environments/" + theme.ToString()+ "/Hazard/hazard_treadmill")) as GameObject;
-        TreadmillAT script = goj.GetComponent<TreadmillAT>();
+        GameObject treadmill = Object.Instantiate(Resources.Load("Prefabs/Environments/" + theme.ToString()+ "/Hazard/hazard_treadmill")) as GameObject;
+        TreadmillAT script = treadmill.GetComponent<TreadmillAT>();
         script.spaces = spaces;
         // Only the x part of the direction is written, from the integer argument. The y part keeps
         // whatever value the prefab's TreadmillAT had.
@@ -867,17 +747,17 @@ public static partial class ATBuilder {
         // speed defaults to 3 when the caller leaves it out.
         script.speed = speed;
         // The treadmill is moved to a local z of -10.
-        goj.transform.SetLocalZ(-10f);
+        treadmill.transform.SetLocalZ(-10f);
 
         // Application.isPlaying is false while the editor is not in play mode, so the trigger is
         // added only to treadmills built there. A treadmill created while the game runs gets no
         // trigger from this method.
         if(!Application.isPlaying) {
-            GameObject collider = ColliderBuilder.CreateStandardBoxColliderAsTrigger(goj.transform, LayerMask.NameToLayer("Interactable"));
+            GameObject collider = ColliderBuilder.CreateStandardBoxColliderAsTrigger(treadmill.transform, LayerMask.NameToLayer("Interactable"));
             collider.tag = "delete";
         }
 
-        return goj;
+        return treadmill;
     }
 
     /// <summary>
@@ -930,21 +810,21 @@ public static partial class ATBuilder {
     /// Chest items count. How many instances of each item to spawn when rewards are given. Should always be an equal list size to chestItems.
     /// </param>
     public static GameObject CreateChest(Theme theme, int chestType, ChestItems[] chestItems, int[] chestItemsEachQuantity) {
-        // goj stays null unless chestType is 0, 1 or 2. Any other value, such as 3 or -1, skips
+        // chest stays null unless chestType is 0, 1 or 2. Any other value, such as 3 or -1, skips
         // both switches and takes the error branch at the end.
-        GameObject goj = null;
+        GameObject chest = null;
         if (theme == Theme.DesignMode) {
             // In DesignMode, 0 loads the unlocked chest, 1 the locked dinky chest and 2 the locked
             // fancy chest, all from DesignModeVersion.
             switch (chestType) {
                 case 0:
-                    goj = Object.Instantiate(Resources.Load("Prefabs/DesignModeVersion/chest_unlocked")) as GameObject;
+                    chest = Object.Instantiate(Resources.Load("Prefabs/DesignModeVersion/chest_unlocked")) as GameObject;
                     break;
                 case 1:
-                    goj = Object.Instantiate(Resources.Load("Prefabs/DesignModeVersion/chest_locked_dinky")) as GameObject;
+                    chest = Object.Instantiate(Resources.Load("Prefabs/DesignModeVersion/chest_locked_dinky")) as GameObject;
                     break;
                 case 2:
-                    goj = Object.Instantiate(Resources.Load("Prefabs/DesignModeVersion/chest_locked_fancy")) as GameObject;
+                    chest = Object.Instantiate(Resources.Load("Prefabs/DesignModeVersion/chest_locked_fancy")) as GameObject;
                     break;
             }
         } else {
@@ -952,13 +832,13 @@ public static partial class ATBuilder {
             // in Interactables.
             switch (chestType) {
                 case 0:
-                    goj = Object.Instantiate(Resources.Load("Prefabs/Interactables/chest_unlocked")) as GameObject;
+                    chest = Object.Instantiate(Resources.Load("Prefabs/Interactables/chest_unlocked")) as GameObject;
                     break;
                 case 1:
-                    goj = Object.Instantiate(Resources.Load("Prefabs/Interactables/chest_locked_dinky")) as GameObject;
+                    chest = Object.Instantiate(Resources.Load("Prefabs/Interactables/chest_locked_dinky")) as GameObject;
                     break;
                 case 2:
-                    goj = Object.Instantiate(Resources.Load("Prefabs/Interactables/chest_locked_fancy")) as GameObject;
+                    chest = Object.Instantiate(Resources.Load("Prefabs/Interactables/chest_locked_fancy")) as GameObject;
                     break;
             }
         }
@@ -966,10 +846,10 @@ public static partial class ATBuilder {
 
         // In here we need to call into our spawner and give it info about the contents of it's chest.
 
-        if (goj != null) {
+        if (chest != null) {
             // GetComponentInChildren also looks at the chest's root object. The first Spawner
             // found is the one that receives the contents.
-            Spawner containerSpawner = goj.GetComponentInChildren<Spawner>();
+            Spawner containerSpawner = chest.GetComponentInChildren<Spawner>();
             
             GameObject container = containerSpawner.gameObject.transform.parent.gameObject;
 
@@ -1006,9 +886,9 @@ public static partial class ATBuilder {
 
             // The trigger is added only on the success path, after the contents step, so a
             // returned chest always has it.
-            GameObject collider = ColliderBuilder.CreateStandardBoxColliderAsTrigger(goj.transform, LayerMask.NameToLayer("Interactable"));
+            GameObject collider = ColliderBuilder.CreateStandardBoxColliderAsTrigger(chest.transform, LayerMask.NameToLayer("Interactable"));
             collider.tag = "delete";
-            return goj;
+            return chest;
 
             
         } else {
