@@ -31,7 +31,7 @@ public static partial class ATBuilder {
         GameObject bottomEdge          = null;
         GameObject rightEdge           = null;
         GameObject middleTile          = null;
-        var        bottomEdgeSqueeze1  = new GameObject[squeezeWidth];
+        var        topRowSqueeze       = new GameObject[squeezeWidth];
         var        rightEdgeSqueeze    = new GameObject[squeezeHeight];
         var        bottomEdgeSqueeze   = new GameObject[squeezeWidth];
         var        middleSqueeze       = new GameObject[squeezeHeight, squeezeWidth];
@@ -67,12 +67,12 @@ public static partial class ATBuilder {
             middle = CreateTerrainTile(theme, TileClassification.terrain_ground, variant);
             for (var i = 0; i < squeezeWidth; i++)
             {
-                bottomEdgeSqueeze1[i] = Object.Instantiate(middle) as GameObject;
+                topRowSqueeze[i] = Object.Instantiate(middle) as GameObject;
                 // i = 0 is the column next to the cap, and each step moves one tile further left;
                 // when width > 1 the last clone lands at x = 0.
                 var xPos = width * TILE_SIZE - i * TILE_SIZE - TILE_SIZE * 2;
-                bottomEdgeSqueeze1[i].transform.parent = body.transform;
-                bottomEdgeSqueeze1[i].transform.SetLocalPosition(xPos, 0, 0);
+                topRowSqueeze[i].transform.parent = body.transform;
+                topRowSqueeze[i].transform.SetLocalPosition(xPos, 0, 0);
 
                 // Companion trigger for this one clone, offset 1.34 to its right and rotated like
                 // the component trigger; parenting it to body keeps it with the tiles.
@@ -86,7 +86,7 @@ public static partial class ATBuilder {
                 var toggleOnTrigger = gameObj.AddComponent<EdgeCollider2D>();
                 var toggleScripts   = gameObj.AddComponent<ToggleScriptsOnTrigger>();
                 toggleOnTrigger.isTrigger = true;
-                toggleScripts.obj         = bottomEdgeSqueeze1[i];
+                toggleScripts.obj         = topRowSqueeze[i];
                 // Each trigger controls exactly one clone through obj, and Init is called only
                 // once obj is set.
                 toggleScripts.Init();
@@ -221,7 +221,7 @@ public static partial class ATBuilder {
         GameObject bottomEdge          = null;
         GameObject leftEdge            = null;
         GameObject middleTile          = null;
-        var        bottomEdgeSqueeze1  = new GameObject[squeezeWidth];
+        var        topRowSqueeze       = new GameObject[squeezeWidth];
         var        leftEdgeSqueeze     = new GameObject[squeezeHeight];
         var        bottomEdgeSqueeze   = new GameObject[squeezeWidth];
         var        middleSqueeze       = new GameObject[squeezeHeight, squeezeWidth];
@@ -250,11 +250,11 @@ public static partial class ATBuilder {
             middle = CreateTerrainTile(theme, TileClassification.terrain_ground, variant);
             for (var i = 0; i < squeezeWidth; i++)
             {
-                bottomEdgeSqueeze1[i] = Object.Instantiate(middle) as GameObject;
+                topRowSqueeze[i] = Object.Instantiate(middle) as GameObject;
                 // i = 0 is the column next to the left cap, and each step moves one tile right.
                 var xPos = TILE_SIZE + i * TILE_SIZE;
-                bottomEdgeSqueeze1[i].transform.parent = body.transform;
-                bottomEdgeSqueeze1[i].transform.SetLocalPosition(xPos, 0, 0);
+                topRowSqueeze[i].transform.parent = body.transform;
+                topRowSqueeze[i].transform.SetLocalPosition(xPos, 0, 0);
 
                 // The trigger sits 1.34 to the left of its tile, mirroring the rightward offset.
                 var gameObj = new GameObject("Visual & Collider Trigger");
@@ -265,7 +265,7 @@ public static partial class ATBuilder {
                 var toggleOnTrigger = gameObj.AddComponent<EdgeCollider2D>();
                 var toggleScripts   = gameObj.AddComponent<ToggleScriptsOnTrigger>();
                 toggleOnTrigger.isTrigger = true;
-                toggleScripts.obj         = bottomEdgeSqueeze1[i];
+                toggleScripts.obj         = topRowSqueeze[i];
                 toggleScripts.Init();
             }
             Object.DestroyImmediate(middle);
