@@ -32,7 +32,7 @@ public static partial class ATBuilder
             // LayerMask.NameToLayer returns -1 when the project defines no "Proximity" layer, and
             // Unity rejects -1 as a GameObject layer, so that layer must exist in the project
             // settings.
-            root.layer = (int)LayerMask.NameToLayer("Proximity");
+            root.layer = LayerMask.NameToLayer("Proximity");
             GameObject tilePiece = null;
             GameObject tileDecorations = null;
             // Any theme other than DesignMode gets the full piece-based art, and only DesignMode
@@ -90,7 +90,7 @@ public static partial class ATBuilder
             // A 1 by 1 box centred on the root, with zero offset, on the HiddenTile layer. Every
             // class in this file adds this same box, including shapes that get no edge chain. The
             // HiddenTile layer name must also exist, for the same reason as Proximity.
-            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, (int)LayerMask.NameToLayer("HiddenTile"));
+            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, LayerMask.NameToLayer("HiddenTile"));
 
             return root;
         }
@@ -107,7 +107,7 @@ public static partial class ATBuilder
         public override GameObject Build(GameObject root, Theme theme, Variant variant)
         {
             root.name = theme.ToString() + "_Terrain_TwoSided_Middle_Hidden";
-            root.layer = (int)LayerMask.NameToLayer("Proximity");
+            root.layer = LayerMask.NameToLayer("Proximity");
             GameObject tilePiece = null;
             GameObject tileDecorations = null;
             if (theme != Theme.DesignMode)
@@ -143,7 +143,7 @@ public static partial class ATBuilder
             // This is the same single top segment as the right-cap variant, from x = -1.3 to 1.3
             // at y = 1.3.
             ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(-1.3f, 1.3f), new Vector2(1.3f, 1.3f));
-            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, (int)LayerMask.NameToLayer("HiddenTile"));
+            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, LayerMask.NameToLayer("HiddenTile"));
 
             return root;
         }
@@ -158,7 +158,7 @@ public static partial class ATBuilder
         public override GameObject Build(GameObject root, Theme theme, Variant variant)
         {
             root.name = theme.ToString() + "_Terrain_Wall_RightCap_Hidden";
-            root.layer = (int)LayerMask.NameToLayer("Proximity");
+            root.layer = LayerMask.NameToLayer("Proximity");
             GameObject tilePiece = null;
             GameObject tileDecorations = null;
             if (theme != Theme.DesignMode)
@@ -193,7 +193,7 @@ public static partial class ATBuilder
             // The three points run up the left side from (-1.3, -1.3) to (-1.3, 1.3), then across
             // the top to (1.3, 1.3), giving two joined segments.
             ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(-1.3f, -1.3f), new Vector2(-1.3f, 1.3f), new Vector2(1.3f, 1.3f));
-            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, (int)LayerMask.NameToLayer("HiddenTile"));
+            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, LayerMask.NameToLayer("HiddenTile"));
 
             return root;
         }
@@ -208,7 +208,7 @@ public static partial class ATBuilder
         public override GameObject Build(GameObject root, Theme theme, Variant variant)
         {
             root.name = theme.ToString() + "_Terrain_Wall_LeftCap_Hidden";
-            root.layer = (int)LayerMask.NameToLayer("Proximity");
+            root.layer = LayerMask.NameToLayer("Proximity");
             GameObject tilePiece = null;
             GameObject tileDecorations = null;
             if (theme != Theme.DesignMode)
@@ -243,7 +243,7 @@ public static partial class ATBuilder
             // The chain runs across the top from (-1.3, 1.3) to (1.3, 1.3) and then down the right
             // side to (1.3, -1.3). It is the mirror of the right-cap chain.
             ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(-1.3f, 1.3f), new Vector2(1.3f, 1.3f), new Vector2(1.3f, -1.3f));
-            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, (int)LayerMask.NameToLayer("HiddenTile"));
+            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, LayerMask.NameToLayer("HiddenTile"));
 
             return root;
         }
@@ -258,7 +258,7 @@ public static partial class ATBuilder
         public override GameObject Build(GameObject root, Theme theme, Variant variant)
         {
             root.name = theme.ToString() + "_Terrain_Wall_Hidden";
-            root.layer = (int)LayerMask.NameToLayer("Proximity");
+            root.layer = LayerMask.NameToLayer("Proximity");
             GameObject tilePiece = null;
             GameObject tileDecorations = null;
             if (theme != Theme.DesignMode)
@@ -291,7 +291,7 @@ public static partial class ATBuilder
             hiddenTile.decoy = tilePiece;
 
             // No edge chain is attached for this shape, so the box collider is its only collider.
-            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, (int)LayerMask.NameToLayer("HiddenTile"));
+            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, LayerMask.NameToLayer("HiddenTile"));
             return root;
         }
     }
@@ -305,7 +305,7 @@ public static partial class ATBuilder
         public override GameObject Build(GameObject root, Theme theme, Variant variant)
         {
             root.name = theme.ToString() + "_Terrain_Wall_RightEdge_Hidden";
-            root.layer = (int)LayerMask.NameToLayer("Proximity");
+            root.layer = LayerMask.NameToLayer("Proximity");
             GameObject tilePiece = null;
             GameObject tileDecorations = null;
             if (theme != Theme.DesignMode)
@@ -337,7 +337,7 @@ public static partial class ATBuilder
 
             // The chain is one vertical segment on the right, from (1.3, 1.3) down to (1.3, -1.3).
             ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(1.3f, 1.3f), new Vector2(1.3f, -1.3f));
-            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, (int)LayerMask.NameToLayer("HiddenTile"));
+            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, LayerMask.NameToLayer("HiddenTile"));
 
             return root;
         }
@@ -350,7 +350,7 @@ public static partial class ATBuilder
         public override GameObject Build(GameObject root, Theme theme, Variant variant)
         {
             root.name = theme.ToString() + "_Terrain_Wall_LeftEdge_Hidden";
-            root.layer = (int)LayerMask.NameToLayer("Proximity");
+            root.layer = LayerMask.NameToLayer("Proximity");
             GameObject tilePiece = null;
             GameObject tileDecorations = null;
             if (theme != Theme.DesignMode)
@@ -383,7 +383,7 @@ public static partial class ATBuilder
             // The chain is one vertical segment on the left, from (-1.3, 1.3) down to (-1.3,
             // -1.3).
             ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(-1.3f, 1.3f), new Vector2(-1.3f, -1.3f));
-            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, (int)LayerMask.NameToLayer("HiddenTile"));
+            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, LayerMask.NameToLayer("HiddenTile"));
 
             return root;
         }
@@ -398,7 +398,7 @@ public static partial class ATBuilder
         public override GameObject Build(GameObject root, Theme theme, Variant variant)
         {
             root.name = theme.ToString() + "_Terrain_Wall_BottomEdge_Hidden";
-            root.layer = (int)LayerMask.NameToLayer("Proximity");
+            root.layer = LayerMask.NameToLayer("Proximity");
             GameObject tilePiece = null;
             GameObject tileDecorations = null;
             if (theme != Theme.DesignMode)
@@ -433,7 +433,7 @@ public static partial class ATBuilder
             // The chain is one horizontal segment along the bottom, from (-1.3, -1.3) to (1.3,
             // -1.3).
             ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(-1.3f, -1.3f), new Vector2(1.3f, -1.3f));
-            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, (int)LayerMask.NameToLayer("HiddenTile"));
+            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, LayerMask.NameToLayer("HiddenTile"));
 
             return root;
         }
@@ -448,7 +448,7 @@ public static partial class ATBuilder
         public override GameObject Build(GameObject root, Theme theme, Variant variant)
         {
             root.name = theme.ToString() + "_Terrain_Wall_LeftCorner_Hidden";
-            root.layer = (int)LayerMask.NameToLayer("Proximity");
+            root.layer = LayerMask.NameToLayer("Proximity");
             GameObject tilePiece = null;
             GameObject tileDecorations = null;
             if (theme != Theme.DesignMode)
@@ -481,7 +481,7 @@ public static partial class ATBuilder
             // The chain goes down the left side from (-1.3, 1.3) to (-1.3, -1.3), then along the
             // bottom to (1.3, -1.3). The corner point is shared, so the two segments join.
             ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(-1.3f, 1.3f), new Vector2(-1.3f, -1.3f), new Vector2(1.3f, -1.3f));
-            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, (int)LayerMask.NameToLayer("HiddenTile"));
+            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, LayerMask.NameToLayer("HiddenTile"));
 
             return root;
         }
@@ -496,7 +496,7 @@ public static partial class ATBuilder
         public override GameObject Build(GameObject root, Theme theme, Variant variant)
         {
             root.name = theme.ToString() + "_Terrain_Wall_RightCorner_Hidden";
-            root.layer = (int)LayerMask.NameToLayer("Proximity");
+            root.layer = LayerMask.NameToLayer("Proximity");
             GameObject tilePiece = null;
             GameObject tileDecorations = null;
             if (theme != Theme.DesignMode)
@@ -529,7 +529,7 @@ public static partial class ATBuilder
             // The chain goes down the right side from (1.3, 1.3) to (1.3, -1.3), then along the
             // bottom to (-1.3, -1.3). The order of points is the mirror of the left corner.
             ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(1.3f, 1.3f), new Vector2(1.3f, -1.3f), new Vector2(-1.3f, -1.3f));
-            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, (int)LayerMask.NameToLayer("HiddenTile"));
+            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, LayerMask.NameToLayer("HiddenTile"));
 
             return root;
         }
@@ -543,7 +543,7 @@ public static partial class ATBuilder
         public override GameObject Build(GameObject root, Theme theme, Variant variant)
         {
             root.name = theme.ToString() + "_Terrain_Tower_Base_Hidden";
-            root.layer = (int)LayerMask.NameToLayer("Proximity");
+            root.layer = LayerMask.NameToLayer("Proximity");
             GameObject tilePiece = null;
             GameObject tileDecorations = null;
             if (theme != Theme.DesignMode)
@@ -578,7 +578,7 @@ public static partial class ATBuilder
             // Four points trace the left side, the bottom and the right side. The chain starts at
             // (-1.3, 1.3) and ends at (1.3, 1.3), so the top stays open.
             ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(-1.3f, 1.3f), new Vector2(-1.3f, -1.3f), new Vector2(1.3f, -1.3f), new Vector2(1.3f, 1.3f));
-            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, (int)LayerMask.NameToLayer("HiddenTile"));
+            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, LayerMask.NameToLayer("HiddenTile"));
 
             return root;
         }
@@ -593,7 +593,7 @@ public static partial class ATBuilder
         public override GameObject Build(GameObject root, Theme theme, Variant variant)
         {
             root.name = theme.ToString() + "_Terrain_Tower_Cap_Hidden";
-            root.layer = (int)LayerMask.NameToLayer("Proximity");
+            root.layer = LayerMask.NameToLayer("Proximity");
             GameObject tilePiece = null;
             GameObject tileDecorations = null;
             if (theme != Theme.DesignMode)
@@ -628,7 +628,7 @@ public static partial class ATBuilder
             // Four points go up the left side, across the top and down the right side. The chain
             // ends at (1.3, -1.3) without returning to the start, so the bottom stays open.
             ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(-1.3f, -1.3f), new Vector2(-1.3f, 1.3f), new Vector2(1.3f, 1.3f), new Vector2(1.3f, -1.3f));
-            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, (int)LayerMask.NameToLayer("HiddenTile"));
+            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, LayerMask.NameToLayer("HiddenTile"));
 
             return root;
         }
@@ -643,7 +643,7 @@ public static partial class ATBuilder
         public override GameObject Build(GameObject root, Theme theme, Variant variant)
         {
             root.name = theme.ToString() + "_Terrain_Tower_Middle_Hidden";
-            root.layer = (int)LayerMask.NameToLayer("Proximity");
+            root.layer = LayerMask.NameToLayer("Proximity");
             GameObject tilePiece = null;
             GameObject tileDecorations = null;
             if (theme != Theme.DesignMode)
@@ -678,7 +678,7 @@ public static partial class ATBuilder
             // piece.
             ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(-1.3f, 1.3f), new Vector2(-1.3f, -1.3f));
             ColliderBuilder.AttachEdgeColliderGeneratorNoChild(root, true, new Vector2(1.3f, 1.3f), new Vector2(1.3f, -1.3f));
-            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, (int)LayerMask.NameToLayer("HiddenTile"));
+            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, LayerMask.NameToLayer("HiddenTile"));
 
             return root;
         }
@@ -693,7 +693,7 @@ public static partial class ATBuilder
         public override GameObject Build(GameObject root, Theme theme, Variant variant)
         {
             root.name = theme.ToString() + "_Terrain_GroundWall_LeftCap_RightCap_Hidden";
-            root.layer = (int)LayerMask.NameToLayer("Proximity");
+            root.layer = LayerMask.NameToLayer("Proximity");
             GameObject tilePiece = null;
             GameObject tileDecorations = null;
             if (theme != Theme.DesignMode)
@@ -737,7 +737,7 @@ public static partial class ATBuilder
             hiddenTile.decoy = tilePiece;
             // Like the plain wall, this shape has no edge chain, so the unit box is its only
             // collider.
-            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, (int)LayerMask.NameToLayer("HiddenTile"));
+            ColliderBuilder.CreateBoxCollider(root.transform, true, Vector2.one, Vector2.zero, LayerMask.NameToLayer("HiddenTile"));
 
             return root;
         }
