@@ -114,30 +114,30 @@ public class ColliderBuilder
   /// </summary>
   public static void CreateOneSidedColliders(Transform root, int layerMask = 0)
   {
-    GameObject gameObject1 = new GameObject("Physics Collider");
-    EdgeCollider2D edgeCollider2D = gameObject1.AddComponent<EdgeCollider2D>();
-    gameObject1.layer = LayerMask.NameToLayer("Terrain");
-    gameObject1.tag = "OneSided";
-    gameObject1.transform.parent = root.transform;
-    gameObject1.transform.localPosition = Vector3.zero;
-    gameObject1.transform.SetLocalY(0.45f);
-    gameObject1.transform.SetScaleX(Game.TILE_SIZE);
+    GameObject physicsCollider = new GameObject("Physics Collider");
+    EdgeCollider2D edgeCollider2D = physicsCollider.AddComponent<EdgeCollider2D>();
+    physicsCollider.layer = LayerMask.NameToLayer("Terrain");
+    physicsCollider.tag = "OneSided";
+    physicsCollider.transform.parent = root.transform;
+    physicsCollider.transform.localPosition = Vector3.zero;
+    physicsCollider.transform.SetLocalY(0.45f);
+    physicsCollider.transform.SetScaleX(Game.TILE_SIZE);
     // The trigger is a unit box scaled to a tile in both axes and centered at local y 0.5, just
     // above the edge at 0.45.
-    GameObject gameObject2 = new GameObject("One Sided Trigger");
-    gameObject2.layer = LayerMask.NameToLayer("Proximity");
-    DeactivateLayerCollision layerCollision = gameObject2.AddComponent<DeactivateLayerCollision>();
-    layerCollision.colliderToIgnore = (Collider2D) edgeCollider2D;
+    GameObject oneSidedTrigger = new GameObject("One Sided Trigger");
+    oneSidedTrigger.layer = LayerMask.NameToLayer("Proximity");
+    DeactivateLayerCollision layerCollision = oneSidedTrigger.AddComponent<DeactivateLayerCollision>();
+    layerCollision.colliderToIgnore = edgeCollider2D;
     layerCollision.feetCheckOffset = 0.1f;
-    BoxCollider2D boxCollider2D = gameObject2.AddComponent<BoxCollider2D>();
+    BoxCollider2D boxCollider2D = oneSidedTrigger.AddComponent<BoxCollider2D>();
     boxCollider2D.isTrigger = true;
     boxCollider2D.size = Vector2.one;
     boxCollider2D.center = Vector2.zero;
-    gameObject2.transform.parent = root.transform;
-    gameObject2.transform.localPosition = Vector3.zero;
-    gameObject2.transform.SetScaleX(Game.TILE_SIZE);
-    gameObject2.transform.SetScaleY(Game.TILE_SIZE);
-    gameObject2.transform.SetLocalY(0.5f);
+    oneSidedTrigger.transform.parent = root.transform;
+    oneSidedTrigger.transform.localPosition = Vector3.zero;
+    oneSidedTrigger.transform.SetScaleX(Game.TILE_SIZE);
+    oneSidedTrigger.transform.SetScaleY(Game.TILE_SIZE);
+    oneSidedTrigger.transform.SetLocalY(0.5f);
   }
 
   /// <summary>
