@@ -346,13 +346,13 @@ public class DoodleWizardBuzzSawAttack : AIActorBehavior
 		{
 			deltaXY2 = Vector2.right;
 		}
-		float num = 6.28318548f;
-		float num2 = Mathf.Atan2(deltaXY.y, deltaXY.x) - Mathf.Atan2(deltaXY2.y, deltaXY2.x);
-		if (num2 < 0f)
+		float fullTurn = 2f * Mathf.PI;
+		float angle = Mathf.Atan2(deltaXY.y, deltaXY.x) - Mathf.Atan2(deltaXY2.y, deltaXY2.x);
+		if (angle < 0f)
 		{
-			num2 += num;
+			angle += fullTurn;
 		}
-		num2 *= 57.29578f;
-		return num2;
+		angle *= Mathf.Rad2Deg;
+		return angle;
 	}
 }
