@@ -76,12 +76,12 @@ public class MovementParticleControl : MonoBehaviour {
 			deltaXY2 = Vector2.right;
 		}
 
-		float numb = 2 * Mathf.PI;
-		float angleRadians = Mathf.Atan2(deltaXY.y, deltaXY.x) - Mathf.Atan2(deltaXY2.y, deltaXY2.x);
-		if (angleRadians < 0) {
-			angleRadians = angleRadians + numb;
+		float fullTurn = 2 * Mathf.PI;
+		float angle = Mathf.Atan2(deltaXY.y, deltaXY.x) - Mathf.Atan2(deltaXY2.y, deltaXY2.x);
+		if (angle < 0) {
+			angle = angle + fullTurn;
 		}
-		angleRadians = angleRadians*(180/Mathf.PI);
-		return angleRadians;
+		angle = angle*(180/Mathf.PI);
+		return angle;
 	}
 }
