@@ -48,10 +48,9 @@ public class CupcakeAIActor : AIActor {
 		//setup attacks
 		if (cherryBombAttack == null)
 			cherryBombAttack = new CupcakeCherryBombAttack(this, cherryBombProperties, cherryBombProperties.detectionAreaInNumberOfTiles);
-		CupcakeCherryBombAttack s0 = cherryBombAttack;
 
-		AddAIBehavior(s0);
-		BehaviorCollection.Push(s0);
+		AddAIBehavior(cherryBombAttack);
+		BehaviorCollection.Push(cherryBombAttack);
 	}
 
 	public void DeactivateSelf () {
