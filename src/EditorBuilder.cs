@@ -74,7 +74,7 @@ public class EditorBuilder : ScriptableObject
 	/// building. Every position is (column * tileWidth, row * -tileWidth), so rows grow downward:
 	/// column 3, row 2 with 2.6333332 gives (7.9, -5.2666664).
 	/// </summary>
-	public float tileWidth = 2.6666665f;
+	public float tileWidth = Game.TILE_SIZE;
 	/// <summary>
 	/// Parent of LoadLandMass's temporary placement object; PostLoadLandMass destroys it and gives
 	/// its name to the batched object that replaces it.
