@@ -95,7 +95,7 @@ public class LevelBuilder : MonoBehaviour
 	/// World-unit size of one grid cell: column c sits at x = c * tileWidth and row r at y = -r *
 	/// tileWidth inside a holder, so cell (3, 2) lands at about (8.0, -5.33).
 	/// </summary>
-	public float tileWidth = 2.6666665f;
+	public float tileWidth = Game.TILE_SIZE;
 	
 	/// <summary>
 	/// Runs before any build call can be made on this component, so the singleton, cached
