@@ -47,7 +47,7 @@ public class PPEditorPanelMap : MonoBehaviour
 	/// Spacing between cell centres in the offset tables: gridSize plus 2. It equals the outline
 	/// width used for a one-cell sheet.
 	/// </summary>
-	private float unitLength = 220f + 2f;
+	private float unitLength = gridSize + 2f;
 	/// <summary>
 	/// Each table lists one cell-centre offset per cell of that sheet size, spread evenly around
 	/// the sheet's local position. Update measures these points against the screen centre.
@@ -349,8 +349,8 @@ public class PPEditorPanelMap : MonoBehaviour
 	/// </summary>
 	public Vector2 coordinatesToGrid(Vector2 coordinates)
 	{
-		float x = (float)Mathf.Round(coordinates.x/gridSize);
-		float y = (float)Mathf.Round(coordinates.y/gridSize);
+		float x = Mathf.Round(coordinates.x/gridSize);
+		float y = Mathf.Round(coordinates.y/gridSize);
 		
 		Vector2 grid = new Vector2(x,y);
 		return grid;
