@@ -2854,7 +2854,7 @@ public class PPEditorToolsEdit : MonoBehaviour
                         // Direction of the stroke in degrees from atan2, -180 to 180, with 0
                         // pointing right and 90 up; the loop below moves negatives into 0 to 360,
                         // so -90 becomes 270.
-                        float velocityAngle = ((float)(Math.Atan2(velocity.y, velocity.x)) * 180f / 3.1415927f);
+                        float velocityAngle = ((float)(Math.Atan2(velocity.y, velocity.x)) * 180f / Mathf.PI);
                         
                         //Convert -180 to 180, where 0 is right and 90 is up
                         //To a range of 0 - 360, where 90 is up, 180 is left, 270 is down and 360 is right
