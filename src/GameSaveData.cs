@@ -95,8 +95,8 @@ public class GameSaveData : MonoBehaviour
         PlayerPrefs.SetInt("Game_Tutorial_Played", 0);
         PlayerPrefs.SetInt("Game_First_Create", 0);
 
-        PlayerPrefs.SetInt("Settings_Dpad_Option", 1);
-        PlayerPrefs.SetInt("Settings_Button_Option", 1);
+        PlayerPrefs.SetInt("Settings_Dpad_Option", Controls.DPAD);
+        PlayerPrefs.SetInt("Settings_Button_Option", Controls.ACTION_JUMP);
 
         ObscuredPrefs.SetInt("Game_Arcade_Completed_Count", 0);
         ObscuredPrefs.SetInt("Game_Arcade_100d_Count", 0);
