@@ -125,8 +125,8 @@ public class AxeThrow : AIActorBehavior
         {
             // Both handlers are fetched by clip name, so they attach to whichever of Throw1 or
             // Throw2 was just chosen.
-            Actor.AnimationController.GetClipByName(currentAttackAnimation).anim.OnEnterFrame += new System.Action<int>(AttackAnimationOnEnterFrame);
-            Actor.AnimationController.GetClipByName(currentAttackAnimation).anim.OnComplete += new System.Action<AfterEffectAnimation>(AttackAnimationOnComplete);
+            Actor.AnimationController.GetClipByName(currentAttackAnimation).anim.OnEnterFrame += AttackAnimationOnEnterFrame;
+            Actor.AnimationController.GetClipByName(currentAttackAnimation).anim.OnComplete += AttackAnimationOnComplete;
         }
         attackQueued = true;
     }
@@ -137,7 +137,7 @@ public class AxeThrow : AIActorBehavior
         {
             // Unsubscribing with a new delegate works because delegates compare equal by target
             // and method. Unhooking first means one axe spawns per throw.
-            Actor.AnimationController.GetClipByName(currentAttackAnimation).anim.OnEnterFrame -= new System.Action<int>(AttackAnimationOnEnterFrame);
+            Actor.AnimationController.GetClipByName(currentAttackAnimation).anim.OnEnterFrame -= AttackAnimationOnEnterFrame;
             ThrowAxe();
         }
     }
@@ -146,7 +146,7 @@ public class AxeThrow : AIActorBehavior
     {
         // Holds the pose with the looping variant of the same clip, e.g. Throw1Loop after Throw1.
         Actor.AnimationController.Play(currentAttackAnimation + "Loop", false, true, false);
-        Actor.AnimationController.GetClipByName(currentAttackAnimation).anim.OnComplete -= new System.Action<AfterEffectAnimation>(AttackAnimationOnComplete);
+        Actor.AnimationController.GetClipByName(currentAttackAnimation).anim.OnComplete -= AttackAnimationOnComplete;
         attackQueued = false;
         attacking = false;
         // The next throw may start throwDelay seconds after this animation ends, not after it
@@ -225,7 +225,7 @@ public class AxeThrow : AIActorBehavior
                     // detections during one catch add a single handler.
                     if(!Actor.AnimationController.IsClipPlaying(currentCatchAnimation))
                     {
-                        Actor.AnimationController.GetClipByName(currentCatchAnimation).anim.OnComplete += new System.Action<AfterEffectAnimation>(CatchAnimationFinished);
+                        Actor.AnimationController.GetClipByName(currentCatchAnimation).anim.OnComplete += CatchAnimationFinished;
                     }
                     Actor.AnimationController.Play(currentCatchAnimation, false, true, true);
                 }
@@ -259,7 +259,7 @@ public class AxeThrow : AIActorBehavior
     private void CatchAnimationFinished(AfterEffectAnimation obj)
     {
         catchingAxe = false;
-        Actor.AnimationController.GetClipByName(currentCatchAnimation).anim.OnComplete -= new System.Action<AfterEffectAnimation>(CatchAnimationFinished);
+        Actor.AnimationController.GetClipByName(currentCatchAnimation).anim.OnComplete -= CatchAnimationFinished;
         // After Catch2 both axes are back in hand, so the skeleton idles. After Catch1 it holds
         // the Catch1 loop pose.
         if (currentCatchAnimation == "Catch2")
@@ -276,8 +276,8 @@ public class AxeThrow : AIActorBehavior
         // handlers again.
         if(attackQueued)
         {
-            Actor.AnimationController.GetClipByName(currentAttackAnimation).anim.OnEnterFrame -= new System.Action<int>(AttackAnimationOnEnterFrame);
-            Actor.AnimationController.GetClipByName(currentAttackAnimation).anim.OnComplete -= new System.Action<AfterEffectAnimation>(AttackAnimationOnComplete);
+            Actor.AnimationController.GetClipByName(currentAttackAnimation).anim.OnEnterFrame -= AttackAnimationOnEnterFrame;
+            Actor.AnimationController.GetClipByName(currentAttackAnimation).anim.OnComplete -= AttackAnimationOnComplete;
             attackQueued = false;
             StartAttack();
         }
