@@ -2,8 +2,8 @@
  * The end of a successful login or registration: updateUser makes the returned user the
  * AppStateManager's logged-in player, saves it for the next start, and reloads the current scene
  * (EmptyScene reloads as Arcade, as on logout) so every view redraws logged in. A login answers
- * with the list of users that have the e-mail address: its first user is taken, and an empty list
- * shows the same error as a failed login.
+ * with the list of users that have the e-mail address and password: its first user is taken, and an
+ * empty list shows the same error as a failed login.
  */
 using UnityEngine;
 using Language = Prime31.Localization.Language;
