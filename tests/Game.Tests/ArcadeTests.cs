@@ -376,26 +376,35 @@ public class ArcadeTests : GameTest
 		Assert.Equal(UIProjectDetails.Mode.publish, details.menuMode);
 	}
 
-	[Fact]
-	public void ChangePasswordTakesOnlyTheCurrentOneAndTheNewOneThenVerifiesInItsPlace()
+	// The change-password form, asleep, with the account menu and its error frame that it reports to.
+	static ChangePassword ChangePasswordForm(string currentPassword, string newPassword)
 	{
-		UserRecord me = SignIn();
 		PPUserMenu menu = Inactive<PPUserMenu>("UserMenu");
 		menu.currentMenuVisible = new GameObject("ChangePasswordFrame");
 		PPRegisterError error = Inactive<PPRegisterError>("ErrorFrame");
 		menu.errorFrame = error.gameObject;
 		error.title = Label("");
 		error.message = Label("");
+		ChangePassword form = Inactive<ChangePassword>("ChangePassword");
+		Wire(form);
+		form.menu = menu;
+		form.currentPassword = Field(currentPassword);
+		form.newPassword = Field(newPassword);
+		form.newPasswordConfirm = Field(newPassword);
+		return form;
+	}
+
+	[Fact]
+	public void ChangePasswordTakesOnlyTheCurrentOneAndTheNewOneThenVerifiesInItsPlace()
+	{
+		UserRecord me = SignIn();
+		ChangePassword form = ChangePasswordForm("wrong", "better");
+		PPUserMenu menu = form.menu;
+		PPRegisterError error = menu.errorFrame.GetComponent<PPRegisterError>();
 		PPRegisterSuccess success = Inactive<PPRegisterSuccess>("SuccessFrame");
 		success.title = Label("");
 		success.message = Label("");
 		menu.successFrame = success.gameObject;
-		ChangePassword form = Inactive<ChangePassword>("ChangePassword");
-		Wire(form);
-		form.menu = menu;
-		form.currentPassword = Field("wrong");
-		form.newPassword = Field("better");
-		form.newPasswordConfirm = Field("better");
 		form.gameObject.SetActive(true);
 		Func<PPUserMenu.Mode> submit = () =>
 		{
@@ -417,18 +426,9 @@ public class ArcadeTests : GameTest
 	public void ChangePasswordRefusesAnEmptyNewOne()
 	{
 		UserRecord me = SignIn();
-		PPUserMenu menu = Inactive<PPUserMenu>("UserMenu");
-		menu.currentMenuVisible = new GameObject("ChangePasswordFrame");
-		PPRegisterError error = Inactive<PPRegisterError>("ErrorFrame");
-		menu.errorFrame = error.gameObject;
-		error.title = Label("");
-		error.message = Label("");
-		ChangePassword form = Inactive<ChangePassword>("ChangePassword");
-		Wire(form);
-		form.menu = menu;
-		form.currentPassword = Field("secret");
-		form.newPassword = Field("");
-		form.newPasswordConfirm = Field("");
+		ChangePassword form = ChangePasswordForm("secret", "");
+		PPUserMenu menu = form.menu;
+		PPRegisterError error = menu.errorFrame.GetComponent<PPRegisterError>();
 		form.gameObject.SetActive(true);
 		menu.menuMode = PPUserMenu.Mode.ResetPasswordDetails;
 		UICamera.Click(form.submitButton);

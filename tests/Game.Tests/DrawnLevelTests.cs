@@ -143,16 +143,7 @@ public class DrawnLevelTests : GameTest
 
 		// The ArcadeGameplay scene's controller with its level builder wired, as the scene has them.
 		Art(Theme.Grasslands);
-		new GameObject("AppStateManager").AddComponent<AppStateManager>().currentProject = HANProject.ProjectWithID(project.ProjectID());
-		GameObject builderObject = new GameObject("LevelBuilder");
-		GameObject controllerObject = new GameObject("ArcadeGameplayController");
-		builderObject.SetActive(false);
-		controllerObject.SetActive(false);
-		builderObject.AddComponent<LevelBuilder>();
-		controllerObject.AddComponent<ArcadeGameplayController>().levelBuilderObject = builderObject;
-		builderObject.SetActive(true);
-		controllerObject.SetActive(true);
-		Engine.Run(1);
+		PlayArcade(HANProject.ProjectWithID(project.ProjectID()));
 
 		Assert.True(BuiltClass(1, "terrain_ground"));
 		Assert.True(BuiltClass(2, "terrain_ground"));

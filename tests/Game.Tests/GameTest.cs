@@ -62,6 +62,22 @@ public abstract class GameTest : IDisposable
 		hud.enrangeBar = bar;
 	}
 
+	// The ArcadeGameplay scene's controller with its level builder wired, as the scene has them,
+	// playing the given project; one frame builds the level.
+	protected static void PlayArcade(HANProject project)
+	{
+		new GameObject("AppStateManager").AddComponent<AppStateManager>().currentProject = project;
+		GameObject builderObject = new GameObject("LevelBuilder");
+		GameObject controllerObject = new GameObject("ArcadeGameplayController");
+		builderObject.SetActive(false);
+		controllerObject.SetActive(false);
+		builderObject.AddComponent<LevelBuilder>();
+		controllerObject.AddComponent<ArcadeGameplayController>().levelBuilderObject = builderObject;
+		builderObject.SetActive(true);
+		controllerObject.SetActive(true);
+		Engine.Run(1);
+	}
+
 	protected static void SetField(object target, string name, object value)
 	{
 		target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);

@@ -218,16 +218,7 @@ public class GameplayTests : GameTest
 		foreach (string piece in new[] { "background", "topper", "leftSmallCap", "rightSmallCap" })
 			Prefab<tk2dSprite>("Prefabs/Environments/DesignMode/Segments/" + piece);
 		Prefab<SkeletonAIActor>("Prefabs/Characters/NPC/Skeleton");
-		new GameObject("AppStateManager").AddComponent<AppStateManager>().currentProject = SmallProject();
-		GameObject builderObject = new GameObject("LevelBuilder");
-		GameObject controllerObject = new GameObject("ArcadeGameplayController");
-		builderObject.SetActive(false);
-		controllerObject.SetActive(false);
-		builderObject.AddComponent<LevelBuilder>();
-		controllerObject.AddComponent<ArcadeGameplayController>().levelBuilderObject = builderObject;
-		builderObject.SetActive(true);
-		controllerObject.SetActive(true);
-		Engine.Run(1);
+		PlayArcade(SmallProject());
 
 		List<GameObject> roots = LevelBuilder.instance.tileMaps[1];
 		Transform holder = roots[0].transform.Find("Static Tiles Holder");
@@ -265,16 +256,7 @@ public class GameplayTests : GameTest
 			sheet.movingLandMasses.Add(new MovingLandMass(3, 2, land, Direction.Right, 2));
 		});
 		project.SetStartingLocation(new WorldLocation(id, new GridLocation(1, 4)));
-		new GameObject("AppStateManager").AddComponent<AppStateManager>().currentProject = project;
-		GameObject builderObject = new GameObject("LevelBuilder");
-		GameObject controllerObject = new GameObject("ArcadeGameplayController");
-		builderObject.SetActive(false);
-		controllerObject.SetActive(false);
-		builderObject.AddComponent<LevelBuilder>();
-		controllerObject.AddComponent<ArcadeGameplayController>().levelBuilderObject = builderObject;
-		builderObject.SetActive(true);
-		controllerObject.SetActive(true);
-		Engine.Run(1);
+		PlayArcade(project);
 
 		MovingPlatform platform = null;
 		foreach (GameObject root in LevelBuilder.instance.tileMaps[id])
