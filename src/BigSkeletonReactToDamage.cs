@@ -32,7 +32,6 @@ public class BigSkeletonReactToDamage : MonoBehaviour, ReactToDamage {
 
     private float contactDamageDisabledDuration = 0.75f;
     private float stunTime = 1f;
-    private bool stunRunning;
 
     // Use this for initialization
     public void Awake() {
@@ -59,6 +58,7 @@ public class BigSkeletonReactToDamage : MonoBehaviour, ReactToDamage {
                 args.SecondaryDamageType != DamageEventArgs.DamageTypes.Explosion) {
                 return;
             }
+            bool stunRunning = IsHurt;
             IsHurt = true;
             health.TakeDamage(args);
             contactDamage.isActive = false;
@@ -107,7 +107,6 @@ public class BigSkeletonReactToDamage : MonoBehaviour, ReactToDamage {
     }
 
     private IEnumerator StunTime() {
-        stunRunning = true;
 
         yield return new WaitForSeconds(stunTime);
         
@@ -116,7 +115,6 @@ public class BigSkeletonReactToDamage : MonoBehaviour, ReactToDamage {
 
         freezeSprite.SetActive(false);
         IsHurt = false;
-        stunRunning = false;
 
         yield return new WaitForSeconds(contactDamageDisabledDuration);
 

@@ -63,8 +63,6 @@ public class NightoDemonGroundReactToDamage : MonoBehaviour, ReactToDamage
 
     bool applyForce;
 
-    bool stunned;
-
     public void Awake()
     {
         actor = GetComponent<AIActor>();
@@ -87,6 +85,7 @@ public class NightoDemonGroundReactToDamage : MonoBehaviour, ReactToDamage
     public void React(DamageEventArgs args)
     {
         // IsHurt is set even when the demon is already dead; only the block below is skipped.
+        bool stunRunning = IsHurt;
         IsHurt = true;
 
         if (isAlive)
@@ -132,7 +131,7 @@ public class NightoDemonGroundReactToDamage : MonoBehaviour, ReactToDamage
 
             // Restarting by name makes each stunning hit reset the timer rather than running a
             // second one. A zero stun leaves a running stun alone.
-            if (args.StunDuration != 0 || !stunned)
+            if (args.StunDuration != 0 || !stunRunning)
             {
                 stunTime = args.StunDuration;
                 StopCoroutine("StunTime");
@@ -183,8 +182,6 @@ public class NightoDemonGroundReactToDamage : MonoBehaviour, ReactToDamage
 
     IEnumerator StunTime()
     {
-        stunned = true;
-
         // Unlike the flying demon, no extra stun time is added here.
         yield return new WaitForSeconds(stunTime);
 
@@ -196,8 +193,6 @@ public class NightoDemonGroundReactToDamage : MonoBehaviour, ReactToDamage
         freezeSprite.SetActive(false);
 
         IsHurt = false;
-
-        stunned = false;
         
         yield return new WaitForSeconds(contactDamageDisabledDuration);
 

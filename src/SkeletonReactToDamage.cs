@@ -39,10 +39,6 @@ public class SkeletonReactToDamage : MonoBehaviour, ReactToDamage {
     private bool applyForce = false;
 
     private bool isAlive = true;
-    /// <summary>
-    /// True while StunTime is waiting out a stun, before it clears the hurt flag.
-    /// </summary>
-    private bool stunRunning = false;
 
     public void Awake()
     {
@@ -63,6 +59,7 @@ public class SkeletonReactToDamage : MonoBehaviour, ReactToDamage {
     public void React(DamageEventArgs args)
     {
         // Set even after death; only a living skeleton gets the rest of the reaction.
+        bool stunRunning = IsHurt;
         IsHurt = true;
         if (isAlive)
         {
@@ -182,7 +179,6 @@ public class SkeletonReactToDamage : MonoBehaviour, ReactToDamage {
     /// </summary>
     IEnumerator StunTime()
     {
-        stunRunning = true;
         yield return new WaitForSeconds(stunTime);
         rigidbody2D.velocity = Vector2.zero;
         actor.SetVelocityModifier(Vector2.zero, 0);
@@ -191,7 +187,6 @@ public class SkeletonReactToDamage : MonoBehaviour, ReactToDamage {
             actor.StateCollection.Push(actor.ValidStates[ActorStateType.Idle]);
         }
         freezeSprite.SetActive(false);
-        stunRunning = false;
         IsHurt = false;
         yield return new WaitForSeconds(contactDamageDisabledDuration);
         contactDamage.isActive = true;
