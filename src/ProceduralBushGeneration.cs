@@ -19,7 +19,7 @@ public class ProceduralBushGeneration : MonoBehaviour
 	[SerializeField] private Vector2 xOffset = Vector2.zero;
 	[SerializeField] private Vector2 yOffset = Vector2.zero;
 	[SerializeField] private Vector2 rotationOffset = Vector2.zero;
-	[SerializeField] private Vector2 padding = Vector2.zero;
+	[SerializeField] private Vector2 padding = new Vector2(Game.TILE_SIZE, Game.TILE_SIZE);
 	[SerializeField] private Theme worldAssociation = Theme.None;
 
 	// Use this for generation

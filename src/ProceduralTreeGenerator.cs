@@ -21,7 +21,7 @@ public class ProceduralTreeGenerator : MonoBehaviour
     [SerializeField]
     private Vector2 rotationOffset = Vector2.zero;
     [SerializeField]
-    private Vector2 padding = Vector2.zero;
+    private Vector2 padding = new Vector2(Game.TILE_SIZE, Game.TILE_SIZE);
     [SerializeField]
     private Theme worldAssociation = Theme.None;
 
