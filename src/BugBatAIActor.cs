@@ -1,7 +1,7 @@
 /*
  * Bug bat enemy actor that is registered with the object lookup while it exists. ActivateSelf adds
  * and starts an idle behaviour that watches a spacesToDetect area, and DeactivateSelf clears every
- * behaviour; gravity stays off in both cases.
+ * behaviour but the attack; gravity stays off in both cases.
  */
 using UnityEngine;
 
@@ -35,7 +35,14 @@ public class BugBatAIActor : AIActor {
         isActive = false;
         Rigidbody2D.gravityScale = 0.0f; 
         BehaviorCollection.Clear();
+        // BugBatAttackProperties.Start builds the attack once, so it stays registered and the idle
+        // that ActivateSelf adds again can still push it.
+        AIActorBehavior attack;
+        ValidBehaviors.TryGetValue(AIBehavior.BugBatAttack, out attack);
         EmptyAllValidBehaviors();                     
+        if (attack != null) {
+            AddAIBehavior(attack);
+        }
         
     }
 }

@@ -1,8 +1,8 @@
 /*
  * Enemy actor with an attack cooldown. It is registered with ObjectLookup from Awake until
  * OnDestroy. ActivateSelf turns on gravity and a wander behavior, and DeactivateSelf zeroes
- * gravity and drops all behaviors. AttackExecuted restarts the cooldown, and Update sets
- * attackTimerOver once the cooldown runs out.
+ * gravity and drops all behaviors but the slide attack. AttackExecuted restarts the cooldown, and
+ * Update sets attackTimerOver once the cooldown runs out.
  */
 using UnityEngine;
 
@@ -53,7 +53,15 @@ public class GunterAIActor : AIActor
 
         Rigidbody2D.gravityScale = 0f;
         BehaviorCollection.Clear();
+        // GunterSlideAttackProperties.Start builds the attack once, so it stays registered and the
+        // wander that ActivateSelf adds again can still push it.
+        AIActorBehavior attack;
+        ValidBehaviors.TryGetValue(AIBehavior.GunterSlide, out attack);
         EmptyAllValidBehaviors();
+        if (attack != null)
+        {
+            AddAIBehavior(attack);
+        }
     }
 
     public override void Update()

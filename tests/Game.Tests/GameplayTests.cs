@@ -5,7 +5,8 @@
  * ArcadeGameplayController and LevelBuilder, the hero's health with its invincibility window, an
  * enemy's recovery from a hit (SkeletonReactToDamage), collecting a coin (Collectable,
  * SendMessageCollectable, Inventory), and enemies' attacks: a boomerang axe (SkeletonAxe), a candy
- * bomb (CandyBomb) and a cupcake's death bomb (CupcakeAIActor).
+ * bomb (CandyBomb), a cupcake's death bomb (CupcakeAIActor) and a bug bat's dive after a restart
+ * (BugBatAIActor); and scattering bushes over the ground (ProceduralBushGeneration).
  */
 using System;
 using System.Collections;
@@ -14,6 +15,7 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading.Tasks;
 using CodeStage.AntiCheat.ObscuredTypes;
 using HAN;
 using UnityEngine;
@@ -458,5 +460,44 @@ public class GameplayTests : GameTest
 		react.React(new DamageEventArgs { DamageAmount = 1 });
 
 		Assert.Single(Object.FindObjectsOfType<CherryBomb>());
+	}
+
+	// A bug bat as an arcade level holds it: its dive attack built by its properties, activated,
+	// deactivated and activated again when the level restarts.
+	[Fact]
+	public void ABugBatActivatedAfterALevelRestartStillHasTheDiveItsIdlePushes()
+	{
+		new GameObject("ObjectLookup").AddComponent<ObjectLookup>();
+		GameObject bat = new GameObject("BugBat");
+		bat.SetActive(false);
+		bat.AddComponent<Rigidbody2D>();
+		bat.AddComponent<BoxCollider2D>();
+		bat.AddComponent<BugBatAttackProperties>();
+		BugBatAIActor actor = bat.AddComponent<BugBatAIActor>();
+		bat.SetActive(true);
+		Engine.Run(1);
+
+		actor.ActivateSelf();
+		actor.DeactivateSelf();
+		actor.ActivateSelf();
+
+		Assert.IsType<BugBatAttack>(actor.ValidBehaviors[AIBehavior.BugBatAttack]);
+	}
+
+	// The bush generator as it is added to a scene, with its default padding, over one ground tile
+	// where no roll places a bush.
+	[Fact]
+	public void BushGenerationWithItsDefaultPaddingEndsWhenNoRollPlacesABush()
+	{
+		GameObject ground = new GameObject("Ground") { tag = "Ground" };
+		ground.AddComponent<BoxCollider2D>().size = new Vector2(3 * Game.TILE_SIZE, Game.TILE_SIZE);
+		ground.AddComponent<TileInfo>().WorldAssociation = Theme.Grasslands;
+		ground.AddComponent<AdjacentTiles>();
+		ProceduralBushGeneration generator = new GameObject("Generator").AddComponent<ProceduralBushGeneration>();
+		generator.WorldAssociation = Theme.Grasslands;
+		generator.Prefabs = new[] { new ProceduralBushPrefab { Prefab = new GameObject("Bush"), Probability = 0 } };
+
+		Assert.True(Task.Run(generator.Generate).Wait(TimeSpan.FromSeconds(10)));
+		Assert.Equal(0, GameObject.Find("Procedural Generated Bushes - Grasslands").transform.childCount);
 	}
 }
