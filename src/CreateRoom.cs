@@ -55,6 +55,8 @@ public class CreateRoom : MonoBehaviour {
 	void Start () {
 		
 		Game.inCreateRoom = true;
+		// The hero swapped in is the one the player came with, as the wheel last saved it.
+		character = GameSaveData.GetLastCharacterUsed();
 		
 		GameHUD.manager.HideAll();
 		playerCharacter.SetActive(false);

@@ -2,7 +2,8 @@
  * Story mode: the title screen's tutorial intro starting a first session (StoryMode, the GameIntro
  * sheet and its neighbour, the tutorial's opening conversation, the hero placed), the sheets
  * streaming in as the hero crosses them, a checkpoint saved and a later run starting there, the
- * end portal bringing back the title screen with the ending, and a camera trigger's cut. The tests build what the scenes and
+ * end portal bringing back the title screen with the ending, a camera trigger's cut, and the create
+ * room's opening swap-in. The tests build what the scenes and
  * prefabs would hold: the HUD's wiring, the camera, the heroes, the intro's hand rigs, each sheet's
  * parallax portal and the objects a test places on a sheet.
  */
@@ -406,5 +407,37 @@ public class StoryTests : GameTest
 		Vector3 camera = CameraController.manager.transform.position;
 		Assert.Equal(240f, camera.x);
 		Assert.Equal(-30f, camera.y);
+	}
+
+	// The create room after a story saved with Jake last in play: Jake's swap-in plays, then the
+	// tutorial's conversation, then the selection menu shows.
+	[Fact]
+	public void TheCreateRoomSwapsInTheHeroThePlayerCameWith()
+	{
+		GameSaveData.SetLastCharacterUsed(CharacterName.Jake);
+		GameSaveData.Save();
+		CreateRoom room = null;
+		Program.SceneBuilt = (scene, roots) =>
+		{
+			if (scene != "CreateRoom")
+				return;
+			WireStoryScene(roots[1].GetComponent<GameHUD>());
+			room = roots[0].GetComponent<CreateRoom>();
+			room.playerCharacter = Child(roots[0], "Jake");
+			room.swapInAnimator = Child(roots[0], "CharacterSwapper").AddComponent<tk2dSpriteAnimator>();
+			room.portal = Child(roots[0], "Portal");
+			room.portal.AddComponent<BoxCollider2D>();
+			room.importLevelScrollerContainer = Child(roots[0], "ScrollerContainer");
+			room.selectionMenu = Child(roots[0], "SelectionMenu");
+			room.selectionMenu.SetActive(false);
+			room.projectsScroller = Child(roots[0], "Scroller").AddComponent<tk2dUIScrollableArea>();
+		};
+		Application.LoadLevel("CreateRoom");
+		Engine.RunFrame();
+		RunUntil(() => !room.playerCharacter.activeSelf);
+		RunUntil(() => room.playerCharacter.activeSelf);
+		Assert.Equal("Jake_SwapIn", room.swapInAnimator.CurrentClip.name);
+		RunUntil(() => room.selectionMenu.activeSelf);
+		Assert.Contains("CreateRoomTutorial", conversationsEnded);
 	}
 }
