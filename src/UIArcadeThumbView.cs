@@ -96,8 +96,11 @@ public class UIArcadeThumbView : MonoBehaviour {
 			GetComponentInChildren<UILabel>().text = PPLanguage.multiString(record.worldTitle, "GAME TITLE BANKS");
 
 
-			// Character strings with no match fall back to Finn.
-			GetComponentInChildren<UICharacterHead>().hero = UICharacterHead.SwitchCharacterString(record.worldCharacter);
+			// Character strings with no match fall back to Finn. The head is redrawn here, as its own
+			// Start may have run before this record was set.
+			UICharacterHead head = GetComponentInChildren<UICharacterHead>();
+			head.hero = UICharacterHead.SwitchCharacterString(record.worldCharacter);
+			head.SwitchStartHero(head.hero);
 		}
 
 	}

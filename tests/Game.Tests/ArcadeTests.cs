@@ -91,9 +91,10 @@ public class ArcadeTests : GameTest
 	}
 
 	// Publishes a new project and, as the service's moderators would, makes the world active.
-	string PublishActive(string title)
+	string PublishActive(string title, HAN.HeroType hero = HAN.HeroType.NONE)
 	{
 		HANProject project = NewProject(title);
+		project.SetStartingCharacter(0, (uint)hero);
 		Assert.True(Call<bool>(cb => ArcadeWorld.PublishProject(project, cb)));
 		string[] ids = HANProject.DownloadedWorldIDs();
 		string id = ids[ids.Length - 1];
@@ -498,9 +499,11 @@ public class ArcadeTests : GameTest
 	public void BrowsePageLaysOutATileForEachWorldTheSearchFinds()
 	{
 		UserRecord maker = SignIn();
-		string[] ids = { PublishActive("browsed"), PublishActive("browsed") };
+		string[] ids = { PublishActive("browsed"), PublishActive("browsed", HAN.HeroType.Jake) };
 		List<UIArcadeThumbView> shown = Browse(Arcade.buildBrowseUrl(new Dictionary<string, string> { { "_creator", maker._id } }));
 		Assert.Equal(ids.OrderBy(id => id), shown.Select(t => t.record.worldID).OrderBy(id => id));
+		Assert.Equal(new[] { "character_head_finn", "character_head_jake" },
+			ids.Select(id => shown.Single(t => t.record.worldID == id).GetComponentInChildren<UISprite>().spriteName));
 		Assert.Equal(shown[0].transform.localPosition.y, shown[1].transform.localPosition.y);
 		Assert.NotEqual(shown[0].transform.localPosition.x, shown[1].transform.localPosition.x);
 		Assert.Equal("BROWSED", shown[0].GetComponentInChildren<UILabel>().text);
