@@ -1,11 +1,14 @@
 /*
- * Switches its own object off in Awake, with no condition.
+ * Switches its own object off in Awake on every platform but iOS.
  */
 using UnityEngine;
 
 public class iOSOnly : MonoBehaviour {
 	void Awake()
 	{
-		gameObject.SetActive(false);
+		if (Application.platform != RuntimePlatform.IPhonePlayer)
+		{
+			gameObject.SetActive(false);
+		}
 	}
 }

@@ -11,6 +11,7 @@ namespace UnityEngine
 	{
 		OSXEditor = 0,
 		WindowsEditor = 7,
+		IPhonePlayer = 8,
 		Android = 11
 	}
 

@@ -2,7 +2,8 @@
  * The menus and scene flow: the loading screen's scene change (through EmptyScene and
  * TransitionScene to the target), AppStateManager's scene bookkeeping, the language picker and
  * PPLanguage's word lookups, the title screen's Create button, the settings buttons for the
- * control scheme, the pause flag, the home page's Play and Create buttons, and a drop-down.
+ * control scheme, the pause flag, the home page's Play and Create buttons, a drop-down, and the
+ * objects kept for iOS alone.
  */
 using System.Reflection;
 using Prime31.Localization;
@@ -310,5 +311,21 @@ public class MenuTests : GameTest
 		UICamera.Click(select.trigger.GetComponentsInChildren<UISelectItem>()[1].gameObject);
 		Assert.Equal(Language.Get("DUNGEON", "CREATE, ACCOUNTS, ARCADE"), select.current);
 		Assert.False(select.popup.activeSelf);
+	}
+
+	// A menu object kept for iOS: switched off as its scene wakes on this Android build, left on on iOS.
+	[Fact]
+	public void AnIOSOnlyObjectIsSwitchedOffEverywhereButIOS()
+	{
+		Assert.False(new GameObject("Android").AddComponent<iOSOnly>().gameObject.activeSelf);
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		try
+		{
+			Assert.True(new GameObject("IOS").AddComponent<iOSOnly>().gameObject.activeSelf);
+		}
+		finally
+		{
+			Application.platform = RuntimePlatform.Android;
+		}
 	}
 }
