@@ -23,6 +23,8 @@ public class UIProject : MonoBehaviour {
 
 	void Start() {
 		characterSwap.hero = projectCharacter;
+		// The head may have run its own Start already, so it is redrawn with this hero.
+		characterSwap.SwitchStartHero(projectCharacter);
 		PPLanguage.updateParentFont(gameObject);
 	}
 

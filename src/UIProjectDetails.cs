@@ -133,6 +133,8 @@ public class UIProjectDetails : MonoBehaviour {
 	
 	void Start () {
 		characterSwap.hero = projectCharacter;
+		// The head may have run its own Start already, so it is redrawn with this hero.
+		characterSwap.SwitchStartHero(projectCharacter);
 		PPLanguage.updateParentFont(gameObject);
 	}
 
@@ -213,8 +215,8 @@ public class UIProjectDetails : MonoBehaviour {
 		string url = "file://" + from;
 		projectThumb.GetComponent<DownloadTexture>().url = url;
 
-		// Start copies this value to characterSwap.hero, which works because Awake, and so Init,
-		// always runs before Start.
+		// Start copies this value to characterSwap.hero and redraws the head, which works because
+		// Awake, and so Init, always runs before Start.
 		projectCharacter = project.GetStartingCharacter();
 	
 		SetupMenus();
