@@ -1,5 +1,5 @@
 /*
- * Moves the object to a set local position on Awake when updatePosition is on.
+ * Moves the object to a set local position on Awake when updatePosition is on, on Android alone.
  */
 using UnityEngine;
 
@@ -10,7 +10,7 @@ public class AndroidOnly : MonoBehaviour
 
 	void Awake()
 	{
-		if(updatePosition)
+		if(updatePosition && Application.platform == RuntimePlatform.Android)
 		{
 			gameObject.transform.localPosition = updatedPostion;
 		}
