@@ -80,6 +80,21 @@ public class AIActor : Actor
         this.validBehaviors.Clear();
     }
 
+    /// <summary>
+    /// Empties the registered behaviors but the one of the given type: the attack a properties
+    /// component builds once in Start, which ActivateSelf does not build again.
+    /// </summary>
+    public void EmptyAllValidBehaviorsBut(AIBehavior kept)
+    {
+        AIActorBehavior behavior;
+        this.validBehaviors.TryGetValue(kept, out behavior);
+        EmptyAllValidBehaviors();
+        if (behavior != null)
+        {
+            AddAIBehavior(behavior);
+        }
+    }
+
     public Dictionary<AIBehavior, AIActorBehavior> ValidBehaviors
     {
         get { return this.validBehaviors; }

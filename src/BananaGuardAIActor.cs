@@ -44,14 +44,7 @@ private void Awake()
         isActive = false;
         Rigidbody2D.gravityScale = 0.0f;
         BehaviorCollection.Clear();
-        // BananaGuardChargeProperties.Start builds the attack once, so it stays registered and the
-        // patrol that ActivateSelf adds again can still push it.
-        AIActorBehavior attack;
-        ValidBehaviors.TryGetValue(AIBehavior.BananaGuardCharge, out attack);
-        EmptyAllValidBehaviors();
-        if (attack != null) {
-            AddAIBehavior(attack);
-        }
+        EmptyAllValidBehaviorsBut(AIBehavior.BananaGuardCharge);
     }
 
 

@@ -72,14 +72,7 @@ public class BigSkeletonAIActor : AIActor {
         isActive = false;
         Rigidbody2D.gravityScale = 0.0f;
         BehaviorCollection.Clear();
-        // AxeThrowProperties.Start builds the axe throw once, so it stays registered and Update can
-        // still look it up after ActivateSelf.
-        AIActorBehavior attack;
-        ValidBehaviors.TryGetValue(AIBehavior.Projectile, out attack);
-        EmptyAllValidBehaviors();
-        if (attack != null) {
-            AddAIBehavior(attack);
-        }
+        EmptyAllValidBehaviorsBut(AIBehavior.Projectile);
     }
 
     public override void Update() {

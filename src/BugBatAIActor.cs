@@ -35,14 +35,7 @@ public class BugBatAIActor : AIActor {
         isActive = false;
         Rigidbody2D.gravityScale = 0.0f; 
         BehaviorCollection.Clear();
-        // BugBatAttackProperties.Start builds the attack once, so it stays registered and the idle
-        // that ActivateSelf adds again can still push it.
-        AIActorBehavior attack;
-        ValidBehaviors.TryGetValue(AIBehavior.BugBatAttack, out attack);
-        EmptyAllValidBehaviors();                     
-        if (attack != null) {
-            AddAIBehavior(attack);
-        }
+        EmptyAllValidBehaviorsBut(AIBehavior.BugBatAttack);                     
         
     }
 }

@@ -53,15 +53,7 @@ public class GunterAIActor : AIActor
 
         Rigidbody2D.gravityScale = 0f;
         BehaviorCollection.Clear();
-        // GunterSlideAttackProperties.Start builds the attack once, so it stays registered and the
-        // wander that ActivateSelf adds again can still push it.
-        AIActorBehavior attack;
-        ValidBehaviors.TryGetValue(AIBehavior.GunterSlide, out attack);
-        EmptyAllValidBehaviors();
-        if (attack != null)
-        {
-            AddAIBehavior(attack);
-        }
+        EmptyAllValidBehaviorsBut(AIBehavior.GunterSlide);
     }
 
     public override void Update()
